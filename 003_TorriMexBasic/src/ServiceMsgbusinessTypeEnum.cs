@@ -1,0 +1,27 @@
+using TorriMex.Basic.CArea;
+using TorriMex.Basic.Common.Dev;
+using TorriMex.Basic.Common.Store;
+using TorriMex.Basic.CoreModule;
+using TorriMex.Basic.FangTai;
+using TorriMex.Basic.INI;
+using TorriMex.Basic.PlatCommonTTS;
+using TorriMex.Basic.SystemConfig;
+using TorriMex.Basic.Unit;
+using TorriMex.TcpProtocalDispatch;
+using TorriMex.Utilities;
+using System.Collections.Concurrent;
+
+namespace TorriMex.Basic
+{
+    /// <summary>
+    /// Status message types sent by the service. The numeric values are explicit, so keep existing
+    /// numbers unchanged and give any new member its own unused value.
+    /// </summary>
+    public enum ServiceMsgbusinessTypeEnum
+    {
+        /// <summary>
+        /// 服务端发送的总状态
+        /// </summary>
+        DevServionInfo = 10,
+    }
+}

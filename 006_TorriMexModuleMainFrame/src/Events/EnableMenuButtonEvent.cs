@@ -1,0 +1,12 @@
+using Microsoft.Practices.Prism.Events;
+using System;
+
+namespace TorriMex.Module.MainFrame.Events
+{
+    /// <summary>
+    /// Prism event with an Object payload, so subscribers must check its type before use.
+    /// </summary>
+    public class EnableMenuButtonEvent : CompositePresentationEvent<Object>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace TorriMex.Module.MainFrame
+{
+    /// <summary>
+    /// One permission row: User for ordinary roles, SeniorUser for 高级管理员.
+    /// </summary>
+    public class UserTypeWithPri
+    {
+        public bool User { get; set; }
+        public bool SeniorUser { get; set; }
+    }
+}

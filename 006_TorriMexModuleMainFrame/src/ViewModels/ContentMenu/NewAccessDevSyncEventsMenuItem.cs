@@ -1,0 +1,39 @@
+using Microsoft.Practices.Prism.Commands;
+using TorriMex.ServiceOperation.Event;
+using Microsoft.Practices.Unity;
+using TorriMex.ServiceOperation.Authority;
+using TorriMex.ServiceOperation.Device;
+using Sysania.Device.CabinDevice.StatusType;
+using TorriMex.Module.MainFrame.Helper;
+using TorriMex.ServiceOperation.NewAccess.Model;
+using TorriMex.Common.NewAccess.Enum;
+using TorriMex.ServiceOperation.NewAccess;
+using TorriMex.Common.NewAccess.Model;
+using TorriMex.Module.MainFrame.Views;
+
+namespace TorriMex.Module.MainFrame.ViewModels.ContentMenu
+{
+    /// <summary>
+    /// 用于同步设备中事件的菜单
+    /// </summary>
+    public class NewAccessDevSyncEventsMenuItem : TreeViewContentMenuBase
+    {
+        public override void doCmd(object obj)
+        {
+
+        }
+
+        /// <summary>
+        /// Caption of this context-menu entry. No doSetEnable override exists here, so
+        /// TreeViewContentMenuBase alone decides whether it is enabled.
+        /// </summary>
+        public override string Name
+        {
+
+            get
+            {
+                return "同步设备事件";
+            }
+        }
+    }
+}

@@ -1,0 +1,268 @@
+using System.ComponentModel;
+
+namespace TorriMex.ServiceOperation.Device
+{
+    /// <summary>
+    /// These values are an internal status scale, not device protocol codes; Idel is spelled that
+    /// way in the name.
+    /// </summary>
+    public enum DeviceCurrentStatus
+    {
+        /// <summary> 上线 </summary>
+        [Description("上线")]
+        On_Line = 0,
+
+        /// <summary> 下线 </summary>
+        [Description("下线")]
+        Off_Line = 1,
+
+        /// <summary> 有重要事件 </summary>
+        [Description("有重要事件")]
+        HaveImportantEvent = 2,
+
+        /// <summary> 有紧急事件 </summary>
+        [Description("有紧急事件")]
+        HaveEmergencyEvent = 3,
+
+        /// <summary> 空闲 </summary>
+        [Description("空闲")]
+        Idel = 4,
+
+        /// <summary> 使用中 </summary>
+        [Description("使用中")]
+        Busy = 5,
+    }
+
+    /// <summary>
+    /// Values are not in numeric order; CabinController is 0 and SystemInfo is -1, so zero is a
+    /// real device type rather than "unset".
+    /// </summary>
+    public enum DeviceType
+    {
+        /// <summary> 联网控制器 </summary>
+        [Description("联网控制器")]
+        AccessController = 0x01,
+
+        /// <summary> 新联网控制器 </summary>
+        [Description("新联网控制器")]
+        NewAccessSystem = 0x02,
+
+        /// <summary> 系统信息 </summary>
+        [Description("系统信息")]
+        SystemInfo = -1,
+        /// <summary> 防护舱控制器 </summary>
+        [Description("防护舱控制器")]
+        CabinController = 0x00,
+        /// <summary> 新辰防护舱控制器 </summary>
+        [Description("新辰防护舱控制器")]
+        MilaNixCabinController = 0x10,
+        /// <summary> 浩云防护舱控制器 </summary>
+        [Description("浩云防护舱控制器")]
+        HYCabinController = 0x11,
+        /// <summary> 研客防护舱控制器 </summary>
+        [Description("研客防护舱控制器")]
+        YKCabinController = 0x12
+    }
+
+    /// <summary>
+    /// Only a subset of DeviceType is listed here, with the same numbers, so a value can be cast
+    /// between the two enums.
+    /// </summary>
+    public enum DeviceTypeShow
+    {
+        /// <summary> 新联网控制器 </summary>
+        [Description("新联网控制器")]
+        NewAccessSystem = 0x02,
+        /// <summary> 浩云防护舱控制器 </summary>
+        [Description("浩云防护舱控制器")]
+        HYCabinController = 0x11,
+        /// <summary> 研客防护舱控制器 </summary>
+        [Description("研客防护舱控制器")]
+        YKCabinController = 0x12
+    }
+
+    /// <summary>
+    /// The values are 0 and 1, so a default of zero selects CAN bus control.
+    /// </summary>
+    public enum DeviceCommunicationModeType
+    {
+        /// <summary> CAN总线控制 </summary>
+        [Description("CAN总线控制")]
+        CanControl = 0,
+        /// <summary> 联动总线控制 </summary>
+        [Description("联动总线控制")]
+        LianDongControl = 1
+    }
+
+    /// <summary> 设备内部操作类型 </summary>
+    public enum OperationType
+    {
+        /// <summary> 门 </summary>
+        [Description("门")]
+        Door = 1,
+        /// <summary> 照明灯 </summary>
+        [Description("照明灯")]
+        LED = 2,
+        /// <summary> 排风扇 </summary>
+        [Description("排风扇")]
+        Fan = 3,
+        /// <summary> 广告灯 </summary>
+        [Description("广告灯")]
+        AD = 4,
+        /// <summary> 声音 </summary>
+        [Description("声音")]
+        Voice = 5
+    }
+
+    /// <summary> 门类型 </summary>
+    public enum DoorType
+    {
+        /// <summary> 禁用 </summary>
+        [Description("禁用")]
+        Disable = 0,
+        /// <summary> 加钞间门1 </summary>
+        [Description("加钞间门1")]
+        CashLocker = 1,
+        /// <summary> A门进方向 </summary>
+        [Description("A门进方向")]
+        Ain = 2,
+        /// <summary> A门出方向 </summary>
+        [Description("A门出方向")]
+        Aout = 3,
+        /// <summary> B门进方向 </summary>
+        [Description("B门进方向")]
+        Bin = 4,
+        /// <summary> B门出方向 </summary>
+        [Description("B门出方向")]
+        Bout = 5,
+        /// <summary> C门进方向 </summary>
+        [Description("C门进方向")]
+        Cin = 6,
+        /// <summary> C门出方向 </summary>
+        [Description("C门出方向")]
+        Cout = 7,
+        /// <summary> D门进方向 </summary>
+        [Description("D门进方向")]
+        Din = 8,
+        /// <summary> D门出方向 </summary>
+        [Description("D门出方向")]
+        Dout = 9,
+        /// <summary> 加钞间门3 </summary>
+        [Description("加钞间门3")]
+        SmartLocker = 10,
+        /// <summary> A卷帘门 </summary>
+        [Description("A卷帘门")]
+        JLMLockerA = 11,
+        /// <summary> B卷帘门 </summary>
+        [Description("B卷帘门")]
+        JLMLockerB = 12,
+        /// <summary> C卷帘门 </summary>
+        [Description("C卷帘门")]
+        JLMLockerC = 13,
+        /// <summary> D卷帘门 </summary>
+        [Description("D卷帘门")]
+        JLMLockerD = 14,
+        /// <summary> 加钞间门2 </summary>
+        [Description("加钞间门2")]
+        SmartIC = 15
+    }
+
+    /// <summary> 防尾随系统选择 </summary>
+    public enum TailgateSystem
+    {
+        /// <summary> 禁用 </summary>
+        [Description("禁用")]
+        Disable = 0,
+        /// <summary> 两联动防尾随系统 </summary>
+        [Description("两联动防尾随系统")]
+        TwoTailgate = 0x01,
+        /// <summary> 三联动防尾随系统 </summary>
+        [Description("三联动防尾随系统")]
+        ThreeTailgate = 0x02,
+        ///<summary> 四联动防尾随系统 </summary>
+        [Description("四联动防尾随系统")]
+        FourTailgate = 0x03
+    }
+
+    /// <summary> 操作类型 </summary>
+    public enum Operation
+    {
+        /// <summary> 开 </summary>
+        [Description("开")]
+        Open = 1,
+        /// <summary> 关 </summary>
+        [Description("关")]
+        Close = 2,
+        /// <summary> 自动控制 </summary>
+        [Description("自动控制")]
+        Auto = 3
+    }
+
+    /// <summary> 组合类型 </summary>
+    public enum GroupType
+    {
+        /// <summary> 固定组合 </summary>
+        [Description("固定组合")]
+        Group = 0x00,
+        /// <summary> N+1组合 </summary>
+        [Description("N+1组合")]
+        NCombo = 0x01,
+        /// <summary> 任意组合 </summary>
+        [Description("任意组合")]
+        NGroup = 0x02
+    }
+
+    /// <summary>
+    /// None is 0 and marks the absence of a pending request.
+    /// </summary>
+    public enum AccessRequestType
+    {
+        None = 0,
+        /// <summary> 回读 </summary>
+        ReadingBack = 1,
+        /// <summary> 远程发卡 </summary>
+        RemoteRecordCard = 2,
+        /// <summary> 下载时间组 </summary>
+        DownLoadTimeGroup = 3,
+        /// <summary> 下载数据</summary>
+        DownLoadData=4,
+        /// <summary> 数据复制 </summary>
+        CopyData=5
+    }
+
+    /// <summary>
+    /// Values line up with CabinDataType (1 to 4), one request kind per data kind.
+    /// </summary>
+    public enum CabinRequestType
+    {
+        // 上传语音文件
+        UploadVoice = 1,
+        // 上传新版语音文件
+        UploadNewVoice = 2,
+        // 上传新版固件
+        UpgradeFirmware = 3,
+        // 上传LED灯
+        SetingLed = 4
+    }
+
+    /// <summary>
+    /// Zero means no reader is attached.
+    /// </summary>
+    public enum AccessIOType
+    {
+        /// <summary> 无 </summary>
+        None = 0,
+        /// <summary> WG26 </summary>
+        WG = 1,
+        /// <summary> IC </summary>
+        IC = 2,
+        /// <summary> 嵌入式IC </summary>
+        EmbededIC = 3,
+        /// <summary> 嵌入式指纹 </summary>
+        EmbededFinger = 4,
+        /// <summary> 外部指纹 </summary>
+        Finger = 5,
+        /// <summary> 3合1 </summary>
+        ThreeInOne = 6
+    }
+}

@@ -1,0 +1,40 @@
+using System.ComponentModel;
+
+namespace TorriMex.ServiceOperation.Phone
+{
+    /// <summary>
+    /// Only one phone vendor value is defined, and it is zero.
+    /// </summary>
+    public enum PhoneType
+    {
+        /// <summary> 浩云 </summary>
+        [Description("浩云")]
+        HAOYUN = 0
+    }
+
+    /// <summary>
+    /// Values 0x00 to 0x05 form the call lifecycle shown to the user, separate from the native
+    /// IPPhonestate numbers.
+    /// </summary>
+    public enum PhoneState
+    {
+        /// <summary> 等待接听 </summary>
+        [Description("等待接听")]
+        RequestAnswer = 0x00,
+        /// <summary> 请求对讲 </summary>
+        [Description("请求对讲")]
+        RequestTalk = 0x01,
+        /// <summary> 通话中 </summary>
+        [Description("通话中")]
+        Talking=0x02,
+        /// <summary> 通话结束 </summary>
+        [Description("通话结束")]
+        End = 0x03,
+        /// <summary> 被他人接听 </summary>
+        [Description("被他人接听")]
+        AnsweredByotherOne = 0x04,
+        /// <summary> 呼叫失败 </summary>
+        [Description("呼叫失败")]
+        CallError=0x05
+    }
+}

@@ -1,0 +1,17 @@
+using System.ComponentModel;
+
+namespace TorriMex.ServiceOperation.Region
+{
+    public enum RegionCurrentStatus
+    {
+        /// <summary> 正常 </summary>
+        [Description("正常")]
+        None = 0,
+        /// <summary> 有重要事件 </summary>
+        [Description("有重要事件")]
+        HaveImportantEvent = 1,
+        /// <summary> 有紧急事件 </summary>
+        [Description("有紧急事件")]
+        HaveEmergencyEvent = 2
+    }
+}
