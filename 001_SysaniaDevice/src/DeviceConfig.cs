@@ -56,7 +56,8 @@ namespace Sysania.Device
                     }
                     else
                     {
-                        _device = new ZKFS200();
+                        // DeviceIndex follows the settings list: 0 三合一指纹, 1 普通指纹, 2 中控指纹.
+                        _device = _deviceIndex == 2 ? new ZKFS200() : fingerDevice;
                     }
                 }
                 return _device;

@@ -25,6 +25,8 @@ namespace DalsaVo
         EraseFailed = 5,
         [Description("通道断线")]
         TunnelOffLine = 6,
+        [Description("会控中心已处理")]
+        会控中心已处理 = 7,
         /// <summary>   
         /// 发生错误
         /// </summary> 
@@ -45,11 +47,22 @@ namespace DalsaVo
         /// </summary> 
         [Description("处理请求被中断")]
         Stop = 103,
+        [Description("会控中心处理失败")]
+        会控中心处理失败 = 104,
+        [Description("会控中心已退出")]
+        会控中心已退出 = 105,
+        /// <summary>
+        /// Acks from here up mean that no final answer has arrived yet.
+        /// </summary>
+        [Description("正在执行")]
+        IsTrue = 200,
         /// <summary>
         /// 正在处理请求
         /// </summary>
         [Description("正在处理请求...")]
         Executing = 250,
+        [Description("正在生成IC...")]
+        GenerateIc = 252,
         /// <summary>   
         /// 正在等待应答
         /// </summary> 
@@ -65,5 +78,10 @@ namespace DalsaVo
         /// </summary>
         [Description("正在等待服务器响应...")]
         NotExecute = 255,
+        /// <summary>
+        /// A queued request (ack 255) that waits for its answer.
+        /// </summary>
+        [Description("正在等待服务器响应...")]
+        Process = NotExecute,
     }
 }

@@ -6,6 +6,8 @@ namespace TorriMex.Basic
     public enum AlarmType
     {
         Alarm,      //持续报警
-        PlayVoice   //播放语音
+        PlayVoice,   //播放语音
+        AudioAlarm = Alarm,
+        EventAlarm = PlayVoice
     }
 }

@@ -12,7 +12,7 @@ namespace TorriMex.Basic
     /// </summary>
     public class NetWorkPlus
     {
-        public bool bConnected { get; private set; }
+        public bool bConnected { get; set; }
         public static readonly NetWorkPlus Instance = new NetWorkPlus();
 
         public TcpClient sockClient { get; private set; }

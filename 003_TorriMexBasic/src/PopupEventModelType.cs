@@ -1,14 +1,3 @@
-using TorriMex.Basic.CArea;
-using TorriMex.Basic.Common.Dev;
-using TorriMex.Basic.Common.Store;
-using TorriMex.Basic.CoreModule;
-using TorriMex.Basic.FangTai;
-using TorriMex.Basic.INI;
-using TorriMex.Basic.PlatCommonTTS;
-using TorriMex.Basic.SystemConfig;
-using TorriMex.Basic.Unit;
-using TorriMex.TcpProtocalDispatch;
-using TorriMex.Utilities;
 using System.Collections.Concurrent;
 using System.ComponentModel;
 
@@ -25,11 +14,17 @@ namespace TorriMex.Basic
         [Description("普通消息")]
         ordinary = 0,
 
+        [Description("普通消息")]
+        NormalInfo = ordinary,
+
         /// <summary>
         /// 中心验证消息处理
         /// </summary>
         [Description("中心验证消息处理")]
         centerForValidation = 1,
+
+        [Description("中心验证消息处理")]
+        CenterConfirmation_OpenDoor = centerForValidation,
 
         /// <summary>
         /// 设备状态同步
@@ -54,6 +49,12 @@ namespace TorriMex.Basic
         /// </summary>
         [Description("权限下发当前进度")]
         PriSendCurrentProgress = 4,
+
+        [Description("行长报警")]
+        DirectorAlarm = 5,
+
+        [Description("行长请求维修")]
+        DirectorRequestFix = 6,
 
         /// <summary>
         /// 失败异常消息

@@ -260,7 +260,10 @@ namespace TorriMex.Basic
             // The loop runs once, since times starts at 1.
             while (times-- > 0)
             {
-                rt = sendMsg(data);
+                // One request in flight at a time: replies are matched to the queue head by type
+                // and order, and all waiters share one wait handle.
+                lock (lockID)
+                    rt = sendMsg(data);
                 if (rt)
                     break;
             }

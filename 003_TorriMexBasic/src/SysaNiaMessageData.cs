@@ -247,7 +247,19 @@ namespace TorriMex.Basic
                     parseSysaniaServerMsg();
                     break;
                 case SysaniaMessageType.ProgressbarMsg:
+                case SysaniaMessageType.ReturnDeviceVersion:
+                case SysaniaMessageType.SandPlatformCmdWindows:
+                case SysaniaMessageType.Device3GPopEvent:
+                case SysaniaMessageType.pushMessage:
+                case SysaniaMessageType.SysaNiaSelfDefineData:
                     parserProgressbarMsg();
+                    break;
+                case SysaniaMessageType.CollectEventTotalCount:
+                case SysaniaMessageType.CollectEventInfo:
+                    this.parseEventListData();
+                    break;
+                case SysaniaMessageType.refreshAccessDoor:
+                    this.parseBoolResult();
                     break;
                 default:
                     Logger.Error("收到无效数据:" + this.srcData);

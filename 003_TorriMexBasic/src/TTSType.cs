@@ -1,14 +1,3 @@
-using TorriMex.Basic.CArea;
-using TorriMex.Basic.Common.Dev;
-using TorriMex.Basic.Common.Store;
-using TorriMex.Basic.CoreModule;
-using TorriMex.Basic.FangTai;
-using TorriMex.Basic.INI;
-using TorriMex.Basic.PlatCommonTTS;
-using TorriMex.Basic.SystemConfig;
-using TorriMex.Basic.Unit;
-using TorriMex.TcpProtocalDispatch;
-using TorriMex.Utilities;
 using System.Collections.Concurrent;
 
 namespace TorriMex.Basic
@@ -28,5 +17,10 @@ namespace TorriMex.Basic
         /// 新的改进方式
         /// </summary>
         NEW_VERSION = 1,
+
+        /// <summary>
+        /// System.Speech
+        /// </summary>
+        Baidu = NEW_VERSION,
     }
 }

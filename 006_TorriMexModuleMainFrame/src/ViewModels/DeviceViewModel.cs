@@ -4,7 +4,7 @@ using TorriMex.Module.MainFrame.AddDevice;
 using TorriMex.Module.MainFrame.Common;
 using TorriMex.Module.MainFrame.DevScope;
 using TorriMex.ServiceOperation.Device;
-using Microsoft.Practices.Composite.Presentation.Events;
+using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;

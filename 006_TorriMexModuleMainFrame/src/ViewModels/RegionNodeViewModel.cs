@@ -2,7 +2,7 @@ using TorriMex.Basic;
 using TorriMex.Common.Menu;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Region;
-using Microsoft.Practices.Composite.Presentation.Events;
+using Microsoft.Practices.Prism.Events;
 using System;
 using TorriMex.Module.MainFrame.Events;
 using System.Windows;

@@ -1,0 +1,9 @@
+namespace DalsaVo.Log
+{
+    /// <summary>
+    /// A logger made by ILogFactory.
+    /// </summary>
+    public interface ILogger
+    {
+    }
+}

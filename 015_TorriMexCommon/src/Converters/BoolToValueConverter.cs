@@ -1,0 +1,25 @@
+using System;
+using System.Globalization;
+using System.Windows.Data;
+
+namespace TorriMex.Common.Converters
+{
+    /// <summary>
+    /// Maps a bool to TrueValue or FalseValue.
+    /// </summary>
+    public class BoolToValueConverter<T> : IValueConverter
+    {
+        public T TrueValue { get; set; }
+        public T FalseValue { get; set; }
+
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return value is bool && (bool)value ? TrueValue : FalseValue;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return Equals(value, TrueValue);
+        }
+    }
+}

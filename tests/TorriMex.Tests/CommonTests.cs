@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
+using DalsaVo.Network;
+using Microsoft.Practices.Prism.Events;
+using TorriMex.Basic;
+using TorriMex.Common;
+using TorriMex.Common.Events.NetWorkData;
+using Unity;
+using Xunit;
+
+namespace TorriMex.Tests
+{
+    /// <summary>
+    /// Points the client's link at a peer of its own for one test, then back at the server stand-in.
+    /// </summary>
+    [Collection("Server")]
+    public class NetWorkDataTests
+    {
+        [Fact]
+        public async Task ReceivedMessagesArePublishedAndWakeTheWaitingQuery()
+        {
+            var container = new UnityContainer();
+            container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            UnityContainerBase.InitContainer(container);
+            var published = new List<SysaNiaMessageData>();
+            container.Resolve<IEventAggregator>().GetEvent<GetNetWorkData>().Subscribe(m => { lock (published) published.Add(m); });
+            var peer = new TcpListener(IPAddress.Loopback, 0);
+            peer.Start();
+            var serverPort = EnvironmentInfo.serverPort;
+            EnvironmentInfo.serverPort = ((IPEndPoint)peer.LocalEndpoint).Port.ToString();
+            NetWorkPlus.Instance.bConnected = false;
+            try
+            {
+                Assert.True(new NetWorkData().initNetWork());
+                using (var client = peer.AcceptTcpClient())
+                using (var stream = new NetworkStreamPlus(client.GetStream(), "YOUR_STREAM_KEY"))
+                {
+                    var query = Task.Run(() => SQLManagement.SendWithReceipt("select unm from usr"));
+                    string command;
+                    stream.Read(out command, 65001);
+                    Assert.Contains("<Sql>select unm from usr</Sql>", command);
+                    // A reply whose RequestID is not a number throws in SysaNiaMessageData; the loop goes on.
+                    stream.Write("<Message><RequestType>非SQL请求</RequestType><RequestID>x</RequestID></Message>", 65001);
+                    stream.Write("<Message><RequestType>请求查询</RequestType><RequestID>0</RequestID><Record><UNM>admin</UNM></Record></Message>", 65001);
+                    Assert.Equal("admin", (await query).Rows[0]["UNM"]);
+                    Assert.True(SpinWait.SpinUntil(() => { lock (published) return published.Count > 0; }, 5000));
+                    Assert.Equal(SysaniaMessageType.SQLWithReceipt, Assert.Single(published).type);
+                }
+                Assert.True(SpinWait.SpinUntil(() => !NetWorkPlus.Instance.bConnected, 5000));
+            }
+            finally
+            {
+                peer.Stop();
+                EnvironmentInfo.serverPort = serverPort;
+                NetWorkPlus.Instance.bConnected = false;
+                new NetWorkData().initNetWork();
+            }
+        }
+    }
+
+    public class ViewModelBaseTests
+    {
+        class Probe : ViewModelBase
+        {
+            public string Name = "";
+            public string Phone = "";
+
+            public Probe()
+            {
+                checkList.Add("Name", () => Name == "" ? "请输入姓名" : "");
+                checkList.Add("Phone", () => Phone == "" ? "请输入电话" : "");
+            }
+        }
+
+        public ViewModelBaseTests()
+        {
+            var container = new UnityContainer();
+            container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            ViewModelBase.InitContainer(container);
+        }
+
+        [Fact]
+        public void ErrorIsTheFirstFailingCheckAndTheIndexerRunsOnlyItsOwn()
+        {
+            var vm = new Probe();
+            Assert.Equal("请输入姓名", vm.Error);
+            Assert.Equal("请输入电话", vm["Phone"]);
+            Assert.Null(vm["Other"]);
+            vm.Name = "张三";
+            Assert.Equal("请输入电话", vm.Error);
+            vm.Phone = "110";
+            Assert.Equal("", vm.Error);
+        }
+    }
+}

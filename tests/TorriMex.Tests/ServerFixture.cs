@@ -1,0 +1,60 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Microsoft.Practices.Prism.Events;
+using TorriMex.Basic;
+using TorriMex.Common;
+using Unity;
+using Xunit;
+
+namespace TorriMex.Tests
+{
+    /// <summary>
+    /// A fresh database made by db/setup.sh, the server stand-in on a free loopback port, and the
+    /// client pointed at it (torrimexconfig.xml) and linked as at login. Use [Collection("Server")].
+    /// </summary>
+    public class ServerFixture
+    {
+        /// <summary>Where the stand-in appends the device (non-SQL) commands it receives.</summary>
+        public string CommandFile { get; } = Path.GetTempFileName();
+
+        public ServerFixture()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var connection = CreateDatabase();
+            new Thread(() => TorriMexServer.Program.Serve(listener, connection, CommandFile)) { IsBackground = true }.Start();
+
+            EnvironmentInfo.ServerIp = "127.0.0.1";
+            EnvironmentInfo.serverPort = ((IPEndPoint)listener.LocalEndpoint).Port.ToString();
+            var container = new UnityContainer();
+            container.RegisterSingleton<IEventAggregator, EventAggregator>();
+            UnityContainerBase.InitContainer(container);
+            Assert.True(new NetWorkData().initNetWork());
+        }
+
+        static string CreateDatabase()
+        {
+            var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
+            while (!File.Exists(Path.Combine(root.FullName, "db", "setup.sh")))
+                root = root.Parent;
+            var start = new ProcessStartInfo("bash", "\"" + Path.Combine(root.FullName, "db", "setup.sh") + "\" /tmp/torrimex-tests.fdb")
+            { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var setup = Process.Start(start))
+            {
+                var connection = setup.StandardOutput.ReadToEnd().Trim();
+                setup.WaitForExit();
+                Assert.Equal(0, setup.ExitCode);
+                return connection;
+            }
+        }
+    }
+
+    [CollectionDefinition("Server")]
+    public class ServerCollection : ICollectionFixture<ServerFixture>
+    {
+    }
+}
