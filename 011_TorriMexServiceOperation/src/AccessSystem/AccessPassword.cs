@@ -1,6 +1,5 @@
 using DalsaVo;
 using TorriMex.ServiceOperation.Device;
-using TorriMex.ServiceOperation.Personnel;
 using System.Data;
 
 namespace TorriMex.ServiceOperation.AccessSystem

@@ -329,7 +329,7 @@ namespace TorriMex.ServiceOperation.AccessSystem
                     return null;
             }
             else
-                return TorriMex.ServiceOperation.Camera.CameraManagement.Instance.getCameraListByTunnel(getCurrentNewAccessTunnel);
+                return TorriMex.ServiceOperation.Camera.CameraManagement.Instance.getCameraListByDevice(device).FindAll(c => c.DeviceTunnel == tunnel);
         }
     }
 }

@@ -138,10 +138,20 @@ namespace TorriMex.ServiceOperation.AccessSystem
     {
         [Description("ID卡")]
         IDCard = 0,
+        [Description("ID卡")]
+        Card = IDCard,
+        [Description("ID卡")]
+        CARD_ID = IDCard,
         [Description("指纹")]
         FingerID = 1,
+        [Description("指纹")]
+        Finger = FingerID,
+        [Description("指纹")]
+        FINGER_ID = FingerID,
         [Description("IC卡")]
-        ICCard = 2
+        ICCard = 2,
+        [Description("IC卡")]
+        IC_CARD_ID = ICCard
     }
 
 }

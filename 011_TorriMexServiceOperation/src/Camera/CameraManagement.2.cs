@@ -2,7 +2,6 @@ using System;
 using TorriMex.Basic;
 using DalsaVo;
 using System.Drawing.Imaging;
-using NVSSDK.Alarm;
 
 namespace TorriMex.ServiceOperation.Camera
 {

@@ -1,12 +1,9 @@
 using System;
-using NVSSDK.Basic;
 using DalsaVo;
 using System.Data;
 using System.Threading;
 using DalsaVo.Text;
-using NVSSDK.Video;
 using System.Drawing.Imaging;
-using NVSSDK.Alarm;
 using TorriMex.Basic;
 
 namespace TorriMex.ServiceOperation.Camera

@@ -3,7 +3,6 @@ using DalsaVo.Log;
 using DalsaVo.Serializ;
 using TorriMex.Basic;
 using TorriMex.ServiceOperation.AccessSystem;
-using TorriMex.ServiceOperation.Api;
 using TorriMex.ServiceOperation.Device;
 using System;
 using System.Data;

@@ -14,12 +14,26 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 参数设置命令 </summary>
         [Description("参数设置命令")]
         ParameterCmd = 0x00,
+        [Description("参数设置命令")]
+        CaSet = ParameterCmd,
         /// <summary> 输出控制命令 </summary>
         [Description("输出控制命令")]
         OutputCmd = 0x01,
         /// <summary> 远程控制命令 </summary>
         [Description("远程控制命令")]
         RemoteCmd = 0x02,
+        [Description("远程控制命令")]
+        Basic = RemoteCmd,
+        [Description("远程控制命令")]
+        SetDeviceParam = RemoteCmd,
+        [Description("远程控制命令")]
+        Remote_Control = RemoteCmd,
+        [Description("远程控制命令")]
+        executeLock = RemoteCmd,
+        [Description("远程控制命令")]
+        LocalHostSpecial = RemoteCmd,
+        [Description("远程控制命令")]
+        CACtrl2 = RemoteCmd,
         /// <summary> 输出口控制命令 </summary>
         [Description("输出口控制命令")]
         AccessOutputCmd = 0x08
@@ -87,6 +101,7 @@ namespace TorriMex.ServiceOperation.Cmd
         /// None has no Description attribute, so description lookups find nothing for it.
         /// </summary>
         None = -1,
+        none = None,
         /// <summary> 远程开锁 </summary>
         [Description("远程开锁")]
         Unlock = 0x00,
@@ -105,6 +120,8 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 远程持续开锁 </summary>
         [Description("远程持续开锁")]
         KeepOpen = 0x05,
+        [Description("远程持续开锁")]
+        DoorKeepOpen = KeepOpen,
         /// <summary> 退出远程持续开锁 </summary>
         [Description("退出远程持续开锁")]
         ExitKeepOpen = 0x06,
@@ -135,6 +152,8 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 防尾随远程开A锁</summary>
         [Description("防尾随远程开A锁")]
         OpenDoorA = 0x30,
+        [Description("防尾随远程开A锁")]
+        DoorAOpen = OpenDoorA,
         /// <summary> 防尾随远程开B锁 </summary>
         [Description("防尾随远程开B锁")]
         OpenDoorB = 0x31,
@@ -199,12 +218,18 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 远程开锁 </summary>
         [Description("远程开锁")]
         MilaNixUnlock = 0xf0,
+        [Description("远程开锁")]
+        遥控开锁 = MilaNixUnlock,
         /// <summary> 远程锁闭 </summary>
         [Description("远程锁闭")]
         MilaNixClose = 0xf1,
+        [Description("远程锁闭")]
+        遥控关锁 = MilaNixClose,
         /// <summary> 远程复位 </summary>
         [Description("远程复位")]
         MilaNixReset = 0xf2,
+        [Description("远程复位")]
+        重置控制器 = MilaNixReset,
         /// <summary> 同步时间 </summary>
         [Description("同步时间")]
         MilaNixSyncTime = 0xf3,
@@ -214,6 +239,8 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 获取事件 </summary>
         [Description("获取事件")]
         MilaNixGetEventList = 0xf5,
+        [Description("获取事件")]
+        收取事件 = MilaNixGetEventList,
 
         /// <summary> 新门禁远程开锁指令 </summary>
         [Description("新门禁远程开锁指令")]

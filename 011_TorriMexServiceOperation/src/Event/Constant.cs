@@ -25,12 +25,18 @@ namespace TorriMex.ServiceOperation.Event
         /// <summary> 一般事件 </summary>
         [Description("一般事件")]
         GeneralEvent = 2,
+        [Description("一般事件")]
+        Warning = GeneralEvent,
         /// <summary> 重要事件 </summary>
         [Description("重要事件")]
         ImportantEvent = 1,
+        [Description("重要事件")]
+        Important = ImportantEvent,
         /// <summary> 紧急事件 </summary>
         [Description("紧急事件")]
         EmergencyEvent = 0,
+        [Description("紧急事件")]
+        Emergency = EmergencyEvent,
         /// <summary> 所有事件 </summary>
         [Description("所有事件")]
         All = -1

@@ -30,9 +30,13 @@ namespace TorriMex.ServiceOperation.Phone
         /// <summary> 通话结束 </summary>
         [Description("通话结束")]
         End = 0x03,
+        [Description("通话结束")]
+        Hungup = End,
         /// <summary> 被他人接听 </summary>
         [Description("被他人接听")]
         AnsweredByotherOne = 0x04,
+        [Description("被他人接听")]
+        OtherHungup = AnsweredByotherOne,
         /// <summary> 呼叫失败 </summary>
         [Description("呼叫失败")]
         CallError=0x05

@@ -1,6 +1,5 @@
 using System.Data;
 using DalsaVo;
-using DalsaVo.Threading;
 using TorriMex.Basic;
 using TorriMex.ServiceOperation.SysaniaEvents;
 using TorriMex.ServiceOperation.Phone.Haoyun;

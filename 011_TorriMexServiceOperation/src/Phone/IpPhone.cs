@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using DalsaVo;
+using DalsaVo.Text;
 using TorriMex.Basic;
 using TorriMex.ServiceOperation.Camera;
 using TorriMex.ServiceOperation.Device;

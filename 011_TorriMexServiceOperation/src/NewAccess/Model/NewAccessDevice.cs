@@ -6,9 +6,6 @@ using TorriMex.ServiceOperation.NewAccess.Query;
 using TorriMex.ServiceOperation.NewAccess.Service;
 using System;
 using System.Collections.Generic;
-using Sysania.Device.Model;
-using Sysania.Device.Interface;
-using Sysania.Device.Utils.InputStreamOperation;
 
 namespace TorriMex.ServiceOperation.NewAccess.Model
 {

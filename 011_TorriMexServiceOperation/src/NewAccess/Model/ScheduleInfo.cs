@@ -1,8 +1,5 @@
-using Sysania.Logic.P3000;
 using DalsaVo;
 using TorriMex.Basic;
-using TorriMex.Interface;
-using TorriMex.ServiceOperation.Validate;
 using System;
 using System.Collections.Generic;
 using System.Data;
