@@ -1,7 +1,7 @@
 using TorriMex.Common.Dialog;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Windows;
 
 namespace TorriMex.Module.Charts

@@ -150,11 +150,11 @@ namespace TorriMex.Module.Charts.ViewModels
             // total into _totalUsing by ref.
             if (showCount)
             {
-                controllerList = TorriMex.ServiceOperation.Statistics.StatisticsManagement.Instance.getUsingFrequencyList(count, ref _totalUsing, 5);
+                controllerList = TorriMex.ServiceOperation.Statistics.StatisticsManagement.Instance.getUsingFrequencyList(count, out _totalUsing, 5);
             }
             else
             {
-                controllerList = TorriMex.ServiceOperation.Statistics.StatisticsManagement.Instance.getUsingTimebucketList(count, ref _totalUsing, 5);
+                controllerList = TorriMex.ServiceOperation.Statistics.StatisticsManagement.Instance.getUsingTimebucketList(count, out _totalUsing, 5);
             }
 
             // Raised from the worker thread because the by-ref write bypasses the TotalUsing
