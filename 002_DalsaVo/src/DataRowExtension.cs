@@ -8,9 +8,12 @@ namespace DalsaVo
     /// </summary>
     public static class DataRowExtension
     {
+        /// <summary>
+        /// A column the query did not select reads as empty (device rows come from several column lists).
+        /// </summary>
         public static string stringValue(this DataRow row, string column)
         {
-            return row[column].ToString();
+            return row.Table.Columns.Contains(column) ? row[column].ToString() : string.Empty;
         }
 
         public static int intValue(this DataRow row, string column)

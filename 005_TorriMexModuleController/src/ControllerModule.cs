@@ -2,7 +2,7 @@ using TorriMex.Common.Dialog;
 using TorriMex.Module.Controller.Views;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace TorriMex.Module.Controller
 {
@@ -39,8 +39,6 @@ namespace TorriMex.Module.Controller
             this.UnityContainer.RegisterType<IWindow, CabinFilesView>(WindowNames.CabinFileList);
 
             this.UnityContainer.RegisterType<IWindow, AddMilaNixCabinDevice>(WindowNames.AddMilaNixCabin);
-            // This registers under the same key as RemoteControl. The later registration replaces
-            // this one, so resolving that name returns AccessDeviceRemoteControl, not this view.
             this.UnityContainer.RegisterType<IWindow, MilaNixCabinControl>(WindowNames.MilaNixCabinControl);
             this.UnityContainer.RegisterType<IWindow, MilaNixCabinStatus>(WindowNames.MilaNixCabinStatus);
             this.UnityContainer.RegisterType<IWindow, MilaNixEventListView>(WindowNames.MilaNixCabinEventList);
@@ -51,9 +49,6 @@ namespace TorriMex.Module.Controller
             this.UnityContainer.RegisterType<IWindow, ShowCameraList>(WindowNames.ShowCameraList);
 
             this.UnityContainer.RegisterType<IWindow, AccessDeviceRemoteOpenDoor>(WindowNames.RemoteOpenDoor);
-            // This runs after the MilaNixCabinControl registration and overwrites it for the
-            // shared title. Moving this line above that one would reverse which window the name
-            // resolves to.
             this.UnityContainer.RegisterType<IWindow, AccessDeviceRemoteControl>(WindowNames.RemoteControl);
             this.UnityContainer.RegisterType<IWindow, JLMLockerControl>(WindowNames.JLMLockerControl);
             this.UnityContainer.RegisterType<IWindow, ICSmartLockerControl>(WindowNames.ICSmartLockerControl);
@@ -62,21 +57,22 @@ namespace TorriMex.Module.Controller
             this.UnityContainer.RegisterType<IWindow, CameraView>(WindowNames.CameraManagement);
 
             this.UnityContainer.RegisterType<IWindow, AddController>(WindowNames.AddController);
+            this.UnityContainer.RegisterType<IWindow, AddHYCabinDevice>(WindowNames.AddHYCabin);
             this.UnityContainer.RegisterType<IWindow, HYCabinRemoteControl>(WindowNames.HYCabinSystemControl);
 
             this.UnityContainer.RegisterType<IWindow, AddPhone>(WindowNames.AddPhone);
             this.UnityContainer.RegisterType<IWindow, AccessSepcial>(WindowNames.AccessSepcial);
 
             // The type is namespace-qualified so the container binds this exact view class.
-            this.UnityContainer.RegisterType<IWindow, YK.YKCabinRemoteControl>(WindowNames.YKCabinSystemControl);
+            this.UnityContainer.RegisterType<IWindow, Views.YK.YKCabinRemoteControl>(WindowNames.YKCabinSystemControl);
 
-            this.UnityContainer.RegisterType<IWindow, AccessDevice.AccessValid>(WindowNames.AccessValid);
+            this.UnityContainer.RegisterType<IWindow, Views.AccessDevice.AccessValid>(WindowNames.AccessValid);
 
             // These views share class names with AccessDeviceRemoteOpenDoor and
             // AccessDeviceRemoteControl, so they are reached through their namespace and
             // registered under separate "new version" titles.
-            this.UnityContainer.RegisterType<IWindow, NewAccess.RemoteOpenDoor>(WindowNames.NewRemoteOpenDoor);
-            this.UnityContainer.RegisterType<IWindow, NewAccess.RemoteControl>(WindowNames.NewRemoteControl);
+            this.UnityContainer.RegisterType<IWindow, Views.NewAccess.RemoteOpenDoor>(WindowNames.NewRemoteOpenDoor);
+            this.UnityContainer.RegisterType<IWindow, Views.NewAccess.RemoteControl>(WindowNames.NewRemoteControl);
         }
     }
 
@@ -119,11 +115,8 @@ namespace TorriMex.Module.Controller
 
         public static readonly string AddMilaNixCabin = "新增星晨控制器";
         public static readonly string AddController = "新增控制器";
-        /// <summary>
-        /// This value is the same string as RemoteControl. Unity keys named registrations by type
-        /// and name, so both entries map to one IWindow key.
-        /// </summary>
-        public static readonly string MilaNixCabinControl = "远程控制";
+        public static readonly string AddHYCabin = "新增浩云控制器";
+        public static readonly string MilaNixCabinControl = "星辰远程控制";
         public static readonly string MilaNixCabinStatus = "当前状态";
         public static readonly string MilaNixCabinEventList = "获取事件";
         public static readonly string ShowCamera = "实时监控";

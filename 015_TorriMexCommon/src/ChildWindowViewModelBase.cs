@@ -6,7 +6,8 @@ namespace TorriMex.Common
 {
     /// <summary>
     /// View model of a child window: the IWindow registered under the window name is resolved when
-    /// the view model is built and gets the view model as its DataContext.
+    /// the view model is built and gets the view model as its DataContext when it is shown, after
+    /// the subclass constructor has filled what the view binds.
     /// </summary>
     public class ChildWindowViewModelBase : ViewModelBase
     {

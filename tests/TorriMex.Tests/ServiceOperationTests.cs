@@ -1,7 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using DalsaVo;
+using TorriMex.Basic;
+using TorriMex.ServiceOperation.Cmd;
+using TorriMex.ServiceOperation.Device;
+using TorriMex.ServiceOperation.Event;
+using TorriMex.ServiceOperation.Region;
+using TorriMex.ServiceOperation.User;
+using TorriMex.ServiceOperation.AccessSystem;
+using CmdType = TorriMex.ServiceOperation.Cmd.CmdType;
 using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Local;
 using TorriMex.ServiceOperation.NewAccess.Model;
@@ -84,6 +94,133 @@ namespace TorriMex.Tests
             File.WriteAllBytes(file, data);
             Assert.False(LocalDataManagement.Instance.loadFileData(file));
             File.Delete(file);
+        }
+    }
+
+    /// <summary>
+    /// The 011 service layer as the screens call it, against the server stand-in and its database.
+    /// </summary>
+    [Collection("Server")]
+    public class ServiceOperationServerTests
+    {
+        /// <summary>A YK cabin added with the add-controller screen's checks and steps.</summary>
+        static YKCabinDevice addCabin(string name, string ip, string no)
+        {
+            var dev = new YKCabinDevice { deviceName = name, ipAddress = ip, deviceId = no };
+            Assert.False(dev.ContainThisControllerIP(ip));
+            Assert.False(dev.ContainThisController(long.Parse(no)));
+            Assert.True(dev.AddDevice());
+            var list = new List<CabinDevice>();
+            new DeviceManagement().getAllCabinDevice(list);
+            return Assert.IsType<YKCabinDevice>(list.Single(d => d.deviceName == name));
+        }
+
+        [Fact]
+        public void AddedControllerIsLoadedBackAndRefusedTheSecondTime()
+        {
+            var cabin = addCabin("服务舱一", "10.5.0.1", "512345");
+            Assert.Equal("10.5.0.1", cabin.ipAddress);
+            Assert.Equal(512345, Convert.ToInt64(cabin.deviceId, 16));
+            Assert.True(cabin.ContainThisControllerIP("10.5.0.1"));
+            Assert.True(cabin.ContainThisController(512345));
+        }
+
+        [Fact]
+        public void DeviceMovesIntoANewRegion()
+        {
+            var regions = new RegionManagement();
+            var region = regions.getNewRegion();
+            region.regionName = "服务区";
+            Assert.True(regions.insertNewRegion(region));
+            Assert.Equal(region.sid + 1, regions.getNewRegion().sid);
+
+            var cabin = addCabin("服务舱二", "10.5.0.2", "512346");
+            Assert.True(cabin.updateRegion(region));
+            var inRegion = new List<DeviceBasic>();
+            new DeviceManagement().getAllController(inRegion, region.sid);
+            Assert.Equal(cabin.sid, Assert.Single(inRegion).sid);
+            var all = new List<ControllerRegion>();
+            regions.getAllRegion(all);
+            Assert.Equal("服务区", all.Single(r => r.sid == region.sid).regionName);
+        }
+
+        [Fact]
+        public void DayTableEventsAreReadNewestFirstWithTheirDefinition()
+        {
+            long etm = CommonHandler.DateTimeTolong(new DateTime(2021, 3, 4, 8, 30, 15));
+            foreach (var sql in new[] {
+                "create table H20210304 (VI BIGINT, DI INTEGER, ETM BIGINT, ET INTEGER, ER INTEGER, SA INTEGER, SB INTEGER, SC INTEGER, SD INTEGER, SR INTEGER, EI INTEGER, EO INTEGER, EP INTEGER, EC BIGINT)",
+                "insert into ed(et,ek,ed,ee) values (4321,1,'服务测试','服务测试详情')",
+                "insert into H20210304 values (1,5,"+etm+",4321,2,0,0,0,0,0,0,0,0,77)",
+                "insert into H20210304 values (2,5,"+etm+",4321,3,0,0,0,0,0,0,0,0,null)",
+                "insert into H20210304 values (3,5,"+etm+",4322,1,0,0,0,0,0,0,0,0,null)" })
+                Assert.True(SQLManagement.SendWithNoReceipt(sql));
+
+            var events = new List<Event>();
+            new EventManagement().getAllEvent(events, "H20210304");
+            Assert.Equal(new long[] { 2, 1 }, events.Select(e => e.sid));
+            var first = events[1];
+            Assert.Equal(5, first.di);
+            Assert.Equal(new DateTime(2021, 3, 4, 8, 30, 15), first.eventTime);
+            Assert.Equal("服务测试", first.sysaniaEvent.eventName);
+            Assert.Equal(EventLevel.ImportantEvent, first.sysaniaEvent.eventLevel);
+            Assert.Equal(2, first.sysaniaEvent.er);
+            Assert.Equal(77, first.sysaniaEvent.cardID);
+        }
+
+        [Fact]
+        public void OperatorIsAddedFoundByIdAndDeleted()
+        {
+            var users = UserManagement.Instance;
+            Assert.Equal(0, users.addUser("operS1", "pw1", (int)UserPrivilege.工作人员));
+            var byName = users.getUserByUserName("operS1");
+            var byId = users.findUserById(byName.sid);
+            Assert.Equal("operS1", byId.username);
+            Assert.Equal(UserPrivilege.User, byId.level);
+            Assert.Equal(EncodeAndDecode.createMD5("pw1"), byId.password);
+            var list = new List<object>();
+            users.getAllUser(list);
+            Assert.Contains(list.Cast<UserInfo>(), u => u.username == "operS1");
+
+            Assert.True(byId.deleteUser());
+            Assert.Null(users.getUserByUserName("operS1"));
+            Assert.Null(users.findUserById(byName.sid));
+        }
+
+        [Fact]
+        public void RemoteCommandRowNamesTheCenterSenderOnlyOnce()
+        {
+            var cabin = addCabin("服务舱三", "10.5.0.3", "512347");
+            EnvironmentInfo.username = "admin";
+            EnvironmentInfo.sepcialRemoteUsername = "中心值班";
+            Assert.True(cabin.sendRemoteCommand(RemoteControlType.CloseCabinDoor));
+            Assert.True(new CmdInfo { device = cabin, cmdType = CmdType.CmdMode, parm1 = 1, parm2 = 2 }.excuteCmd());
+
+            var rows = SQLManagement.SendWithReceipt("select * from cht where di=" + cabin.sid + " order by ci").Rows;
+            var cmds = rows.Cast<System.Data.DataRow>().Select(r => { var c = new CmdInfo(); c.fillData(r); return c; }).ToList();
+            Assert.Equal(new[] { "中心值班", "admin" }, cmds.Select(c => c.sender));
+            Assert.All(cmds, c => Assert.Equal(CmdType.RemoteCmd, c.cmdType));
+            Assert.Equal((byte)RemoteControlType.Close, cmds[0].parm1);
+            Assert.Equal(2, cmds[1].parm2);
+        }
+
+        [Fact]
+        public void EmployeeListIsSearchedByEachFieldOfTheListScreen()
+        {
+            var person = new Employee { sid = 950, name = "检索人", employeeID = 9500, company = "检索公司", department = "检索部",
+                position = "检索岗", personID = "110101199001011234", cellphone = "13800000950", phone = "0108000950", address = "检索路9号" };
+            Assert.True(new EmployeeManagement().addNewEmployee(person));
+            foreach (var condition in new[] { "cp like '检索公%'", "dpt like '检索部%'", "wrk like '检索岗%'", "idt like '1101011990%'",
+                "cpn like '1380000095%'", "phn like '0108000950%'", "adr like '检索路%'", "num like '9500%'" })
+            {
+                var list = new List<object>();
+                new EmployeeManagement().getAllEmployee(list, "where " + condition);
+                Assert.Equal(950, Assert.IsType<Employee>(Assert.Single(list)).sid);
+            }
+            var stored = new EmployeeManagement().getEmployeeByEmployeeId(9500);
+            Assert.Equal("检索岗", stored.position);
+            Assert.Equal("13800000950", stored.cellphone);
+            Assert.True(stored.delete());
         }
     }
 }

@@ -714,10 +714,10 @@ namespace TorriMex.Module.Controller.ViewModels
                 byte.TryParse(miStr, out mi);
                 if (mi > 0 && mi < 6)
                 doShowDialog<DownloadFingerViewModel>(
-                    new Microsoft.Practices.Unity.ParameterOverride[] 
+                    new Unity.Resolution.ParameterOverride[] 
                     { 
-                        new Microsoft.Practices.Unity.ParameterOverride("device",CurrentDevice),
-                        new Microsoft.Practices.Unity.ParameterOverride("mi",mi),
+                        new Unity.Resolution.ParameterOverride("device",CurrentDevice),
+                        new Unity.Resolution.ParameterOverride("mi",mi),
                     });
 
                 

@@ -7,7 +7,7 @@ using TorriMex.ServiceOperation.Camera;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 
 namespace TorriMex.Module.Controller.ViewModels
 {

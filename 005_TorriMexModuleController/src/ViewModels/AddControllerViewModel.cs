@@ -82,7 +82,7 @@ namespace TorriMex.Module.Controller.ViewModels
                 _deviceType = value;
                 // Writes the choice straight into the shared device so later saves see the chosen
                 // type.
-                currentDevice.deviceType = _deviceType;
+                currentDevice.deviceType = (DeviceType)_deviceType;
                 // Only HYDT needs the verification code switch turned on.
                 if (value == DeviceTypeShow.HYDT)
                 {
@@ -201,8 +201,8 @@ namespace TorriMex.Module.Controller.ViewModels
             // The list holds only HYCabinet and YKCabinet, even though Brand also handles
             // NewAccess.
             _Brandlist = new List<EnumerationMember>();
-            _Brandlist.Add(new EnumerationMember() { Value = DeviceType.HYCabinet, Description = EnumToString.GetName(DeviceType.HYCabinet) });
-            _Brandlist.Add(new EnumerationMember() { Value = DeviceType.YKCabinet, Description = EnumToString.GetName(DeviceType.YKCabinet) });
+            _Brandlist.Add(new EnumerationMember() { Value = DeviceTypeShow.HYDT, Description = EnumToString.GetName(DeviceType.HYCabinet) });
+            _Brandlist.Add(new EnumerationMember() { Value = DeviceTypeShow.YKCabin, Description = EnumToString.GetName(DeviceType.YKCabinet) });
             #endregion
             currentDevice = device;
             // Prefills a default IP on the device passed in, overwriting any IP it already had.

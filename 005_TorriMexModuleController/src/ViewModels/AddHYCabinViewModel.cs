@@ -1,11 +1,8 @@
 using DalsaVo;
 using DalsaVo.Text;
-using TorriMex.Common.Logic;
 using TorriMex.Module.Controller.ViewModels.HY;
 using TorriMex.Module.Message;
-using TorriMex.ServiceOperation.Controller;
 using TorriMex.ServiceOperation.Device;
-using TorriMex.ServiceOperation.UserManager;
 using System.Windows;
 using System;
 using Microsoft.Practices.Prism.Commands;
@@ -22,8 +19,8 @@ namespace TorriMex.Module.Controller.ViewModels
         private HYCabinDevice currentDevice;
 		public AddHYCabinViewModel(HYCabinDevice device):base(WindowNames.AddHYCabin)
 		{
-			_Brandlist.Add(new EnumerationMember(){ Value = DeviceType.HYCabinDevice, Description = EnumToString.GetName(DeviceType.HYCabinDevice)});
-			_Brandlist.Add(new EnumerationMember(){ Value = DeviceType.YKCabinDevice, Description = EnumToString.GetName(DeviceType.YKCabinDevice)});
+			_Brandlist.Add(new EnumerationMember(){ Value = DeviceTypeShow.HYCabinDevice, Description = EnumToString.GetName(DeviceType.HYCabinDevice)});
+			_Brandlist.Add(new EnumerationMember(){ Value = DeviceTypeShow.YKCabin, Description = EnumToString.GetName(DeviceType.YKCabinDevice)});
 			currentDevice = device;
             // Preset IP so the field is never empty when the dialog opens.
             currentDevice.ipAddress = "192.168.1.100";
@@ -69,7 +66,7 @@ namespace TorriMex.Module.Controller.ViewModels
                 _deviceType = value;
                 // Keeps the device's type in sync with the selection so later checks see the
                 // chosen brand.
-                this.currentDevice.deviceType = _deviceType;
+                this.currentDevice.deviceType = (DeviceType)_deviceType;
                 // Only the HY brand needs a verification code; CheckCode drives whether that input
                 // is shown.
                 if (value == DeviceTypeShow.HYCabinDevice)

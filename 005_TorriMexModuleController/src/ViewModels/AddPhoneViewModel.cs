@@ -1,19 +1,13 @@
 using Microsoft.Practices.Prism.Commands;
 using System;
 using System.Collections.Generic;
-using Microsoft.Practices.Unity;
 using TorriMex.ServiceOperation.Camera;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.Common;
-using TorriMex.Common.Services;
 using TorriMex.Common.Events.Application;
-using TorriMex.Common.Helpers;
-using Microsoft.Practices.Prism.MefExtensions;
 using TorriMex.ServiceOperation.NewAccess.Model;
-using TorriMex.ServiceOperation.TroubleShooting;
 using Microsoft.Practices.Prism.Events;
-using TorriMex.ServiceOperation.Basic;
 using TorriMex.Module.User.ViewModels;
 using TorriMex.Module.Message.ViewModels;
 using System.Windows;
@@ -107,7 +101,7 @@ namespace TorriMex.Module.Controller.ViewModels
         {
             get
             {
-                return WindowNames.AddCamera + "-" + currentDev.deviceName;
+                return WindowNames.AddPhone + "-" + currentDev.deviceName;
             }
         }
 
@@ -241,8 +235,8 @@ namespace TorriMex.Module.Controller.ViewModels
         }
 
         /// <summary>
-        /// Opens the live view dialog for the entry as it stands now, with auto set to false, even
-        /// when it has not been saved yet.
+        /// Opens the intercom window for the entry as it stands now, even when it has not been saved
+        /// yet.
         /// </summary>
         private void doTest()
         {
@@ -252,7 +246,7 @@ namespace TorriMex.Module.Controller.ViewModels
                 UserMessageBox.Error(str, "错误");
                 return;
             }
-            doShowDialog<ShowCameraViewModel>(new ParameterOverride("cb", _currentCamera),new ParameterOverride("auto",false));
+            EventAggregator.GetEvent<ShowPhone>().Publish(_currentCamera);
         }
     }
 }

@@ -16,7 +16,14 @@ namespace TorriMex.Module.Controller.ViewModels
         /// <summary>
         /// 按指定系统控制器
         /// </summary>
-        ByController
+        ByController,
+        Current = All,
+        Region = ByRegion,
+        AllSystemByRegion = ByRegion,
+        BurningAutomatic = ByRegion,
+        Controller = ByController,
+        AllSystemBySingle = ByController,
+        BurningOne = ByController
     }
 
 

@@ -1,12 +1,10 @@
 using DalsaVo;
 using TorriMex.Basic;
 using TorriMex.Common;
-using TorriMex.Common.Events;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Voice;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

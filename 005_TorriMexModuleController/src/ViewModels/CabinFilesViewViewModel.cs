@@ -2,7 +2,7 @@ using TorriMex.Common;
 using TorriMex.Common.CustomControl;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.Voice;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using System;
 using System.Windows.Controls;
 using System.Windows.Data;

@@ -2,7 +2,6 @@ using TorriMex.Common;
 using TorriMex.ServiceOperation.Cmd;
 using TorriMex.ServiceOperation.Device;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Mvvm;
 using Microsoft.Practices.Prism.Regions;
 using System.Collections.ObjectModel;
 using TorriMex.Module.Message;

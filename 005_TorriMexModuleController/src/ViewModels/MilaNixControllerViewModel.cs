@@ -2,8 +2,6 @@ using TorriMex.Basic;
 using TorriMex.Common;
 using TorriMex.Common.CustomControl;
 using TorriMex.Common.Events.NetWorkData;
-using TorriMex.Common.Events.View;
-using TorriMex.Common.Permission;
 using TorriMex.Module.Controller.ViewModels;
 using TorriMex.Module.Controller.Views;
 using TorriMex.Module.Message;
@@ -12,10 +10,8 @@ using TorriMex.ServiceOperation.Cmd;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Event;
 using TorriMex.ServiceOperation.Region;
-using TorriMex.ServiceOperation.UserRight;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -31,7 +27,7 @@ namespace TorriMex.Module.Controller.ViewModels
     public class AddMilaNixCabinViewModel : ChildWindowViewModelBase
     {
         private MilaNixCabinDevice currentDevice;
-        private string folder;
+        private string folder = AppDomain.CurrentDomain.BaseDirectory;
         private bool runCheckThread = false;
         private Thread checkThread = null;
         private bool AddSub;

@@ -1365,8 +1365,8 @@ namespace TorriMex.Module.Controller.ViewModels
                 if (mi > 0 && mi < 6)
                 {
                     doShowDialog<DownloadFingerViewModel>(
-                     new Microsoft.Practices.Unity.ParameterOverride("device", CurrentDevice)
-                    , new Microsoft.Practices.Unity.ParameterOverride("mi", mi)
+                     new Unity.Resolution.ParameterOverride("device", CurrentDevice)
+                    , new Unity.Resolution.ParameterOverride("mi", mi)
                     );
 
                 }

@@ -2,19 +2,14 @@ using Microsoft.Practices.Prism.Commands;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using TorriMex.ServiceOperation.Camera;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.Common;
-using TorriMex.Common.Services;
 using TorriMex.Common.Events.Application;
-using TorriMex.Common.Helpers;
-using Microsoft.Practices.Prism.MefExtensions;
 using TorriMex.ServiceOperation.NewAccess.Model;
-using TorriMex.ServiceOperation.TroubleShooting;
 using Microsoft.Practices.Prism.Events;
-using TorriMex.ServiceOperation.Basic;
 using TorriMex.Module.User.ViewModels;
 using TorriMex.Module.Message.ViewModels;
 using System.Windows;
@@ -23,6 +18,8 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using TorriMex.Common.CustomControl;
 using TorriMex.ServiceOperation.Phone;
+using TorriMex.ServiceOperation;
+using DalsaVo;
 namespace TorriMex.Module.Controller.ViewModels
 {
     /// <summary>

@@ -1,9 +1,7 @@
 using TorriMex.Common;
-using TorriMex.Common.Events.View;
 using TorriMex.Module.Controller.Events;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Region;
-using TorriMex.ServiceOperation.UserRight;
 using Microsoft.Practices.Prism.Commands;
 using System;
 using System.Collections.Generic;

@@ -5,9 +5,7 @@ using TorriMex.Module.User;
 using TorriMex.ServiceOperation.Cmd;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Event;
-using TorriMex.ServiceOperation.UserRight;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
 using System.Windows;
 
 namespace TorriMex.Module.Controller.ViewModels

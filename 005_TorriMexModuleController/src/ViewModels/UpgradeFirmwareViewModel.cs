@@ -1,11 +1,9 @@
 using DalsaVo;
 using TorriMex.Common;
-using TorriMex.Common.Events;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Voice;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
 using System.Collections.Generic;
 using System.Windows;
 

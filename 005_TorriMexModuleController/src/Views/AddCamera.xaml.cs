@@ -1,5 +1,6 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
+using System.Windows.Input;
 using System.Windows.Controls;
 
 namespace TorriMex.Module.Controller.Views
@@ -13,6 +14,11 @@ namespace TorriMex.Module.Controller.Views
         {
             // Builds the XAML tree; UserName, passwordTxt and btCancel stay null until this runs.
             InitializeComponent();
+        }
+
+        private void passwordTxt_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((ICommand)passwordTxt.Tag).Execute(passwordTxt.Password);
         }
     }
 }

@@ -1,5 +1,6 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
+using System.Windows.Input;
 
 namespace TorriMex.Module.Controller.Views
 {
@@ -16,5 +17,10 @@ namespace TorriMex.Module.Controller.Views
         }
 
         #endregion Constructors
+
+        private void passwordTxt_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((ICommand)passwordTxt.Tag).Execute(passwordTxt.Password);
+        }
     }
 }

@@ -1,7 +1,6 @@
 using TorriMex.Common;
 using TorriMex.Module.Message.Dialog;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
 using System.Windows;
 
 namespace TorriMex.Module.Message.ViewModels

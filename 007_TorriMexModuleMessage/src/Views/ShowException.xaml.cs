@@ -1,6 +1,5 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
-using System.Windows.Controls;
 
 namespace TorriMex.Module.Message.Views
 {

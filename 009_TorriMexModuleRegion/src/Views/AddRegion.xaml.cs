@@ -2,7 +2,6 @@ namespace TorriMex.Module.Region.Views
 {
     using TorriMex.Common.Dialog;
     using System.Windows;
-    using System.Windows.Controls;
 
     public partial class AddRegion : Window, IWindow
     {

@@ -49,7 +49,7 @@ namespace TorriMex.Module.User.ViewModels
             if (ApplicationKey != null)
             {
                 var obj = ApplicationKey.GetValue("isaland");
-                if(obj.ToString()=="0")
+                if(obj?.ToString()=="0")
                 {
                     _isnotSysania = true;
                 }
@@ -59,6 +59,7 @@ namespace TorriMex.Module.User.ViewModels
             string url = Path.Combine(ApplicationFilePath.logoPath, "logo.jpg");
             if (File.Exists(url))
             {
+                _logoUrl = url;
                 _isnotSysania = false;
                 _showLogo = true;
             }

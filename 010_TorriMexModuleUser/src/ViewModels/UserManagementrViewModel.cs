@@ -1,11 +1,9 @@
-using DalsaVo;
 using TorriMex.Basic;
 using TorriMex.Common.CustomControl;
-using TorriMex.Common.Events.Application;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.User;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using System;
 using Sysania.Device;
 using System.Windows.Data;

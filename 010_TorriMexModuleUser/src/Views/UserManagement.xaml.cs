@@ -4,7 +4,7 @@ using System.Windows;
 namespace TorriMex.Module.User.Views
 {
     /// <summary>
-    /// UserVerifyManagement.xaml 的交互逻辑
+    /// UserManagement.xaml 的交互逻辑
     /// </summary>
     public partial class UserManagement : Window, IWindow
     {

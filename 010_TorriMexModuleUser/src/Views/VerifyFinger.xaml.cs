@@ -1,5 +1,6 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
+using TorriMex.Module.User.ViewModels;
 
 namespace TorriMex.Module.User.Views
 {
@@ -11,6 +12,11 @@ namespace TorriMex.Module.User.Views
         public VerifyFinger()
         {
             InitializeComponent();
+        }
+
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            ((VerifyFingerViewMode)DataContext).InitCommand.Execute();
         }
 
         void IWindow.Show()

@@ -1,5 +1,7 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
+using TorriMex.Module.User.ViewModels;
+using System.Windows.Input;
 
 namespace TorriMex.Module.User.Views
 {
@@ -11,6 +13,17 @@ namespace TorriMex.Module.User.Views
         public VerifyPassword()
         {
             InitializeComponent();
+        }
+
+        private void passwordTxt_PasswordChanged(object sender, RoutedEventArgs e)
+        {
+            ((ICommand)passwordTxt.Tag).Execute(passwordTxt.Password);
+        }
+
+        private void passwordTxt_KeyUp(object sender, KeyEventArgs e)
+        {
+            ICommand keyUp = ((VerifyPasswordViewModel)DataContext).KeyUpCommand;
+            keyUp.Execute(e);
         }
 
         void IWindow.Show()

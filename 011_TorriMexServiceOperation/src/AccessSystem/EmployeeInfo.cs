@@ -208,6 +208,17 @@ namespace TorriMex.ServiceOperation.AccessSystem
             }
         }
 
+        /// <summary>
+        /// 给人员绑定该类型的标识，已有则替换。
+        /// </summary>
+        public bool bindID(IDType type, long id)
+        {
+            Dictionary<string, string> dic = wiParm();
+            dic.Add("IDTYPE", ((int)type).ToString());
+            dic.Add("ID", id.ToString());
+            return SQLManagement.SendWithNoReceipt("update or insert into ids(wi,idtype,id,loss) values(:WI,:IDTYPE,:ID,0) matching(wi,idtype)", dic);
+        }
+
         public void setCurrentInfo(bool bFingerGroup)
         {
             setCurrentInfo(bFingerGroup ? IDType.FingerID : IDType.IDCard);

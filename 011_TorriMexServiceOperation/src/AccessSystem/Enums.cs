@@ -39,10 +39,12 @@ namespace TorriMex.ServiceOperation.AccessSystem
     }
 
     /// <summary>
-    /// Numbering starts at 1, so a zero-initialised value matches no named member.
+    /// Operations are numbered from 1; a zero-initialised value is None.
     /// </summary>
     public enum SpecialOperationType
     {
+        [Description("无")]
+        None = 0,
         [Description("开门")]
         OpenDoor = 1,
         [Description("外部输出")]
@@ -88,6 +90,8 @@ namespace TorriMex.ServiceOperation.AccessSystem
         Disable = 0,
         [Description("组合验证")]
         Combo = 1,
+        [Description("组合验证")]
+        Cash = Combo,
         [Description("个人验证")]
         Single = 2    
     }
@@ -115,6 +119,8 @@ namespace TorriMex.ServiceOperation.AccessSystem
         FingerOnly = 1,
         [Description("仅卡号")]
         ICOnly = 2,
+        [Description("三合一")]
+        AND = Both,
         [Description("三合一")]
         Both = 10
     }

@@ -172,6 +172,28 @@ namespace TorriMex.ServiceOperation.AccessSystem
             dic.Add("IDTYPE", ((int)idtype).ToString());
             return SQLManagement.SendWithNoReceipt("delete from accesspri where di=:DI and id=:ID and idtype=:IDTYPE", dic);
         }
+
+        /// <summary>
+        /// 以该标识保存在controller上的权限，已有则覆盖。
+        /// </summary>
+        public bool save(IDInfo info)
+        {
+            di = controller.sid;
+            id = info.ID;
+            idtype = info.idtype;
+            Dictionary<string, string> dic = info.parms();
+            dic.Add("DI", di.ToString());
+            dic.Add("ED", expirationDate == DateTime.MinValue ? "0" : CommonHandler.DateTimeTolong(expirationDate).ToString());
+            dic.Add("TI", (timeGroup != null ? timeGroup.sid : 0).ToString());
+            dic.Add("VT", ((int)verifyType).ToString());
+            dic.Add("PW", password ?? "");
+            dic.Add("CT", ((int)comboType).ToString());
+            bool[] tunnels = { tunnel1, tunnel2, tunnel3, tunnel4, tunnel5 };
+            for (int i = 0; i < 5; i++)
+                dic.Add("T" + (i + 1), tunnels[i] ? "1" : "0");
+            return SQLManagement.SendWithNoReceipt("update or insert into accesspri(di,id,idtype,ed,ti,vt,pw,ct,t1,t2,t3,t4,t5) " +
+                "values(:DI,:ID,:IDTYPE,:ED,:TI,:VT,:PW,:CT,:T1,:T2,:T3,:T4,:T5) matching(di,id,idtype)", dic);
+        }
     }
 
     public class FingerPrivilege : PrivilegeInfo
@@ -252,19 +274,53 @@ namespace TorriMex.ServiceOperation.AccessSystem
             }
             return SQLManagement.SendWithNoReceipt("update prigroup set ti=:TI,t1=:T1,t2=:T2,t3=:T3,t4=:T4,t5=:T5,id1=:ID1,id2=:ID2,id3=:ID3,id4=:ID4,id5=:ID5 where gi=:GI", dic);
         }
+
+        public bool delete()
+        {
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("GI", sid.ToString());
+            return SQLManagement.SendWithNoReceipt("delete from prigroup where gi=:GI", dic);
+        }
     }
 
     public class PrivilegeGroupManagement
     {
+        public void getAllGroup(IList<object> list, IDType type)
+        {
+            list.Clear();
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("IDTYPE", ((int)type).ToString());
+            foreach (PrivilegeGroup group in query("prigroup.idtype=:IDTYPE order by prigroup.di,prigroup.gi", dic, type))
+                list.Add(group);
+        }
+
+        /// <summary>
+        /// 在group.controller上新建组合，组号取已有最大组号加1。
+        /// </summary>
+        public bool addGroup(PrivilegeGroup group, IDType type)
+        {
+            DataTable table = SQLManagement.SendWithReceipt("select max(gi) as gi from prigroup");
+            group.sid = (table != null && table.Rows.Count > 0 ? table.Rows[0].intValue("gi") : 0) + 1;
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("GI", group.sid.ToString());
+            dic.Add("DI", group.controller.sid.ToString());
+            dic.Add("IDTYPE", ((int)type).ToString());
+            return SQLManagement.SendWithNoReceipt("insert into prigroup(gi,di,idtype) values(:GI,:DI,:IDTYPE)", dic) && group.update();
+        }
+
         internal List<PrivilegeGroup> getGroupList(int di, long id, IDType type)
         {
-            List<PrivilegeGroup> list = new List<PrivilegeGroup>();
             Dictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("DI", di.ToString());
             dic.Add("ID", id.ToString());
             dic.Add("IDTYPE", ((int)type).ToString());
-            DataTable table = SQLManagement.SendWithReceipt("select prigroup.*,timegroup.tnm from prigroup left join timegroup on timegroup.ti=prigroup.ti " +
-                "where prigroup.di=:DI and prigroup.idtype=:IDTYPE and (id1=:ID or id2=:ID or id3=:ID or id4=:ID or id5=:ID)", dic);
+            return query("prigroup.di=:DI and prigroup.idtype=:IDTYPE and (id1=:ID or id2=:ID or id3=:ID or id4=:ID or id5=:ID)", dic, type);
+        }
+
+        private List<PrivilegeGroup> query(string condition, Dictionary<string, string> dic, IDType type)
+        {
+            List<PrivilegeGroup> list = new List<PrivilegeGroup>();
+            DataTable table = SQLManagement.SendWithReceipt("select prigroup.*,timegroup.tnm from prigroup left join timegroup on timegroup.ti=prigroup.ti where " + condition, dic);
             if (table != null)
             {
                 DeviceManagement doDevice = new DeviceManagement();
@@ -272,7 +328,7 @@ namespace TorriMex.ServiceOperation.AccessSystem
                 {
                     PrivilegeGroup group = new PrivilegeGroup();
                     group.fillData(row);
-                    group.controller = doDevice.getAccessSsystemController(type, di);
+                    group.controller = doDevice.getAccessSsystemController(type, row.intValue("di"));
                     list.Add(group);
                 }
             }
@@ -287,6 +343,14 @@ namespace TorriMex.ServiceOperation.AccessSystem
     {
         public int sid { get; set; }
         public string name { get; set; }
+
+        public bool update()
+        {
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("TI", sid.ToString());
+            dic.Add("TNM", name ?? "");
+            return SQLManagement.SendWithNoReceipt("update or insert into timegroup(ti,tnm) values(:TI,:TNM) matching(ti)", dic);
+        }
     }
 
     public class TimeGroupManagement

@@ -25,12 +25,28 @@ namespace TorriMex.ServiceOperation.Camera
         主机监控 = CabinTunnel,
         [Description("A门")]
         DoorA = 1,
+        [Description("A门")]
+        A = DoorA,
+        [Description("A门")]
+        doorOuter = DoorA,
+        [Description("A门")]
+        通道1 = DoorA,
         [Description("B门")]
         DoorB = 2,
+        [Description("B门")]
+        B = DoorB,
+        [Description("B门")]
+        doorInner = DoorB,
+        [Description("B门")]
+        通道2 = DoorB,
         [Description("C门")]
         DoorC = 3,
+        [Description("C门")]
+        通道3 = DoorC,
         [Description("D门")]
         DoorD = 4,
+        [Description("D门")]
+        通道4 = DoorD,
         [Description("加钞间门1")]
         CashTunnel = 5,
         [Description("加钞间门3")]
@@ -48,7 +64,29 @@ namespace TorriMex.ServiceOperation.Camera
         [Description("C门")]
         C = 21,
         [Description("D门")]
-        D = 22
+        D = 22,
+        [Description("门禁监控")]
+        DEVICE = 23,
+        [Description("门禁监控")]
+        门禁监控 = DEVICE,
+        [Description("E门")]
+        E = 24,
+        [Description("F门")]
+        F = 25,
+        [Description("室内")]
+        roomInner = 26,
+        [Description("室外")]
+        roomOuter = 27,
+        [Description("其他1")]
+        Other1 = 28,
+        [Description("其他2")]
+        Other2 = 29,
+        [Description("其他3")]
+        Other3 = 30,
+        [Description("手机")]
+        手机 = 31,
+        [Description("手机2")]
+        手机2 = 32
     }
 
     public enum CameraBrand : byte

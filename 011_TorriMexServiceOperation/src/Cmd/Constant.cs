@@ -34,6 +34,10 @@ namespace TorriMex.ServiceOperation.Cmd
         LocalHostSpecial = RemoteCmd,
         [Description("远程控制命令")]
         CACtrl2 = RemoteCmd,
+        [Description("远程控制命令")]
+        CmdMode = RemoteCmd,
+        [Description("远程控制命令")]
+        OPERATOR = RemoteCmd,
         /// <summary> 输出口控制命令 </summary>
         [Description("输出口控制命令")]
         AccessOutputCmd = 0x08
@@ -105,6 +109,8 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 远程开锁 </summary>
         [Description("远程开锁")]
         Unlock = 0x00,
+        [Description("远程开锁")]
+        OpenCabinDoor = Unlock,
         /// <summary> 远程停用 </summary>
         [Description("远程停用")]
         Stop = 0x01,
@@ -128,6 +134,10 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 远程锁闭 </summary>
         [Description("远程锁闭")]
         Close = 0x07,
+        [Description("远程锁闭")]
+        CloseCabinDoor = Close,
+        [Description("远程锁闭")]
+        DoorKeepClose = Close,
         /// <summary> 退出远程锁闭 </summary>
         [Description("退出远程锁闭")]
         ExitClose = 0x08,
@@ -154,6 +164,10 @@ namespace TorriMex.ServiceOperation.Cmd
         OpenDoorA = 0x30,
         [Description("防尾随远程开A锁")]
         DoorAOpen = OpenDoorA,
+        [Description("防尾随远程开A锁")]
+        DoorAOpenOnly = OpenDoorA,
+        [Description("防尾随远程开A锁")]
+        CSUnlock = OpenDoorA,
         /// <summary> 防尾随远程开B锁 </summary>
         [Description("防尾随远程开B锁")]
         OpenDoorB = 0x31,
@@ -166,12 +180,18 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 防尾随远程紧急开 </summary>
         [Description("防尾随远程紧急开")]
         TailEmergencyOpen = 0x34,
+        [Description("防尾随远程紧急开")]
+        CSOpen = TailEmergencyOpen,
         /// <summary> 防尾随远程紧急关 </summary>
         [Description("防尾随远程紧急关")]
         TailEmergencyClose = 0x35,
+        [Description("防尾随远程紧急关")]
+        CSClose = TailEmergencyClose,
         /// <summary> 防尾随远程复位 </summary>
         [Description("防尾随远程复位")]
         TailReset = 0x36,
+        [Description("防尾随远程复位")]
+        CSReset = TailReset,
         /// <summary> 加钞间门1远程开锁 </summary>
         [Description("加钞间门1远程开锁")]
         CashUnlock = 0xa1,
@@ -202,15 +222,25 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 加钞间门2远程开锁</summary>
         [Description("加钞间门2远程开锁")]
         SmartICUnlock = 0x37,
+        [Description("加钞间门2远程开锁")]
+        CS4Unlock = SmartICUnlock,
         /// <summary> 加钞间门2紧急开</summary>
         [Description("加钞间门2紧急开")]
         SmartICEmergencyOn = 0x38,
+        [Description("加钞间门2紧急开")]
+        CS4Open = SmartICEmergencyOn,
         /// <summary> 加钞间门2紧急关</summary>
         [Description("加钞间门2紧急关")]
         SmartICEmergencyOff = 0x39,
+        [Description("加钞间门2紧急关")]
+        CS4Close = SmartICEmergencyOff,
         /// <summary> 加钞间门2远程复位</summary>
         [Description("加钞间门2远程复位")]
         SmartICReset = 0x3A,
+        [Description("加钞间门2远程复位")]
+        CS4Reset = SmartICReset,
+        [Description("防尾随远程开A锁并输出V1")]
+        DoorAOpenAndV1 = 0x3B,
         /// <summary> IP对讲远程开门</summary>
         [Description("IP对讲远程开门")]
         IPCameraOpenDoor = 0xa9,
@@ -236,6 +266,8 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 获取状态 </summary>
         [Description("获取状态")]
         MilaNixGetStatus = 0xf4,
+        [Description("获取状态")]
+        获取事件总数 = MilaNixGetStatus,
         /// <summary> 获取事件 </summary>
         [Description("获取事件")]
         MilaNixGetEventList = 0xf5,
@@ -245,6 +277,8 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 新门禁远程开锁指令 </summary>
         [Description("新门禁远程开锁指令")]
         NewAccessUnlock = 0xff21,
+        [Description("新门禁远程开锁指令")]
+        OpenDoor = NewAccessUnlock,
     }
 
     /// <summary>
@@ -256,6 +290,8 @@ namespace TorriMex.ServiceOperation.Cmd
         /// <summary> 输出口控制关 </summary>
         [Description("输出口控制关")]
         OutputControlOff = 0x00,
+        [Description("输出口控制关")]
+        CashClearingEvent = OutputControlOff,
         /// <summary> 输出口控制1开 </summary>
         [Description("输出口控制1开")]
         OutPutControl1 = 0x01,

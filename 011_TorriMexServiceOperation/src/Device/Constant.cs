@@ -25,6 +25,8 @@ namespace TorriMex.ServiceOperation.Device
         DISCONNECTED = Off_Line,
         [Description("下线")]
         离线 = Off_Line,
+        [Description("下线")]
+        FAULT = Off_Line,
 
         /// <summary> 有重要事件 </summary>
         [Description("有重要事件")]
@@ -57,6 +59,25 @@ namespace TorriMex.ServiceOperation.Device
         Busy = 5,
         [Description("使用中")]
         DeviceUsing = Busy,
+
+        /// <summary> 自检 </summary>
+        [Description("自检")]
+        SELFCHECK = 6,
+        /// <summary> 升级中 </summary>
+        [Description("升级中")]
+        UPDATING = 7,
+        /// <summary> 设防 </summary>
+        [Description("设防")]
+        Fortify = 8,
+        /// <summary> 撤防 </summary>
+        [Description("撤防")]
+        WithDraw = 9,
+        /// <summary> 舱门已开 </summary>
+        [Description("舱门已开")]
+        CabinHaveOpen = 10,
+        /// <summary> 舱门已关 </summary>
+        [Description("舱门已关")]
+        CabinHaveClose = 11,
     }
 
     /// <summary>
@@ -105,7 +126,13 @@ namespace TorriMex.ServiceOperation.Device
         [Description("研客防护舱控制器")]
         YKCabinDevice = YKCabinController,
         [Description("研客防护舱控制器")]
-        YKCabinet = YKCabinController
+        YKCabinet = YKCabinController,
+        /// <summary> 移动防护舱控制器 </summary>
+        [Description("移动防护舱控制器")]
+        DEV_MobileCabin = 0x13,
+        /// <summary> MEV防护舱控制器 </summary>
+        [Description("MEV防护舱控制器")]
+        DEV_Mev = 0x14
     }
 
     /// <summary>
@@ -286,7 +313,36 @@ namespace TorriMex.ServiceOperation.Device
         [Description("加钞间门2")]
         SmartIC = 15,
         [Description("加钞间门2")]
-        smartIC = SmartIC
+        smartIC = SmartIC,
+        [Description("加钞间门2")]
+        ICCard = SmartIC,
+        /// <summary> 离开报警 </summary>
+        [Description("离开报警")]
+        LeaveAlarm = 16,
+        /// <summary> 维护模式 </summary>
+        [Description("维护模式")]
+        MaintenanceMode = 17,
+        /// <summary> 组合进 </summary>
+        [Description("组合进")]
+        GroupEnter = 18,
+        /// <summary> 组合出 </summary>
+        [Description("组合出")]
+        GroupExit = 19,
+        /// <summary> 两门进方向 </summary>
+        [Description("两门进方向")]
+        TwoIn = 20,
+        /// <summary> 两门出方向 </summary>
+        [Description("两门出方向")]
+        TwoOut = 21,
+        /// <summary> 三门进方向 </summary>
+        [Description("三门进方向")]
+        ThreeIn = 22,
+        /// <summary> 三门出方向 </summary>
+        [Description("三门出方向")]
+        ThreeOut = 23,
+        /// <summary> 双向进出 </summary>
+        [Description("双向进出")]
+        doubleInOut = 24
     }
 
     /// <summary> 防尾随系统选择 </summary>
@@ -329,7 +385,10 @@ namespace TorriMex.ServiceOperation.Device
         [Description("四联动防尾随系统")]
         FourTailgateOneFinger = FourTailgate,
         [Description("四联动防尾随系统")]
-        typeFour = FourTailgate
+        typeFour = FourTailgate,
+        /// <summary> 防盗门 </summary>
+        [Description("防盗门")]
+        Anti_Theft = 0x04
     }
 
     /// <summary> 操作类型 </summary>

@@ -1,5 +1,7 @@
+using DalsaVo;
 using System;
 using System.Collections.Generic;
+using System.Data;
 
 namespace TorriMex.ServiceOperation.Device
 {
@@ -356,6 +358,38 @@ namespace TorriMex.ServiceOperation.Device
             }
             return 255;
         }
+        /// <summary>
+        /// 各卷帘门的时段组（jlmtimegroup表），按门号排列。
+        /// </summary>
+        public List<AccessSystem.JLMTimeGroupInfo> getJLMTimeGroupList()
+        {
+            List<AccessSystem.JLMTimeGroupInfo> list = new List<AccessSystem.JLMTimeGroupInfo>();
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("DI", sid.ToString());
+            var d = Basic.SQLManagement.SendWithReceipt("select * from jlmtimegroup where di=:DI order by ti", dic);
+            if (d != null)
+            {
+                foreach (DataRow row in d.Rows)
+                {
+                    list.Add(new AccessSystem.JLMTimeGroupInfo()
+                    {
+                        num = (byte)row.intValue("ti"),
+                        enable = row.intValue("enable") > 0,
+                        expiration = row.intValue("ut"),
+                        time1Start = (short)row.intValue("start1"),
+                        time1End = (short)row.intValue("end1"),
+                        time2Start = (short)row.intValue("start2"),
+                        time2End = (short)row.intValue("end2"),
+                        time3Start = (short)row.intValue("start3"),
+                        time3End = (short)row.intValue("end3"),
+                        time4Start = (short)row.intValue("start4"),
+                        time4End = (short)row.intValue("end4")
+                    });
+                }
+            }
+            return list;
+        }
+
         public bool updateAccessValid(byte value)
         {
             return Basic.SQLManagement.SendWithNoReceipt(string.Format(@" update ACCESS_DEV set access={1} WHERE di ={0}",sid, value));

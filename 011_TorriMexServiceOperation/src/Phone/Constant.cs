@@ -3,10 +3,13 @@ using System.ComponentModel;
 namespace TorriMex.ServiceOperation.Phone
 {
     /// <summary>
-    /// Only one phone vendor value is defined, and it is zero.
+    /// The phone vendors; 浩云 is zero.
     /// </summary>
     public enum PhoneType
     {
+        /// <summary> 华来 </summary>
+        [Description("华来")]
+        HUALAI = 2,
         /// <summary> 浩云 </summary>
         [Description("浩云")]
         HAOYUN = 0
@@ -21,9 +24,15 @@ namespace TorriMex.ServiceOperation.Phone
         /// <summary> 等待接听 </summary>
         [Description("等待接听")]
         RequestAnswer = 0x00,
+        [Description("等待接听")]
+        Queue = RequestAnswer,
         /// <summary> 请求对讲 </summary>
         [Description("请求对讲")]
         RequestTalk = 0x01,
+        [Description("请求对讲")]
+        CALL = RequestTalk,
+        [Description("请求对讲")]
+        Calling = RequestTalk,
         /// <summary> 通话中 </summary>
         [Description("通话中")]
         Talking=0x02,

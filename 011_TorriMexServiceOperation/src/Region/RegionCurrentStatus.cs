@@ -20,6 +20,9 @@ namespace TorriMex.ServiceOperation.Region
         [Description("有紧急事件")]
         EMERGENCY = HaveEmergencyEvent,
         [Description("有紧急事件")]
-        Emergency = HaveEmergencyEvent
+        Emergency = HaveEmergencyEvent,
+        /// <summary> 有故障 </summary>
+        [Description("有故障")]
+        FAULT = 3
     }
 }

@@ -7,10 +7,16 @@ namespace TorriMex.ServiceOperation.User
         /// <summary> 管理员 </summary>
         [Description("管理员")]
         Admin = 0x00,
+        [Description("管理员")]
+        异常用户 = Admin,
         /// <summary> 高级用户 </summary>
         [Description("高级用户")]
         SeniorUser = 0x01,
+        [Description("高级用户")]
+        高级管理员 = SeniorUser,
         /// <summary> 普通用户 </summary>
+        [Description("普通用户")]
+        工作人员 = User,
         [Description("普通用户")]
         User = 0x02
     }

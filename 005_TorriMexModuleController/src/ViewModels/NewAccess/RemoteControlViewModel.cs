@@ -8,6 +8,7 @@ using TorriMex.Module.User;
 using TorriMex.ServiceOperation.NewAccess;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using Microsoft.Practices.Prism.Commands;
+using Constant = TorriMex.ServiceOperation.NewAccess.Constant;
 
 namespace TorriMex.Module.Controller.ViewModels.NewAccess
 {

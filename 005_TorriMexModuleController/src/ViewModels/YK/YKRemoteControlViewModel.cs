@@ -4,7 +4,6 @@ using TorriMex.ServiceOperation.Cmd;
 using TorriMex.ServiceOperation.Device;
 using Microsoft.Practices.Prism.Commands;
 using System.Collections.ObjectModel;
-using TorriMex.ServiceOperation.System;
 
 namespace TorriMex.Module.Controller.ViewModels.YK
 {
@@ -133,7 +132,7 @@ namespace TorriMex.Module.Controller.ViewModels.YK
             }
             // Loaded last. The time and temperature bindings read cabinDevice, and the parameter
             // command copies from it at send time.
-            cabinDevice = new DeviceManagement().getCabinDeviceByDeviceId(device.sid);
+            cabinDevice = new DeviceManagement().getCabinDeviceByDeviceId(device.sid) as YKCabinDevice;
         }
 
         public override string Title

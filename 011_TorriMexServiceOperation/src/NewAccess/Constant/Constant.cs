@@ -8,24 +8,38 @@ namespace TorriMex.ServiceOperation.NewAccess.Constant
         /// <summary> A门进方向 </summary>
         [Description("A门进方向")]
         AIN = 0x02,
+        [Description("A门进方向")]
+        投放口 = AIN,
         /// <summary> A门出方向 </summary>
         [Description("A门出方向")]
         AOUT = 0x03,
+        [Description("A门出方向")]
+        缺陷 = AOUT,
         /// <summary> B门进方向 </summary>
         [Description("B门进方向")]
         BIN = 0x04,
+        [Description("B门进方向")]
+        内门 = BIN,
         /// <summary> B门出方向 </summary>
         [Description("B门出方向")]
         BOUT = 0x05,
+        [Description("B门出方向")]
+        加钞门 = BOUT,
         /// <summary> C门 </summary>
         [Description("C门")]
         C = 0x06,
+        [Description("C门")]
+        钞箱门 = C,
         /// <summary> D门 </summary>
         [Description("D门")]
         D = 0x07,
+        [Description("D门")]
+        解诊间门 = D,
         /// <summary> 加钞间进方向 </summary>
         [Description("加钞间进方向")]
         CASH = 0x08,
+        [Description("加钞间进方向")]
+        加钞间 = CASH,
         /// <summary> 加钞间出方向 </summary>
         [Description("加钞间出方向")]
         CASHOUT =0x09,
@@ -86,6 +100,10 @@ namespace TorriMex.ServiceOperation.NewAccess.Constant
         /// <summary> 允许开锁 </summary>
         [Description("允许开锁")]
         Enable = 0x01,
+        [Description("允许开锁")]
+        NfcCardElectionBiometric = Enable,
+        [Description("允许开锁")]
+        门禁卡串口 = Enable,
         /// <summary> 中心确认 </summary>
         [Description("中心确认")]
         Remote = 0x02,
@@ -120,12 +138,16 @@ namespace TorriMex.ServiceOperation.NewAccess.Constant
         /// <summary> A3型 </summary>
         [Description("A3型")]
         A3 = 0x02,
+        [Description("A3型")]
+        FINGER_ACCESS_CTRL = A3,
         /// <summary> B2型 </summary>
         [Description("B2型")]
         B2 = 0x03,
         /// <summary> B3型 </summary>
         [Description("B3型")]
         B3 = 0x04,
+        [Description("B3型")]
+        FACE_ACCESS_CTRL = B3,
         /// <summary> C型 </summary>
         [Description("C型")]
         C = 0x05

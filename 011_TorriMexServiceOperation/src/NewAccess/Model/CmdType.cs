@@ -31,6 +31,12 @@ namespace TorriMex.ServiceOperation.NewAccess.Model
         EmergencyReset = 36,
         [Description("远程紧急复位")]
         紧急复位 = EmergencyReset,
+        /// <summary> 中心确认 </summary>
+        [Description("中心确认")]
+        CenterConfirmation = 37,
+        /// <summary> 删除设备权限 </summary>
+        [Description("删除设备权限")]
+        NEW_ACCESS_DELETE_DEVICE_PRIVILEGE = 38,
         /// <summary> 请求上传指纹 </summary>
         [Description("请求上传指纹")]
         RequestToUploadFingerprint = 24,

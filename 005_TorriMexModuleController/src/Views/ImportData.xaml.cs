@@ -1,0 +1,20 @@
+using System.Windows;
+using TorriMex.Common.Dialog;
+
+namespace TorriMex.Module.Controller.Views
+{
+    public partial class ImportData : Window, IWindow
+    {
+        public ImportData()
+        {
+            InitializeComponent();
+            // A running request may not be left until the view model allows it.
+            Closing += (s, e) => e.Cancel = !closeButton.IsEnabled;
+        }
+
+        private void closeButton_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+    }
+}

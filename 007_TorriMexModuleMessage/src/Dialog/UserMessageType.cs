@@ -1,0 +1,10 @@
+namespace TorriMex.Module.Message.Dialog
+{
+    public enum UserMessageType
+    {
+        Info,
+        Error,
+        Warning,
+        Waiting
+    }
+}
