@@ -1,5 +1,4 @@
 using TorriMex.Module.Message;
-using TorriMex.ServiceOperation.AccessSystem.Service;
 using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Query;
@@ -104,7 +103,7 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
             }
             // In fixed mode the first fixed entry becomes the single fixed person and the list is
             // emptied, so any further stored fixed entries are not shown.
-            if (ComboType == LocalComboType.Fixed && fixedList.Count > 0)
+            if (ComboType == LocalComboType.COMBO_1_N && fixedList.Count > 0)
             {
                 fixPerson = fixedList[0];
                 fixedList.Clear();
@@ -119,7 +118,7 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
 
         protected override Local.ViewModels.LocalSelectPriViewModel getSelect()
         {
-            return getDialog<ViewModels.SelectPriViewModel>(new Microsoft.Practices.Unity.ParameterOverride("mutileSelect", true));
+            return getDialog<ViewModels.SelectPriViewModel>(new Unity.Resolution.ParameterOverride("mutileSelect", true));
         }
 
         protected override void doSaveCombo()

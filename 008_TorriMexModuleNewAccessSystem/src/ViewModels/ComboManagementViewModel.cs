@@ -81,10 +81,10 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
         private void doGetController()
         {
             SelectNewAccessViewModel dialog = getDialog<SelectNewAccessViewModel>(
-                new Microsoft.Practices.Unity.ParameterOverride("mutileSelect", false),
-                new Microsoft.Practices.Unity.ParameterOverride("emWI", 0),
-                new Microsoft.Practices.Unity.ParameterOverride("lockType", ""),
-                new Microsoft.Practices.Unity.ParameterOverride("devId", "")
+                new Unity.Resolution.ParameterOverride("mutileSelect", false),
+                new Unity.Resolution.ParameterOverride("emWI", 0),
+                new Unity.Resolution.ParameterOverride("lockType", ""),
+                new Unity.Resolution.ParameterOverride("devId", "")
                 );
             dialog.ShowDialog();
             // Cancelling or selecting nothing clears the current controller, so the following
@@ -120,7 +120,7 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
             // them in the dialog.
             newCom.unlockType = 1;
             newCom.comboType = 0;
-            doShowDialog<ComEditViewModel>(new Microsoft.Practices.Unity.ParameterOverride("currentPri", newCom));
+            doShowDialog<ComEditViewModel>(new Unity.Resolution.ParameterOverride("currentPri", newCom));
             return true;
         }
 
@@ -133,7 +133,7 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
             }
             // The selected row is passed itself rather than a copy, so the dialog edits that same
             // object.
-            doShowDialog<ComEditViewModel>(new Microsoft.Practices.Unity.ParameterOverride("currentPri", currentPri));
+            doShowDialog<ComEditViewModel>(new Unity.Resolution.ParameterOverride("currentPri", currentPri));
             return true;
         }
 

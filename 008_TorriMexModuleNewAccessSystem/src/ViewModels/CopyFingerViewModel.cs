@@ -3,7 +3,8 @@ using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.AccessSystem;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -112,9 +113,9 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
                 UserMessageBox.Error("请选择源设备", "错误");
                 return;
             }
-            // Same picker arguments as for the source, so mutileSelect is false here too.
+            // The fingerprint may be copied to several targets, so the picker allows multiple choice.
             ParameterOverride[] para = new ParameterOverride[] {
-                new ParameterOverride("mutileSelect",false), 
+                new ParameterOverride("mutileSelect",true), 
                 new ParameterOverride("emWI", 0),
                 new ParameterOverride("lockType",""),
                 new ParameterOverride("devId", "")
@@ -231,6 +232,26 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
             {
                 BtText = "操作中,请稍等...";
                 Free = false;
+                bool res = true;
+                foreach (var target in selectedList)
+                {
+                    NonSqlControlCmd cmd = new NonSqlControlCmd();
+                    cmd.cmdType = CmdType.IssuedByTheFingerprint;
+                    string cmd_t = string.Format("NonSqlControlCmd(TUNNEL_ID,CMD_TYPE,ICCard,fingerCRC) values({0},{1},{2},{3})",
+                        target.tunnelIndex, (int)cmd.cmdType, employee.newCardId, employee.newFingerId);
+                    Dictionary<string, string> args = new Dictionary<string, string>();
+                    args.Add("TUNNEL_ID", target.tunnelIndex.ToString());
+                    args.Add("CMD_TYPE", DalsaVo.EnumToString.GetName(TorriMex.Basic.SysaniaMessageType.ControlCmd));
+                    args.Add("ICCard", employee.newCardId.ToString());
+                    args.Add("Wi", employee.sid.ToString());
+                    args.Add("TunneId", target.id.ToString());
+                    args.Add("fingerCRC", employee.newFingerId.ToString());
+                    args.Add("SrcTunneId", SrcController.id.ToString());
+                    res &= cmd.excuteCmd(cmd_t, args, DalsaVo.EnumToString.GetName(TorriMex.Basic.SysaniaMessageType.ControlCmd), ((CmdType)cmd.cmdType).ToString("X"));
+                }
+                UserMessageBox.msgCall(res ? "执行成功！" : "执行失败！", "系统消息", res ? UserMessageBox.UserMessageBoxType.Info : UserMessageBox.UserMessageBoxType.Error);
+                BtText = "开始导入";
+                Free = true;
             });
         }
         #endregion

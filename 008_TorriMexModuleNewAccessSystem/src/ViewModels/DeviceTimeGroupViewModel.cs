@@ -5,7 +5,7 @@ using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Query;
 using TorriMex.ServiceOperation.NewAccess.Service;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Windows;
 using System.Windows.Controls;

@@ -4,7 +4,7 @@ using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Service;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 

@@ -2,7 +2,6 @@ using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Service;
 using TorriMex.ServiceOperation.NewAccess.Query;
 using TorriMex.Module.Message;
-using TorriMex.ServiceOperation.Common;
 using System.Collections.Generic;
 
 namespace TorriMex.Module.NewAccessSystem.ViewModels

@@ -1,15 +1,14 @@
 using DalsaVo;
 using DalsaVo.Text;
 using TorriMex.Common;
-using TorriMex.Module.CommonModule.ViewModels;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.AccessSystem;
-using TorriMex.ServiceOperation.Management;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Query;
 using Microsoft.Practices.Prism.Commands;
 using System.Collections.ObjectModel;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 
 namespace TorriMex.Module.NewAccessSystem.ViewModels
 {

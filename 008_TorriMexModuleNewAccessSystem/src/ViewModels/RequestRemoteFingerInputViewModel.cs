@@ -1,36 +1,24 @@
 using DalsaVo.CustomizeDataStructures;
-using DalsaVo.Extention;
-using DalsaVo.LogHelper;
 using TorriMex.Basic;
-using TorriMex.Basic.OpsService;
 using TorriMex.Common;
 using TorriMex.Common.Events;
 using TorriMex.Common.Events.NetWorkData;
 using TorriMex.Common.Utils;
 using TorriMex.ServiceOperation.AccessSystem;
-using TorriMex.ServiceOperation.AccessSystem.Model;
-using TorriMex.ServiceOperation.AccessSystem.Service;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.Module.Message;
 using TorriMex.Module.Message.LogPopup;
 using TorriMex.Module.Message.LogPopup.ViewModels;
 using TorriMex.Module.NewAccessSystem.CustomUserControl.Model;
-using TorriMex.Module.NewAccessSystem.LogStateManagement;
 using TorriMex.Module.NewAccessSystem.ProgressBarRetryLogic;
 using TorriMex.Module.NewAccessSystem.ViewModels;
-using TorriMex.Module.NewAccessSystem.Models;
-using TorriMex.ServiceOperation.Basic;
-using TorriMex.ServiceOperation.NewAccess.AsyncEventService;
-using TorriMex.ServiceOperation.NewAccess.Configs;
 using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Query;
 using TorriMex.ServiceOperation.NewAccess.Service;
-using TorriMex.ServiceOperation.NewAccess.Threading;
-using TorriMex.ServiceOperation.NewAccess.OffLine;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -126,8 +114,8 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
                         // doShowDialog blocks until the progress dialog closes, so the timer stop
                         // and the person refresh below run only afterward.
                         this.doShowDialog<CommonTextBlockProgressBarViewModel>(
-                            new Microsoft.Practices.Unity.ParameterOverride("progressBarInfo", tempProBarModel),
-                            new Microsoft.Practices.Unity.ParameterOverride("proLogic", this));
+                            new Unity.Resolution.ParameterOverride("progressBarInfo", tempProBarModel),
+                            new Unity.Resolution.ParameterOverride("proLogic", this));
                         this.stopTimer();
                         // Reloads the person's data so that newly enrolled fingerprint details
                         // show, then reassigns the property to raise the change.
@@ -230,10 +218,10 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
         private void getController()
         {
             SelectNewAccessViewModel dialog = doShowDialog<SelectNewAccessViewModel>(
-                new Microsoft.Practices.Unity.ParameterOverride("mutileSelect", false),
-                new Microsoft.Practices.Unity.ParameterOverride("emWI", 0),
-                new Microsoft.Practices.Unity.ParameterOverride("lockType", (int)LockType.Entry + "," + (int)LockType.Both),
-                new Microsoft.Practices.Unity.ParameterOverride("devId", "")
+                new Unity.Resolution.ParameterOverride("mutileSelect", false),
+                new Unity.Resolution.ParameterOverride("emWI", 0),
+                new Unity.Resolution.ParameterOverride("lockType", (int)LockType.A3 + "," + (int)LockType.B3),
+                new Unity.Resolution.ParameterOverride("devId", "")
                 );
 
             if (dialog.SelectedList != null && dialog.SelectedList.Count > 0)
@@ -274,7 +262,7 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
                 BtText = "操作中,请稍等...";
                 Free = false;
                 NonSqlControlCmd cmd = new NonSqlControlCmd();
-                cmd.cmdType = CmdType.RequsetFinger;
+                cmd.cmdType = CmdType.RequestToUploadFingerprint;
                 String cmd_t = string.Format("NonSqlControlCmd(TUNNEL_ID,CMD_TYPE,ICCard,fingerCRC) values({0},{1},{2},{3})",
                     SrcController.tunnelIndex,
                             (int)cmd.cmdType,

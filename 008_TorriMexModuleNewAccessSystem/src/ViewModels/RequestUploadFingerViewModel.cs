@@ -2,23 +2,17 @@ using TorriMex.Common;
 using TorriMex.Common.Events;
 using TorriMex.Common.Utils;
 using TorriMex.ServiceOperation.AccessSystem;
-using TorriMex.ServiceOperation.AccessSystem.Service;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.Module.Message;
 using TorriMex.Module.Message.LogPopup;
 using TorriMex.Module.NewAccessSystem.CustomUserControl.Model;
-using TorriMex.Module.NewAccessSystem.LogStateManagement;
 using TorriMex.Module.NewAccessSystem.ProgressBarRetryLogic;
 using TorriMex.Module.NewAccessSystem.ViewModels;
-using TorriMex.ServiceOperation.Basic;
-using TorriMex.ServiceOperation.NewAccess.AsyncEventService;
-using TorriMex.ServiceOperation.NewAccess.Configs;
 using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Query;
 using TorriMex.ServiceOperation.NewAccess.Service;
-using TorriMex.ServiceOperation.NewAccess.Threading;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
 using System;
 using System.Collections.Generic;
 
@@ -115,10 +109,10 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
             // Unlike the remote enrolment window, the picker is filtered by this person's id as
             // well as by entry or both-way locks.
             SelectNewAccessViewModel dialog = doShowDialog<SelectNewAccessViewModel>(
-                new Microsoft.Practices.Unity.ParameterOverride("mutileSelect", false),
-                new Microsoft.Practices.Unity.ParameterOverride("emWI", employee.sid),
-                new Microsoft.Practices.Unity.ParameterOverride("lockType", (int)LockType.Entry + "," + (int)LockType.Both),
-                new Microsoft.Practices.Unity.ParameterOverride("devId", "")
+                new Unity.Resolution.ParameterOverride("mutileSelect", false),
+                new Unity.Resolution.ParameterOverride("emWI", employee.sid),
+                new Unity.Resolution.ParameterOverride("lockType", (int)LockType.A3 + "," + (int)LockType.B3),
+                new Unity.Resolution.ParameterOverride("devId", "")
                 );
 
             if (dialog.SelectedList != null && dialog.SelectedList.Count > 0)
@@ -174,7 +168,7 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
                 NonSqlControlCmd cmd = new NonSqlControlCmd();
                 // This button's label is BtText2, so that its status stays apart from the upload
                 // button.
-                cmd.cmdType = CmdType.PwloadFinger;
+                cmd.cmdType = CmdType.IssuedByTheFingerprint;
                 String cmd_t = string.Format("NonSqlControlCmd(TUNNEL_ID,CMD_TYPE,ICCard,fingerCRC) values({0},{1},{2},{3})",
                     SrcController.tunnelIndex,
                             (int)cmd.cmdType,
@@ -225,7 +219,7 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
                 BtText = "操作中,请稍等...";
                 Free = false;
                 NonSqlControlCmd cmd = new NonSqlControlCmd();
-                cmd.cmdType = CmdType.RequsetFinger;
+                cmd.cmdType = CmdType.RequestToUploadFingerprint;
                 String cmd_t = string.Format("NonSqlControlCmd(TUNNEL_ID,CMD_TYPE,ICCard,fingerCRC) values({0},{1},{2},{3})",
                     SrcController.tunnelIndex,
                             (int)cmd.cmdType,

@@ -1,4 +1,3 @@
-using TorriMex.Basic.InternalTransaction;
 using TorriMex.Common;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Query;
@@ -6,6 +5,7 @@ using TorriMex.ServiceOperation.NewAccess.Service;
 using Microsoft.Practices.Prism.Commands;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 
 
 namespace TorriMex.Module.NewAccessSystem.ViewModels
@@ -35,15 +35,11 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
         {
             get
             {
-                return CurrentInfo.timeGroup1.id;
+                return CurrentInfo.timeGroup1?.id ?? 0;
             }
             set
             {
-                if (CurrentInfo.timeGroup1 == null)
-                {
-                    CurrentInfo.timeGroup1 = new NewTimeGroup();
-                }
-                CurrentInfo.timeGroup1.id = value;
+                CurrentInfo.timeGroup1 = Groups.FirstOrDefault(g => g.id == value);
                 RaisePropertyChanged("time1");
             }
         }
@@ -53,15 +49,11 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
         {
             get
             {
-                return CurrentInfo.timeGroup2.id;
+                return CurrentInfo.timeGroup2?.id ?? 0;
             }
             set
             {
-                if (CurrentInfo.timeGroup2 == null)
-                {
-                    CurrentInfo.timeGroup2 = new NewTimeGroup();
-                }
-                CurrentInfo.timeGroup2.id = value;
+                CurrentInfo.timeGroup2 = Groups.FirstOrDefault(g => g.id == value);
                 RaisePropertyChanged("time2");
             }
         }
@@ -74,15 +66,11 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
         {
             get
             {
-                return CurrentInfo.timeGroup3.id;
+                return CurrentInfo.timeGroup3?.id ?? 0;
             }
             set
             {
-                if (CurrentInfo.timeGroup3 == null)
-                {
-                    CurrentInfo.timeGroup3 = new NewTimeGroup();
-                }
-                CurrentInfo.timeGroup3.id = value;
+                CurrentInfo.timeGroup3 = Groups.FirstOrDefault(g => g.id == value);
                 RaisePropertyChanged("time3");
             }
         }
@@ -95,15 +83,11 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
         {
             get
             {
-                return CurrentInfo.timeGroup4.id;
+                return CurrentInfo.timeGroup4?.id ?? 0;
             }
             set
             {
-                if (CurrentInfo.timeGroup4 == null)
-                {
-                    CurrentInfo.timeGroup4 = new NewTimeGroup();
-                }
-                CurrentInfo.timeGroup4.id = value;
+                CurrentInfo.timeGroup4 = Groups.FirstOrDefault(g => g.id == value);
                 RaisePropertyChanged("time4");
             }
         }
@@ -115,15 +99,11 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
         {
             get
             {
-                return CurrentInfo.timeGroup5.id;
+                return CurrentInfo.timeGroup5?.id ?? 0;
             }
             set
             {
-                if (CurrentInfo.timeGroup5 == null)
-                {
-                    CurrentInfo.timeGroup5 = new NewTimeGroup();
-                }
-                CurrentInfo.timeGroup5.id = value;
+                CurrentInfo.timeGroup5 = Groups.FirstOrDefault(g => g.id == value);
                 RaisePropertyChanged("time5");
             }
         }
@@ -135,15 +115,11 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
         {
             get
             {
-                return CurrentInfo.timeGroup6.id;
+                return CurrentInfo.timeGroup6?.id ?? 0;
             }
             set
             {
-                if (CurrentInfo.timeGroup6 == null)
-                {
-                    CurrentInfo.timeGroup6 = new NewTimeGroup();
-                }
-                CurrentInfo.timeGroup6.id = value;
+                CurrentInfo.timeGroup6 = Groups.FirstOrDefault(g => g.id == value);
                 RaisePropertyChanged("time6");
             }
         }
@@ -156,15 +132,11 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
         {
             get
             {
-                return CurrentInfo.timeGroup7.id;
+                return CurrentInfo.timeGroup7?.id ?? 0;
             }
             set
             {
-                if (CurrentInfo.timeGroup7 == null)
-                {
-                    CurrentInfo.timeGroup7 = new NewTimeGroup();
-                }
-                CurrentInfo.timeGroup7.id = value;
+                CurrentInfo.timeGroup7 = Groups.FirstOrDefault(g => g.id == value);
                 RaisePropertyChanged("time7");
             }
         }

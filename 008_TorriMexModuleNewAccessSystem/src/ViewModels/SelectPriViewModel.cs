@@ -1,5 +1,4 @@
 using TorriMex.ServiceOperation.NewAccess.Model;
-using TorriMex.ServiceOperation.Common;
 using TorriMex.ServiceOperation.NewAccess.Service;
 using TorriMex.ServiceOperation.NewAccess.Query;
 using TorriMex.Module.Message;

@@ -2,10 +2,8 @@ using DalsaVo;
 using TorriMex.Basic;
 using TorriMex.Common;
 using TorriMex.Common.Events.NetWorkData;
-using TorriMex.Model;
 using TorriMex.Module.Message;
 using TorriMex.Module.NewAccessSystem.CustomUserControl.Model;
-using TorriMex.ServiceOperation.NewAccess.Constant.NonSqlInteraction;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Query;
 using TorriMex.ServiceOperation.NewAccess.Service;
@@ -98,13 +96,13 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
             ThreadPool.QueueUserWorkItem((s) =>
             {
                 NonSqlControlCmd controlCmd = new NonSqlControlCmd();
-                controlCmd.cmdType = CmdType.SendAllRights;
+                controlCmd.cmdType = CmdType.SendPri;
                 Dictionary<string, string> cmdDic = new Dictionary<string, string>();
                 String descStr = String.Format("");
                 cmdDic.Add("msgUniqueID", "");
                 cmdDic.Add("cmdType", "下发个人权限");
                 cmdDic.Add("tunnelID", "");
-                bool isSuccess = controlCmd.excuteCmd(descStr, cmdDic, SysaniaMessageType.进度包.GetName(), CmdType.SendAllRights.ToString("X"));
+                bool isSuccess = controlCmd.excuteCmd(descStr, cmdDic, SysaniaMessageType.进度包.GetName(), CmdType.SendPri.ToString("X"));
                 if (!isSuccess)
                 {
                     UserMessageBox.msgCall("执行失败！", "系统消息", UserMessageBox.UserMessageBoxType.Error);

@@ -4,7 +4,8 @@ using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Query;
 using TorriMex.ServiceOperation.NewAccess.Service;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 
 namespace TorriMex.Module.NewAccessSystem.ViewModels
 {

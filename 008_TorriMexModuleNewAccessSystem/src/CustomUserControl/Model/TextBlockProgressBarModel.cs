@@ -3,7 +3,7 @@ using Microsoft.Practices.Prism.Commands;
 using System;
 using System.Data;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace TorriMex.Module.NewAccessSystem.CustomUserControl.Model
 {

@@ -4,7 +4,8 @@ using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Local;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -140,7 +141,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
 
             // In single-person-plus-group mode the fixed person is saved as the only entry of
             // comboFix, so it is moved back out here; doSave appends it again.
-            if (this.ComboType == LocalComboType.单人 && fixedList.Count > 0)
+            if (this.ComboType == LocalComboType.COMBO_1_N && fixedList.Count > 0)
             {
                 this.fixPerson = fixedList[0];
                 fixedList.Clear();
@@ -199,7 +200,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
             {
                 // Like the other visibility getters, reading this clears the group that the type
                 // does not use, so stale members are never saved for the wrong type.
-                bool vil = ComboType != LocalComboType.完全固定;
+                bool vil = ComboType != LocalComboType.FIXED;
                 if (!vil)
                 {
                     group1List.Clear();
@@ -213,7 +214,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
         {
             get
             {
-                bool vil = ComboType == LocalComboType.多人交叉;
+                bool vil = ComboType == LocalComboType.COMBO_N_N;
                 if (!vil)
                 {
                     group2List.Clear();
@@ -227,7 +228,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
         {
             get
             {
-                bool vil = ComboType == LocalComboType.完全固定;
+                bool vil = ComboType == LocalComboType.FIXED;
                 if (!vil)
                 {
                     fixedList.Clear();
@@ -346,7 +347,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
             }
             // In crossed mode group 2 excludes group 1 members, so the two groups stay disjoint
             // when group 1 is picked first.
-            if ("2".Equals(id) && ComboType == LocalComboType.多人交叉)
+            if ("2".Equals(id) && ComboType == LocalComboType.COMBO_N_N)
             {
                 foreach (var item in group1List)
                 {
@@ -508,7 +509,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
             CurrentPrivilege.COMBO1SelAll = 0;
             CurrentPrivilege.COMBO2SelAll = 0;
 
-            if (ComboType == LocalComboType.完全固定)
+            if (ComboType == LocalComboType.FIXED)
             {
                 // In fully fixed mode the number of fixed people must equal the combo count, e.g.
                 // count 3 needs exactly 3 people.
@@ -518,7 +519,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
                     return;
                 }
             }
-            else if (ComboType == LocalComboType.单人)
+            else if (ComboType == LocalComboType.COMBO_1_N)
             {
                 if (fixPerson == null)
                 {
@@ -534,7 +535,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
                 // holds just the fixed person; a failed save leaves it added in memory.
                 fixedList.Add(fixPerson);
             }
-            else if (ComboType == LocalComboType.任意组合)
+            else if (ComboType == LocalComboType.COMBO_N)
             {
                 // Picking every candidate is stored as the select-all flag 1 instead of a size
                 // check, so more than 10 people are allowed only when all are chosen; otherwise 1
@@ -552,7 +553,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
                     CurrentPrivilege.COMBO1SelAll = 1;
                 }
             }
-            else if (ComboType == LocalComboType.多人交叉)
+            else if (ComboType == LocalComboType.COMBO_N_N)
             {
                 if (group1List.Count != totalList.Count)
                 {

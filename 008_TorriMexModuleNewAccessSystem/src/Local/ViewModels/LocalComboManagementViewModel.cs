@@ -1,13 +1,13 @@
 using TorriMex.Common.CustomControl;
 using TorriMex.Common.Prism;
 using TorriMex.Module.Message;
-using TorriMex.ServiceOperation.ElectInformation.Model;
 using TorriMex.ServiceOperation.NewAccess.Local;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using Microsoft.Practices.Prism;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows.Data;

@@ -33,7 +33,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
         }
 
         public LocalEventManagementViewModel()
-            : base("事件列表")
+            : base("本地事件列表")
         {
         }
 

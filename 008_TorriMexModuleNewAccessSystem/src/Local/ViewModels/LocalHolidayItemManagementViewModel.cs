@@ -2,7 +2,8 @@ using TorriMex.Common.CustomControl;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.NewAccess.Local;
 using TorriMex.ServiceOperation.NewAccess.Model;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Resolution;
 using System.Windows.Controls;
 using System.Windows.Data;
 

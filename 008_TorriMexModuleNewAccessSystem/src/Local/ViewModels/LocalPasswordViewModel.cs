@@ -2,7 +2,6 @@ using DalsaVo;
 using DalsaVo.Text;
 using TorriMex.Common;
 using TorriMex.ServiceOperation.AccessSystem;
-using TorriMex.ServiceOperation.Common;
 using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Local;
 using TorriMex.ServiceOperation.NewAccess.Model;

@@ -3,7 +3,6 @@ using DalsaVo.Text;
 using TorriMex.Common;
 using TorriMex.Common.Constant;
 using TorriMex.Module.Message;
-using TorriMex.ServiceOperation.Common;
 using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Local;
 using TorriMex.ServiceOperation.NewAccess.Model;
@@ -25,7 +24,7 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
         public PriInfo CurrentPrivilege { get; private set; }
 
         public LocalPrivilegeEditViewModel(PriInfo currentPri)
-            : base("权限编辑")
+            : base("新门禁权限编辑")
         {
             // Blank both entry fields before anything can read them, so checkPassword2 never
             // compares null fields.

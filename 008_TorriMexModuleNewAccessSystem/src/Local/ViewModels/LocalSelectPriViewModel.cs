@@ -1,6 +1,5 @@
 using TorriMex.Common;
 using TorriMex.ServiceOperation.NewAccess.Constant;
-using TorriMex.ServiceOperation.NewAccess.Domain;
 using TorriMex.ServiceOperation.NewAccess.Local;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Query;

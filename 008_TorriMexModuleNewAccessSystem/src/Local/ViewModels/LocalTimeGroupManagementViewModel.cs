@@ -15,7 +15,8 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
 
 
 
-    using Microsoft.Practices.Unity;
+    using Unity;
+    using Unity.Resolution;
 
     /// <summary>
     /// List view of local time groups; each row shows a name and up to four time windows.

@@ -5,7 +5,7 @@ using TorriMex.ServiceOperation.NewAccess.Model;
 using Microsoft.Practices.Prism.Commands;
 using System;
 using TorriMex.Module.Message;
-using Microsoft.Practices.Unity;
+using Unity;
 using System.Reflection;
 
 namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
