@@ -41,7 +41,7 @@ namespace TorriMex.Tests
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(root.FullName, "db", "setup.sh")))
                 root = root.Parent;
-            var start = new ProcessStartInfo("bash", "\"" + Path.Combine(root.FullName, "db", "setup.sh") + "\" /tmp/torrimex-tests.fdb")
+            var start = new ProcessStartInfo("bash", "\"" + Path.Combine(root.FullName, "db", "setup.sh") + "\" /tmp/torrimex-tests-" + Process.GetCurrentProcess().Id + ".fdb")
             { UseShellExecute = false, RedirectStandardOutput = true };
             using (var setup = Process.Start(start))
             {
