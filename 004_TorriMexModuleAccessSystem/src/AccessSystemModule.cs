@@ -1,7 +1,7 @@
 using TorriMex.Common.Dialog;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using TorriMex.Module.AccessSystem.Views;
 
 namespace TorriMex.Module.AccessSystem

@@ -41,13 +41,18 @@ namespace TorriMex.Module.AccessSystem.ViewModels
         private DelegateCommand _reportLossCommand;
 
         public ComboPrivilegeViewModel(Employee currentEmployee)
-            : base(WindowNames.ComboPrivilegeView)
+            : this(currentEmployee, WindowNames.ComboPrivilegeView, IDType.ICCard)
+        {
+        }
+
+        protected ComboPrivilegeViewModel(Employee currentEmployee, string windowName, IDType type)
+            : base(windowName)
         {
 
             this.CEmployee = currentEmployee;
             // Selects the IC card as the current identity before currentInfo is read on the next
             // line.
-            currentEmployee.setCurrentInfo(IDType.ICCard);
+            currentEmployee.setCurrentInfo(type);
 
             _currentID = currentEmployee.currentInfo;
 
@@ -147,7 +152,7 @@ namespace TorriMex.Module.AccessSystem.ViewModels
 
             // item is the command parameter and must be an integer string, because int.Parse
             // throws otherwise; comboReader is passed as true to the binding dialog.
-            this.doShowDialog<BindingIDViewModel>(new Microsoft.Practices.Unity.ParameterOverride("empList", empList), new Microsoft.Practices.Unity.ParameterOverride("CurrentItem", int.Parse(item)), new Microsoft.Practices.Unity.ParameterOverride("comboReader", true));
+            this.doShowDialog<BindingIDViewModel>(new Unity.Resolution.ParameterOverride("empList", empList), new Unity.Resolution.ParameterOverride("CurrentItem", int.Parse(item)), new Unity.Resolution.ParameterOverride("comboReader", true));
         }
 
 
@@ -233,8 +238,8 @@ namespace TorriMex.Module.AccessSystem.ViewModels
             // New entries start as a FingerPrivilege with AND combination; the result is the
             // dialog's MakeChange flag.
             return this.doShowDialog<ComboPrivilegeEditViewModel>(
-                new Microsoft.Practices.Unity.ParameterOverride("currentEmployee", CEmployee),
-            new Microsoft.Practices.Unity.ParameterOverride("currentPrivilege", new FingerPrivilege() { comboType = ComboType.AND })).MakeChange;
+                new Unity.Resolution.ParameterOverride("currentEmployee", CEmployee),
+            new Unity.Resolution.ParameterOverride("currentPrivilege", new FingerPrivilege() { comboType = ComboType.AND })).MakeChange;
 
 
 
@@ -285,8 +290,8 @@ namespace TorriMex.Module.AccessSystem.ViewModels
                     if (CurrentPrivilege.controller.status == DeviceCurrentStatus.Online)
                     {
                         return this.doShowDialog<ComboPrivilegeEditViewModel>(
-                        new Microsoft.Practices.Unity.ParameterOverride("currentEmployee", this.CEmployee),
-                        new Microsoft.Practices.Unity.ParameterOverride("currentPrivilege", this.CurrentPrivilege)).MakeChange;
+                        new Unity.Resolution.ParameterOverride("currentEmployee", this.CEmployee),
+                        new Unity.Resolution.ParameterOverride("currentPrivilege", this.CurrentPrivilege)).MakeChange;
                     }
                     else
                     {

@@ -2,27 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using TorriMex.Basic;
-using TorriMex.Controller.DispatcherEvent;
-using TorriMex.Module.NewAccessSystem.ViewModels;
-using TorriMex.Module.NewAccessSystem;
-using System;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Prism.Interactivity.InteractionRequest;
-using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Prism.Regions.Behaviors;
-using Microsoft.Practices.Prism.ViewModel;
-using TorriMex.Module.NewAccessSystem.Model;
-using TorriMex.Controller.Model;
 using TorriMex.Common;
 using TorriMex.ServiceOperation.AccessSystem;
 using DalsaVo;
 using DalsaVo.Serializ;
-using TorriMex.ServiceOperation.Model;
-using TorriMex.Basic;
 using TorriMex.Module.Message;
-using Sysania.Device;
-using TorriMex.ServiceOperation;
 
 namespace TorriMex.Module.AccessSystem.ViewModels
 {
@@ -242,8 +227,8 @@ namespace TorriMex.Module.AccessSystem.ViewModels
         #endregion
         #region ============== Fields ==============
         string compnayFile;
-        SerializObject sz;
-        EmployeeManagement doEmployee;
+        SerializObject sz = new SerializObject();
+        EmployeeManagement doEmployee = new EmployeeManagement();
         bool bAddNew;
         int currentEmployeeId;
         #endregion

@@ -10,8 +10,7 @@ using TorriMex.Module.NewAccessSystem.ViewModels;
 using TorriMex.Module.NewAccessSystem.CustomUserControl.Model;
 
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 
 using System;
 using System.Collections.Generic;

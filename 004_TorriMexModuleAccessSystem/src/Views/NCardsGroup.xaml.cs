@@ -1,4 +1,3 @@
-using System.Windows;
 
 
 namespace TorriMex.Module.AccessSystem.Views
@@ -12,6 +11,12 @@ namespace TorriMex.Module.AccessSystem.Views
 		{
 			this.InitializeComponent();
         }
+
+        private void btCancel_Click(object sender, System.Windows.RoutedEventArgs e)
+        {
+            Close();
+        }
+
         #region implement the IWindow interface
         /// <summary>
         /// Returns at once; the window stays modeless.

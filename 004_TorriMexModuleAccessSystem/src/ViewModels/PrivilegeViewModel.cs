@@ -1,0 +1,15 @@
+using TorriMex.ServiceOperation.AccessSystem;
+
+namespace TorriMex.Module.AccessSystem.ViewModels
+{
+    /// <summary>
+    /// 单个标识（卡号、IC卡或指纹）的权限表，同三合一权限表。
+    /// </summary>
+    public class PrivilegeViewModel : ComboPrivilegeViewModel
+    {
+        public PrivilegeViewModel(Employee currentEmployee, IDType type)
+            : base(currentEmployee, WindowNames.PrivilegeView, type)
+        {
+        }
+    }
+}

@@ -1,0 +1,41 @@
+namespace TorriMex.Module.AccessSystem.Views
+{
+    /// <summary>
+    /// BindingID.xaml 的交互逻辑
+    /// </summary>
+    public partial class BindingID : TorriMex.Common.Dialog.IWindow
+    {
+        public BindingID()
+        {
+            InitializeComponent();
+        }
+
+        #region implement the IWindow interface
+        void TorriMex.Common.Dialog.IWindow.Show()
+        {
+            Show();
+        }
+
+        void TorriMex.Common.Dialog.IWindow.Close()
+        {
+            Close();
+        }
+
+        bool TorriMex.Common.Dialog.IWindow.Activate()
+        {
+            return Activate();
+        }
+
+        object TorriMex.Common.Dialog.IWindow.DataContext
+        {
+            get { return DataContext; }
+            set { DataContext = value; }
+        }
+
+        bool? TorriMex.Common.Dialog.IWindow.ShowDialog()
+        {
+            return ShowDialog();
+        }
+        #endregion
+    }
+}
