@@ -5,7 +5,7 @@ using TorriMex.Module.MainFrame.Views;
 using System.Windows;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
+using Unity;
 using TorriMex.Basic;
 
 namespace TorriMex.Module.MainFrame

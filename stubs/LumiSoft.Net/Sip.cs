@@ -1,8 +1,10 @@
 // Stands in for LumiSoft.Net.SIP (SIP URIs, name-addresses and the SIP stack). Not a SIP stack: it has
 // no transport, so Start reports a NotSupportedException through Error, a registration goes straight to
-// the Error state, no request is ever received, and there are no transactions to match.
+// the Error state, no request is ever received or sent (sending throws NotSupportedException), no
+// response ever arrives, and there are no transactions to match.
 using System;
 using System.Collections.Generic;
+using LumiSoft.Net.SIP.Message;
 using LumiSoft.Net.SIP.Stack;
 
 namespace LumiSoft.Net.SIP
@@ -68,6 +70,11 @@ namespace LumiSoft.Net.SIP.Message
         {
             this.displayName = displayName;
             this.uri = uri;
+        }
+
+        public AbsoluteUri Uri
+        {
+            get { return uri; }
         }
 
         public override string ToString()
@@ -138,6 +145,43 @@ namespace LumiSoft.Net.SIP.Stack
         {
             return new SIP_Response(statusCodeText);
         }
+
+        public SIP_Request CreateRequest(string method, SIP_t_NameAddress to, SIP_t_NameAddress from)
+        {
+            return new SIP_Request(new SIP_RequestLine(method, to.Uri));
+        }
+
+        public SIP_RequestSender CreateRequestSender(SIP_Request request)
+        {
+            return new SIP_RequestSender();
+        }
+    }
+
+    public class SIP_RequestSender
+    {
+        internal SIP_RequestSender()
+        {
+        }
+
+        public event EventHandler<SIP_ResponseReceivedEventArgs> ResponseReceived
+        {
+            add { }
+            remove { }
+        }
+
+        public void Start()
+        {
+            throw new NotSupportedException("LumiSoft.Net stand-in: no SIP transport.");
+        }
+
+        public void Cancel()
+        {
+        }
+    }
+
+    public class SIP_ResponseReceivedEventArgs : EventArgs
+    {
+        public SIP_Response Response { get; }
     }
 
     public class SIP_TransactionLayer
@@ -187,6 +231,12 @@ namespace LumiSoft.Net.SIP.Stack
 
     public class SIP_RequestLine
     {
+        internal SIP_RequestLine(string method, AbsoluteUri uri)
+        {
+            Method = method;
+            Uri = uri;
+        }
+
         public string Method { get; }
 
         public AbsoluteUri Uri { get; }
@@ -194,11 +244,16 @@ namespace LumiSoft.Net.SIP.Stack
 
     public class SIP_Request
     {
+        internal SIP_Request(SIP_RequestLine requestLine)
+        {
+            RequestLine = requestLine;
+        }
+
         public SIP_RequestLine RequestLine { get; }
 
-        public string ContentType { get; }
+        public string ContentType { get; set; }
 
-        public byte[] Data { get; }
+        public byte[] Data { get; set; }
     }
 
     public class SIP_Response
@@ -208,7 +263,14 @@ namespace LumiSoft.Net.SIP.Stack
         internal SIP_Response(string statusCodeText)
         {
             this.statusCodeText = statusCodeText;
+            StatusCode = Convert.ToInt32(statusCodeText.Substring(0, 3));
         }
+
+        public int StatusCode { get; }
+
+        public string ContentType { get; set; }
+
+        public byte[] Data { get; set; }
 
         public override string ToString()
         {
@@ -218,6 +280,8 @@ namespace LumiSoft.Net.SIP.Stack
 
     public class SIP_ServerTransaction
     {
+        public SIP_Request Request { get; }
+
         public void SendResponse(SIP_Response response)
         {
             throw new NotSupportedException("LumiSoft.Net stand-in: no SIP transport.");

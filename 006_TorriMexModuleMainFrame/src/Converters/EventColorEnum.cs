@@ -1,5 +1,4 @@
 using System;
-using Sysania.Utils;
 using TorriMex.Basic;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Event;

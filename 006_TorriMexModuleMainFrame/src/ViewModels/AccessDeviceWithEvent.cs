@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using TorriMex.Common.Events.Application;
 using TorriMex.Module.Controller.ViewModels;
 using TorriMex.Module.User;

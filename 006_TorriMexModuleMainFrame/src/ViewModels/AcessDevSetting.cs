@@ -3,12 +3,12 @@ using DalsaVo.Text;
 using TorriMex.Common;
 using TorriMex.Module.Controller.ViewModels;
 using TorriMex.Module.Message;
-using TorriMex.ServiceOperation.Controller;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Region;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Net;
 
 namespace TorriMex.Module.MainFrame.ViewModels
@@ -374,7 +374,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
         {
             if (obj is Device)
             {
-                doShowWindow<PhoneViewModel>(new ParameterOverride("dev", obj as Device));
+                doShowWindow<Controller.ViewModels.PhoneViewModel>(new ParameterOverride("dev", obj as Device));
             }
         }
     }

@@ -1,6 +1,5 @@
 using TorriMex.Common;
 using TorriMex.Basic;
-using TorriMex.Common.Events.DataSetServices;
 using TorriMex.Module.MainFrame.Events;
 namespace TorriMex.Module.MainFrame.ViewModels
 {

@@ -6,7 +6,7 @@ using TorriMex.ServiceOperation.Camera;
 using TorriMex.ServiceOperation.Cmd;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Event;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using TorriMex.Module.Message;
 
 namespace TorriMex.Module.MainFrame.ViewModels

@@ -2,7 +2,6 @@ using DalsaVo;
 using TorriMex.Basic;
 using TorriMex.ServiceOperation.AccessSystem;
 using TorriMex.ServiceOperation.Camera;
-using TorriMex.ServiceOperation.Cmd.Send;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
 using System;

@@ -1,9 +1,7 @@
-using DalsaVo.TraceLog;
 using TorriMex.Common;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Region;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
 namespace TorriMex.Module.MainFrame.ViewModels
 {
     /// <summary>
@@ -66,6 +64,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
 
                 }
             }
+            device.ipAddress = Ip;
          return   device.checkIP();
             
         }

@@ -1,6 +1,4 @@
-using DalsaVo.TraceLog;
 using TorriMex.Common;
-using TorriMex.ServiceOperation.Controller;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.User;
 using Microsoft.Practices.Prism.Commands;

@@ -1,21 +1,15 @@
 using TorriMex.Basic;
 using TorriMex.Common.Menu;
-using TorriMex.Module.MainFrame.AddDevice;
-using TorriMex.Module.MainFrame.Common;
-using TorriMex.Module.MainFrame.DevScope;
 using TorriMex.ServiceOperation.Device;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.Unity;
 using System;
 using System.Windows;
 using TorriMex.ServiceOperation.Region;
-using TorriMex.ServiceOperation.DeviceConfigure;
 using DalsaVo;
 using TorriMex.Module.MainFrame.Events;
-using TorriMex.ServiceOperation.DataDictionary;
 
 
 namespace TorriMex.Module.MainFrame.ViewModels

@@ -12,7 +12,7 @@ using TorriMex.ServiceOperation.Event;
 using TorriMex.ServiceOperation.Report;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.ViewModel;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using System;
 using System.Collections.Generic;
 using System.Linq;

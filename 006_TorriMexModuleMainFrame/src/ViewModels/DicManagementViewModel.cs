@@ -2,7 +2,7 @@ using TorriMex.Common.CustomControl;
 using System.Windows.Controls;
 using TorriMex.ServiceOperation;
 using System.Windows.Data;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 namespace TorriMex.Module.MainFrame.ViewModels
 {
     /// <summary>

@@ -220,7 +220,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 {
 
                     //专变不显示在设备列表
-                    if (!dev.showInListWatch)
+                    if (!dev.showInListWatch || dev is MilaNixCabinDevice)
                         continue;
 
                     DeviceWithEvent devEv = createDeviceWithEvent(dev);
@@ -237,7 +237,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 foreach (Device dev in _devList)
                 {
                     //专变不显示在视图
-                    if (!dev.showInListWatch)
+                    if (!dev.showInListWatch || dev is MilaNixCabinDevice)
                         continue;
 
                     bool bListenAll = false;
@@ -564,7 +564,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                         // These two message types close after a 30 second countdown.
                         evtModelInfo.countDownMillisecond = 30000;
                     }
-                    pop = doShowWindow<PopupEventViewModel>(new Microsoft.Practices.Unity.ParameterOverride("eventInfo", evtModelInfo));
+                    pop = doShowWindow<PopupEventViewModel>(new Unity.Resolution.ParameterOverride("eventInfo", evtModelInfo));
                 }
                 else
                 {
@@ -657,7 +657,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 // Only one centre-confirm window is open at a time; later requests are queued into
                 // it until its close event clears sc.
                 if (sc == null)
-                    sc = doShowWindow<ShowCenterConfirmViewModel>(new Microsoft.Practices.Unity.ParameterOverride("info", cb));
+                    sc = doShowWindow<ShowCenterConfirmViewModel>(new Unity.Resolution.ParameterOverride("info", cb));
                 else
                 {
                     sc.addShowCenterConfirm(cb);

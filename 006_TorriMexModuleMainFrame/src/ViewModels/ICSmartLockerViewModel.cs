@@ -1,24 +1,17 @@
 using TorriMex.Basic;
 using TorriMex.Common.Menu;
-using TorriMex.Module.MainFrame.AddDevice;
-using TorriMex.Module.MainFrame.Common;
-using TorriMex.Module.MainFrame.DataExchange;
-using TorriMex.Module.MainFrame.DevScope;
 using TorriMex.Module.User;
 using TorriMex.ServiceOperation;
 using TorriMex.ServiceOperation.Device;
-using TorriMex.ServiceOperation.DeviceConfigure;
 using TorriMex.ServiceOperation.Event;
 using TorriMex.ServiceOperation.Region;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
 using System;
 using System.Windows;
 using DalsaVo;
 using TorriMex.Module.MainFrame.Events;
 using System.Windows.Threading;
-using TorriMex.ServiceOperation.DataDictionary;
 
 
 namespace TorriMex.Module.MainFrame.ViewModels

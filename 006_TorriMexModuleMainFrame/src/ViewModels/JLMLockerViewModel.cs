@@ -1,6 +1,4 @@
 using TorriMex.Common.Menu;
-using TorriMex.Module.MainFrame.AddDevice;
-using TorriMex.Module.MainFrame.DataExchange;
 using TorriMex.ServiceOperation.Device;
 using System;
 

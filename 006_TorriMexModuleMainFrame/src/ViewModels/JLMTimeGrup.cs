@@ -1,6 +1,6 @@
 using TorriMex.Module.AccessSystem.ViewModels;
 using TorriMex.ServiceOperation.Device;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using System;
 
 namespace TorriMex.Module.MainFrame.ViewModels

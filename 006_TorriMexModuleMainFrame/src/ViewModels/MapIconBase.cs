@@ -16,6 +16,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
         public MapIconBase()
         {
             EventAggregator.GetEvent<DeviceCurrentStatusChangedEvent>().Subscribe(setIcon);
+            EventAggregator.GetEvent<MapSizeChangedEvent>().Subscribe(SizeChanged);
         }
 
         protected TreeViewModel item;

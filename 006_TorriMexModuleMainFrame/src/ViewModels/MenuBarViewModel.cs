@@ -7,7 +7,7 @@ using TorriMex.Module.Message;
 using TorriMex.Module.User.ViewModels;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.User;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using Microsoft.Practices.Prism.Commands;
 using DalsaVo;
 using Microsoft.Win32;
@@ -25,7 +25,6 @@ using LumiSoft.Net.SIP.Stack;
 using LumiSoft.Net;
 using LumiSoft.Net.SDP;
 using LumiSoft.Net.SIP.Message;
-using TorriMex.ServiceOperation.Message;
 using System.Windows.Controls;
 
 namespace TorriMex.Module.MainFrame.ViewModels
@@ -48,6 +47,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
             // Subscribed once per instance; every EnableMenuButtonEvent reapplies visibility to
             // all top-level items.
             EventAggregator.GetEvent<EnableMenuButtonEvent>().Subscribe(doChangeVisible);
+            EventAggregator.GetEvent<SipCallEvent>().Subscribe(getSipCall);
         }
 
         private void doChangeVisible(object obj)
@@ -372,6 +372,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
 
         private void getSipCall(CabinDevice cabin)
         {
+            initStack();
             // A new answer window is created only when none exists or the previous one has been
             // disposed, so only one call window is open at a time.
             if (answerCallView == null || answerCallView.Disposed)

@@ -1,11 +1,6 @@
-using TorriMex.BaseModule.MilaNix.AddEquipment;
-using TorriMex.BaseModule.MilaNix.Common;
-using TorriMex.BaseModule.MilaNix.EventManagement;
-using TorriMex.BaseModule.MilaNix.VoiceBroadcast;
 using TorriMex.Common.Menu;
 using TorriMex.ServiceOperation.Device;
 using System;
-using TorriMex.ServiceOperation.DataDictionary;
 
 
 namespace TorriMex.Module.MainFrame.ViewModels

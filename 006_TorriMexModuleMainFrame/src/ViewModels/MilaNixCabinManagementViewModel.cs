@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using TorriMex.Module.MainFrame.Region;
 using TorriMex.ServiceOperation.Region;
 using TorriMex.ServiceOperation.Device;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using DalsaVo;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.Cmd;
-using TorriMex.Module.MainFrame.Common;
 using TorriMex.Module.Controller.ViewModels;
 using TorriMex.Module.Charts.ViewModels;
 using TorriMex.Common.Events.Application;
@@ -96,7 +94,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 cmd.device = device;
                 cmd.cmdType = CmdType.OPERATOR;
                 // parm1 is one byte, so the flag value is cast down to fit.
-                cmd.parm1 = (byte)ExtendCmdFlag.Syncclock;
+                cmd.parm1 = (byte)RemoteControlType.MilaNixSyncTime;
                 if (cmd.excuteCmd())
                 {
                     UserMessageBox.Info("时间同步请求发送成功", "系统信息");
@@ -254,7 +252,8 @@ namespace TorriMex.Module.MainFrame.ViewModels
                     // A CabinDevice has only the single host-camera tunnel, and it is offered only
                     // when no camera is linked.
                     list.Add(CameraTunnel.主机监控.GetName());
-                    doShowDialog<AddCameraViewModel>(new ParameterOverride("dev", obj), new ParameterOverride("list", list));
+                    doShowDialog<AddCameraViewModel>(new ParameterOverride("dev", obj), new ParameterOverride("list", list), new ParameterOverride("add", true),
+                        new ParameterOverride("camera", new IPCamera(obj as Device)), new ParameterOverride("clist", list.ConvertAll(n => (CameraTunnel)EnumToString.GetValue(typeof(CameraTunnel), n))));
                 }
             }
             else if (obj is AccessDevice)
@@ -284,7 +283,8 @@ namespace TorriMex.Module.MainFrame.ViewModels
                             list.Remove(tmp.DeviceTunnel.GetName());
                         }
                     }
-                    doShowDialog<AddCameraViewModel>(new ParameterOverride("dev", obj), new ParameterOverride("list", list));
+                    doShowDialog<AddCameraViewModel>(new ParameterOverride("dev", obj), new ParameterOverride("list", list), new ParameterOverride("add", true),
+                        new ParameterOverride("camera", new IPCamera(obj as Device)), new ParameterOverride("clist", list.ConvertAll(n => (CameraTunnel)EnumToString.GetValue(typeof(CameraTunnel), n))));
                 }
             }
 

@@ -10,7 +10,7 @@ using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.Basic;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using System;
 using System.Collections.Generic;
 using System.Threading;

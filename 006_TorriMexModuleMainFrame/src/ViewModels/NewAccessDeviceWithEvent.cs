@@ -1,13 +1,12 @@
 using TorriMex.Basic;
 using TorriMex.Common.Events.Application;
 using TorriMex.ServiceOperation.Camera;
-using TorriMex.ServiceOperation.Cmd.Send;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Event;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.Module.Controller.ViewModels.NewAccess;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using System.Collections.Generic;
 using System.Windows;
 using TorriMex.Module.User;
@@ -153,7 +152,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
             {
                 if (UserVerify.Instance.havePri())
                     doShowWindow<RemoteControlViewModel>(new ParameterOverride("communicationMode"
-                  , CommunicationMode.远程控制), new ParameterOverride("device", device));
+                  , (int)CommunicationMode.远程控制), new ParameterOverride("device", device));
             }
         }
 
@@ -175,7 +174,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
             if (UserVerify.Instance.havePri())
             {
                 doShowWindow<RemoteControlViewModel>(new ParameterOverride("communicationMode"
-                    , CommunicationMode.手动控制), new ParameterOverride("device", device));
+                    , (int)CommunicationMode.手动控制), new ParameterOverride("device", device));
             }
         }
     }

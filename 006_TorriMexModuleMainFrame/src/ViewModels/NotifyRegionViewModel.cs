@@ -70,13 +70,13 @@ namespace TorriMex.Module.MainFrame.ViewModels
             exit = new ToolStripMenuItem("退出");
             exit.Click += new EventHandler(exit_Click);
 
-            // This item is created and wired up but is not added to the menu below.
             openLogFile = new ToolStripMenuItem("查看日志");
             openLogFile.Click += new EventHandler(openLogFile_Click);
 
             iconStrip.Items.Add(settings);
             iconStrip.Items.Add(switchVoice);
             iconStrip.Items.Add(mainFrame);
+            iconStrip.Items.Add(openLogFile);
             iconStrip.Items.Add(exit);
         }
 

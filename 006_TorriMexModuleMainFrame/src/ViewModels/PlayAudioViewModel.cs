@@ -1,7 +1,6 @@
 using DalsaVo;
 using TorriMex.Basic;
 using TorriMex.Common;
-using TorriMex.ServiceOperation.Alarm;
 using Microsoft.Practices.Prism.Commands;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.ViewModel;

@@ -6,8 +6,6 @@ using Microsoft.Practices.Prism.Events;
 using System;
 using TorriMex.Module.MainFrame.Events;
 using System.Windows;
-using TorriMex.Module.MainFrame.AddDevice;
-using TorriMex.Module.MainFrame.DataExchange;
 using DalsaVo;
 using Microsoft.Practices.Prism;
 using TorriMex.ServiceOperation;
@@ -59,6 +57,8 @@ namespace TorriMex.Module.MainFrame.ViewModels
             MenuItems.Add(new BurningNewVoice());
             MenuItems.Add(new UpgradeFireware());
             MenuItems.Add(new LedSetting());
+            MenuItems.Add(new AddHYCabinDevice());
+            MenuItems.Add(new AddMilaNixCabinDevice());
         }
 
       

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using TorriMex.Module.Controller.ViewModels;
 using TorriMex.Common.Menu;
 using TorriMex.ServiceOperation.Device;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using TorriMex.ServiceOperation.Region;
 using DalsaVo;
 

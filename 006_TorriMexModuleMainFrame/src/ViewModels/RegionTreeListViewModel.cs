@@ -5,9 +5,7 @@ using TorriMex.Common.Events;
 using TorriMex.Common.Events.NetWorkData;
 using TorriMex.Module.MainFrame.Events;
 using TorriMex.ServiceOperation;
-using TorriMex.ServiceOperation.Controller;
 using TorriMex.ServiceOperation.Device;
-using TorriMex.ServiceOperation.Front;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.Region;
 using Microsoft.Practices.Prism.Commands;
@@ -90,6 +88,25 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 {
                     node.updateAndChildRen(Visibility.Visible);
                 }
+            }
+        }
+
+        private DelegateCommand<TreeViewModel> _selectedItemChangedCommand;
+
+        /// <summary>
+        /// Tells the tool bar, the alarm tiles and the map which node the user selected.
+        /// </summary>
+        public DelegateCommand<TreeViewModel> SelectedItemChangedCommand
+        {
+            get
+            {
+                if (_selectedItemChangedCommand == null)
+                    _selectedItemChangedCommand = new DelegateCommand<TreeViewModel>(node =>
+                    {
+                        if (node != null)
+                            EventAggregator.GetEvent<TreeViewSelectedItemChangedEvent>().Publish(node);
+                    });
+                return _selectedItemChangedCommand;
             }
         }
 
@@ -403,8 +420,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 nodeDevice = null;
             }
             else if (info.deviceType == DeviceType.DEV_Cabin
-                || info.deviceType == DeviceType.DEV_MobileCabin
-                || info.deviceType == DeviceType.DEV_Mev)
+                || info is CabinDevice)
             {
                 CabinDevice device = info as CabinDevice;
                 deviceInfo = new CabinDeviceViewModel(device);

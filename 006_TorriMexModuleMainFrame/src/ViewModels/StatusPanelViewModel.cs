@@ -80,6 +80,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
 
         private void refreshAuthorization(object data)
         {
+            SqlSepcialOperation.startMonitor();
             refreshAuthorization();
         }
 

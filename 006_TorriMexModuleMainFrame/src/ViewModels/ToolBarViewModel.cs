@@ -2,7 +2,7 @@ using TorriMex.Common;
 using TorriMex.Common.Events.Application;
 using TorriMex.Basic;
 using Microsoft.Practices.Prism.Events;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using TorriMex.Module.MainFrame.Events;
 using TorriMex.ServiceOperation.Camera;
 using TorriMex.ServiceOperation.Phone;
@@ -126,7 +126,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
         private delegate void delegateOpenCamera(CameraBase cb);
         private void showCamera(CameraBase cb)
         {
-            sc = doShowWindow<TorriMex.Module.Controller.ViewModels.ShowCameraViewModel>(new ParameterOverride("cb", cb));
+            sc = doShowWindow<TorriMex.Module.Controller.ViewModels.ShowCameraViewModel>(new ParameterOverride("cb", cb), new ParameterOverride("auto", true));
         }
 
         private readonly object lockOjb = new object();

@@ -53,6 +53,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
 				base.MenuItems.Add(new NewAccessReIp());
 				base.MenuItems.Add(new ChangeAddTime());
 				base.MenuItems.Add(new DeleteNode());
+				base.MenuItems.Add(new DevPing());
 			}
 		}
 	}
@@ -100,6 +101,12 @@ namespace TorriMex.Module.MainFrame.ViewModels
 			base.MenuItems.Add(new AcessSepcialCombo());
 			base.MenuItems.Add(new AcessSepcialSingle());
 			base.MenuItems.Add(new AccessValid());
+			base.MenuItems.Add(new ShowCamera());
+			base.MenuItems.Add(new AddCamera());
+			base.MenuItems.Add(new DeleteCamera());
+			base.MenuItems.Add(new ImportData());
+			base.MenuItems.Add(new CopyDeviceData());
+			base.MenuItems.Add(new DevPing());
 		}
 	}
 	public class CabinDeviceViewModel : DeviceViewModel
@@ -145,6 +152,11 @@ namespace TorriMex.Module.MainFrame.ViewModels
 			base.MenuItems.Add(new Rename());
 			base.MenuItems.Add(new DeleteNode());
 			base.MenuItems.Add(new ChangeAddTime());
+			base.MenuItems.Add(new ShowCamera());
+			base.MenuItems.Add(new AddCamera());
+			base.MenuItems.Add(new DeleteCamera());
+			base.MenuItems.Add(new DevPing());
+			base.MenuItems.Add(new SipCall());
 		}
 	}
 	public class CashLockerViewModel : LockerViewModel

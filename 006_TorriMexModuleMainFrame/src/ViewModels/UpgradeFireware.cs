@@ -4,9 +4,8 @@ using TorriMex.Module.Controller.ViewModels;
 using TorriMex.Module.MainFrame.Events;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.Device;
-using TorriMex.ServiceOperation.Exceptions;
 using TorriMex.ServiceOperation.Region;
-using Microsoft.Practices.Unity;
+using Unity.Resolution;
 using System;
 using System.Collections.Generic;
 

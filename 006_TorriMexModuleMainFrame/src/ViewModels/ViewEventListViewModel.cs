@@ -96,7 +96,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
         /// <summary>
         /// 当前设备
         /// </summary>
-        public Device.Device CurrentDevice
+        public ServiceOperation.Device.Device CurrentDevice
         {
             get
             {

@@ -1,11 +1,9 @@
 using DalsaVo;
 using TorriMex.Common.CustomControl;
-using TorriMex.ServiceOperation.Account;
 using TorriMex.ServiceOperation.AccessSystem;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Modularity;
 using Microsoft.Practices.Prism.Regions;
-using Microsoft.Practices.Unity;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

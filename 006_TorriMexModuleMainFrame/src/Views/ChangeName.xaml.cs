@@ -4,26 +4,14 @@ using System.Windows;
 using System.Windows.Controls;
 
 using TorriMex.Common;
-using TorriMex.Common.Logger;
-using TorriMex.Common.Const;
-using TorriMex.Common.Settings;
-using TorriMex.Common.Service;
-using TorriMex.Common.Helper;
-using TorriMex.Common.Service.Log;
-using TorriMex.Common.Region;
 using TorriMex.Common.Dialog;
 
 using Microsoft.Practices.Prism.Regions;
 
 using TorriMex.Module.User;
-using TorriMex.Module.NewAccessSystem.Service;
 
-using PLogger = TorriMex.Common.Logger.PredefinedCategory;
 
-using ServiceSystem = TorriMex.Module.NewAccessSystem.Service;
 
-using CommonControls = TorriMex.Common.Controls;
-using TorriMex.Common.Utility;
 
 #endregion
 

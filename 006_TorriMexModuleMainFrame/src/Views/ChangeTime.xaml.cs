@@ -5,27 +5,14 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 
 using TorriMex.Common;
-using TorriMex.Common.Logger;
-using TorriMex.Common.Const;
-using TorriMex.Common.Settings;
-using TorriMex.Common.Service;
-using TorriMex.Common.Helper;
-using TorriMex.Common.Service.Log;
-using TorriMex.Common.Region;
 
 using Microsoft.Practices.Prism.Regions;
 
 using TorriMex.Module.User;
-using TorriMex.Module.NewAccessSystem.Service;
 
-using PLogger = TorriMex.Common.Logger.PredefinedCategory;
 
-using ServiceSystem = TorriMex.Module.NewAccessSystem.Service;
 
-using CommonControls = TorriMex.Common.Controls;
 using Sysania.Device;
-using Sysania.Base.Helper;
-using Sysania.Device.NewCOM.Model;
 
 #endregion
 

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using TorriMex.ServiceOperation.Controller;
 using GMap.NET.WindowsPresentation;
 using DalsaVo;
 using TorriMex.ServiceOperation.Device;

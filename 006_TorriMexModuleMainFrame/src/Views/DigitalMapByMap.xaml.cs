@@ -3,7 +3,6 @@ using DalsaVo;
 using GMap.NET;
 using GMap.NET.MapProviders;
 using GMap.NET.WindowsPresentation;
-using Microsoft.Practices.Unity;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;

@@ -1,15 +1,10 @@
 using System;
 using Microsoft.Practices.Prism.Commands;
 using TorriMex.ServiceOperation.Event;
-using Microsoft.Practices.Unity;
-using TorriMex.ServiceOperation.Authority;
+using Unity.Resolution;
 using TorriMex.ServiceOperation.Device;
-using Sysania.Device.CabinDevice.StatusType;
-using TorriMex.Module.MainFrame.Helper;
 using TorriMex.ServiceOperation.NewAccess.Model;
-using TorriMex.Common.NewAccess.Enum;
 using TorriMex.ServiceOperation.NewAccess;
-using TorriMex.Common.NewAccess.Model;
 using TorriMex.Module.MainFrame.Views;
 using DalsaVo;
 
