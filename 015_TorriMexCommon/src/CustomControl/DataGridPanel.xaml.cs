@@ -1,9 +1,9 @@
 using System.Windows.Controls;
 
-namespace TorriMex.Module.NewAccessSystem.Views
+namespace TorriMex.Common.CustomControl
 {
     /// <summary>
-    /// The add/edit/delete/refresh bar, the grid and the page box of a DataGridWindowViewModelBase.
+    /// The title, add/edit/delete/refresh bar, grid and page box of a DataGridWindowViewModelBase.
     /// </summary>
     public partial class DataGridPanel : UserControl
     {
