@@ -42,8 +42,6 @@ namespace TorriMex.Tests
         {
             Assert.True(SQLManagement.SendWithNoReceipt(string.Format("insert into device(did,dt,dnm,ai,ip) values(0,1,'{0}',0,'10.1.1.1')", name)));
             int di = int.Parse(SQLManagement.SendWithReceipt(string.Format("select di from device where dnm='{0}'", name)).Rows[0]["di"].ToString());
-            Assert.True(SQLManagement.SendWithNoReceipt(string.Format("insert into access_dev(di) values({0})", di)));
-            Assert.True(SQLManagement.SendWithNoReceipt(string.Format("insert into access_group(di) values({0})", di)));
             return new DeviceManagement().getAccessDeviceBySid(di);
         }
 
