@@ -42,7 +42,8 @@ namespace Sysania.Device
 
         /// <summary>
         /// Chosen once, on first read, from SerialPortConfig.instance.result; later changes to that
-        /// flag do not swap the reader.
+        /// flag do not swap the reader. When no Synochip module is configured, DeviceIndex picks
+        /// the reader.
         /// </summary>
         public FingerBase device
         {

@@ -37,9 +37,6 @@ namespace DalsaVo
             return value != 0;
         }
 
-        /// <summary>
-        /// True when text is longer than length.
-        /// </summary>
         public static bool checkLetterLength(string text, int length)
         {
             return text.Length > length;

@@ -34,9 +34,6 @@ namespace DalsaVo
             return string.IsNullOrWhiteSpace(s) ? 0 : ulong.Parse(s);
         }
 
-        /// <summary>
-        /// One filled T per row.
-        /// </summary>
         public static List<T> list<T>(this DataTable table) where T : IFillData<T>, new()
         {
             List<T> result = new List<T>();

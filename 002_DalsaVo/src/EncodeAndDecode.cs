@@ -7,9 +7,6 @@ namespace DalsaVo
 {
     public static class EncodeAndDecode
     {
-        /// <summary>
-        /// Upper-case hex MD5 of the UTF-8 text.
-        /// </summary>
         public static string createMD5(string text)
         {
             using (MD5 md5 = MD5.Create())

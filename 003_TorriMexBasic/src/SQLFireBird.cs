@@ -237,8 +237,8 @@ namespace TorriMex.Basic
                     if (command.requestID == data.requestID && data.type == command.type)
                     {
                         command.resultData = data.desData;
-                        // One AutoResetEvent is shared by all requests, so a single Set wakes
-                        // whichever sender is waiting, not necessarily this command's.
+                        // One AutoResetEvent is shared by all requests; as sendMsg3Times sends one
+                        // request at a time, the Set wakes this command's sender.
                         _signalQueue.Set();
                     }
                     else

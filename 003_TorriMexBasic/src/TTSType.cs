@@ -19,7 +19,8 @@ namespace TorriMex.Basic
         NEW_VERSION = 1,
 
         /// <summary>
-        /// System.Speech
+        /// NEW_VERSION under the name SpeechLibPlayer compares with; that way speaks through
+        /// System.Speech (no Baidu service is called).
         /// </summary>
         Baidu = NEW_VERSION,
     }

@@ -4,7 +4,6 @@ using TorriMex.Common.Events.Application;
 using TorriMex.Module.Message.LogPopup.ViewModels;
 using Microsoft.Practices.Prism.Events;
 using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Prism.Regions;
 using Unity;
 using System;
 using System.Windows;
@@ -20,12 +19,10 @@ namespace TorriMex.Module.Message
     public class MessageModule : IModule
     {
         private IUnityContainer UnityContainer { get; set; }
-        private IRegionManager RegionManager { get; set; }
 
-        public MessageModule(IUnityContainer unityContainer, IRegionManager regionManager)
+        public MessageModule(IUnityContainer unityContainer)
         {
             UnityContainer = unityContainer;
-            RegionManager = regionManager;
         }
 
         public void Initialize()

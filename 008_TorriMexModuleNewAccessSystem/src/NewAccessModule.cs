@@ -1,5 +1,4 @@
 using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Prism.Regions;
 using TorriMex.Common.Dialog;
 using TorriMex.Module.NewAccessSystem.Views;
 using Unity;
@@ -12,12 +11,10 @@ namespace TorriMex.Module.NewAccessSystem
     public class NewAccessModule : IModule
     {
         private IUnityContainer UnityContainer { get; set; }
-        private IRegionManager RegionManager { get; set; }
 
-        public NewAccessModule(IUnityContainer unityContainer, IRegionManager regionManager)
+        public NewAccessModule(IUnityContainer unityContainer)
         {
             UnityContainer = unityContainer;
-            RegionManager = regionManager;
         }
 
         public void Initialize()

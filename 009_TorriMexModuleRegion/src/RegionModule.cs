@@ -1,6 +1,5 @@
 using TorriMex.Common.Dialog;
 using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Prism.Regions;
 using Unity;
 
 namespace TorriMex.Module.Region
@@ -14,12 +13,10 @@ namespace TorriMex.Module.Region
     public class RegionModule : IModule
     {
         private IUnityContainer UnityContainer { get; set; }
-        private IRegionManager RegionManager { get; set; }
 
-        public RegionModule(IUnityContainer unityContainer, IRegionManager regionManager)
+        public RegionModule(IUnityContainer unityContainer)
         {
             UnityContainer = unityContainer;
-            RegionManager = regionManager;
         }
 
         public void Initialize()

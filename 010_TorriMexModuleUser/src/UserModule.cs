@@ -1,6 +1,5 @@
 using TorriMex.Common.Dialog;
 using Microsoft.Practices.Prism.Modularity;
-using Microsoft.Practices.Prism.Regions;
 using Unity;
 
 namespace TorriMex.Module.User
@@ -24,12 +23,10 @@ namespace TorriMex.Module.User
     public class UserModule : IModule
     {
         private IUnityContainer UnityContainer { get; set; }
-        private IRegionManager RegionManager { get; set; }
 
-        public UserModule(IUnityContainer unityContainer, IRegionManager regionManager)
+        public UserModule(IUnityContainer unityContainer)
         {
             UnityContainer = unityContainer;
-            RegionManager = regionManager;
         }
 
         public void Initialize()

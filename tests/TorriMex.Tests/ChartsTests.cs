@@ -2,15 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DalsaVo;
-using Microsoft.Practices.Prism.Events;
 using TorriMex.Basic;
-using TorriMex.Common;
-using TorriMex.Common.Dialog;
 using TorriMex.Module.Charts;
 using TorriMex.Module.Charts.ViewModels;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Statistics;
-using Unity;
 using Xunit;
 
 namespace TorriMex.Tests
@@ -32,31 +28,26 @@ namespace TorriMex.Tests
             Assert.NotNull(cabins.Value);
         }
 
-        static void Exec(string sql)
-        {
-            Assert.True(SQLManagement.SendWithNoReceipt(sql), sql);
-        }
-
         static int AddDevice(string name, int type, long did, int online)
         {
-            Exec(string.Format("insert into device (did, dt, dnm, ip, onl, mv, nv, addTime) values ({0}, {1}, '{2}', '10.0.0.7', {3}, 1203, 45, {4})",
-                did, type, name, online, CommonHandler.DateTimeTolong(new DateTime(2024, 3, 5))));
-            return int.Parse(SQLManagement.SendWithReceipt("select di from device where dnm='" + name + "'").Rows[0]["di"].ToString());
+            Db.Exec("insert into device (did, dt, dnm, ip, onl, mv, nv, addTime) values (:did, :dt, :dnm, '10.0.0.7', :onl, 1203, 45, :at)",
+                "did", did, "dt", type, "dnm", name, "onl", online, "at", CommonHandler.DateTimeTolong(new DateTime(2024, 3, 5)));
+            return int.Parse(Db.Query("select di from device where dnm=:dnm", "dnm", name).Rows[0]["di"].ToString());
         }
 
         static void AddEvent(int daysAgo, string time, int di, int et)
         {
             var at = DateTime.Today.AddDays(-daysAgo).Add(TimeSpan.Parse(time));
-            Exec(string.Format("insert into H{0:yyyyMMdd} (vi, di, etm, et, er) values ({1}, {2}, {3}, {4}, 0)",
-                at, ++vi, di, CommonHandler.DateTimeTolong(at), et));
+            Db.Exec(string.Format("insert into H{0:yyyyMMdd} (vi, di, etm, et, er) values (:vi, :di, :etm, :et, 0)", at),
+                "vi", ++vi, "di", di, "etm", CommonHandler.DateTimeTolong(at), "et", et);
         }
 
         static Dictionary<string, int> PutEvents()
         {
             foreach (var ed in new[] { new[] { Use, 2 }, new[] { Important, 1 }, new[] { Emergency, 0 } })
-                Exec(string.Format("insert into ed (et, ek, ed, ee) select {0}, {1}, '统计测试{0}', '' from rdb$database where not exists (select 1 from ed where et={0})", ed[0], ed[1]));
+                Db.Exec("insert into ed (et, ek, ed, ee) values (:et, :ek, :ed, '')", "et", ed[0], "ek", ed[1], "ed", "统计测试" + ed[0]);
             foreach (var daysAgo in new[] { 1, 3, 10, 40 })
-                Exec(string.Format("create table H{0:yyyyMMdd} (VI BIGINT, DI INTEGER, ETM BIGINT, ET INTEGER, ER INTEGER, SA INTEGER, SB INTEGER, SC INTEGER, SD INTEGER, SR INTEGER, EI INTEGER, EO INTEGER, EP INTEGER, EC BIGINT, EVENTEK INTEGER, TUNNELINDEX INTEGER)",
+                Db.Exec(string.Format("create table H{0:yyyyMMdd} (VI BIGINT, DI INTEGER, ETM BIGINT, ET INTEGER, ER INTEGER, SA INTEGER, SB INTEGER, SC INTEGER, SD INTEGER, SR INTEGER, EI INTEGER, EO INTEGER, EP INTEGER, EC BIGINT, EVENTEK INTEGER, TUNNELINDEX INTEGER)",
                     DateTime.Today.AddDays(-daysAgo)));
             var ids = new Dictionary<string, int>();
             foreach (var name in new[] { "统计舱A", "统计舱B", "统计舱C" })
@@ -111,15 +102,6 @@ namespace TorriMex.Tests
             Assert.Equal(7, total);
         }
 
-        class NoWindow : IWindow
-        {
-            public object DataContext { get; set; }
-            public void Show() { }
-            public void Close() { }
-            public bool Activate() { return true; }
-            public bool? ShowDialog() { return null; }
-        }
-
         class EventScreen : EventFrequencyViewModel
         {
             public void Load(int days)
@@ -137,10 +119,7 @@ namespace TorriMex.Tests
 
         static EventScreen OpenEventScreen()
         {
-            var container = new UnityContainer();
-            container.RegisterSingleton<IEventAggregator, EventAggregator>();
-            container.RegisterType<IWindow, NoWindow>(WindowNames.EventDashBoard);
-            ViewModelBase.InitContainer(container);
+            TestWindows.Init(WindowNames.EventDashBoard);
             return new EventScreen();
         }
 
@@ -179,7 +158,7 @@ namespace TorriMex.Tests
         public void DeviceListShowsEveryDeviceWithItsDetails()
         {
             AddDevice("统计四代门禁", 1, 0x00FF000000000001, 1);
-            Exec("update device set mv=null, addTime=0 where dnm='统计舱C'");
+            Db.Exec("update device set mv=null, addTime=0 where dnm='统计舱C'");
 
             var rows = new DeviceManagement().getAllDevice();
             Assert.Equal(int.Parse(SQLManagement.SendWithReceipt("select count(*) from device").Rows[0][0].ToString()), rows.Count);

@@ -6,17 +6,13 @@ using System.Text;
 using System.Threading;
 using System.Windows.Input;
 using DalsaVo;
-using Microsoft.Practices.Prism.Events;
 using TorriMex.Basic;
-using TorriMex.Common;
-using TorriMex.Common.Dialog;
 using TorriMex.Module.NewAccessSystem.ViewModels;
 using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Local;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.ServiceOperation.NewAccess.Query;
 using TorriMex.ServiceOperation.NewAccess.Service;
-using Unity;
 using Xunit;
 
 namespace TorriMex.Tests
@@ -28,15 +24,6 @@ namespace TorriMex.Tests
     [Collection("Server")]
     public class NewAccessTests
     {
-        class NoWindow : IWindow
-        {
-            public object DataContext { get; set; }
-            public void Show() { }
-            public void Close() { }
-            public bool Activate() { return true; }
-            public bool? ShowDialog() { return true; }
-        }
-
         class TimeGroupProbe : TimeGroupViewModel
         {
             public TimeGroupProbe(NewTimeGroup group) : base(group) { }
@@ -68,11 +55,7 @@ namespace TorriMex.Tests
         public NewAccessTests(ServerFixture server)
         {
             this.server = server;
-            var container = new UnityContainer();
-            container.RegisterSingleton<IEventAggregator, EventAggregator>();
-            foreach (var title in new[] { "新时段编辑", "选择时段", "排班编辑", "节假日编辑", "公用和胁迫密码管理", "组合权限编辑", "选择新联网控制器" })
-                container.RegisterType<IWindow, NoWindow>(title);
-            ViewModelBase.InitContainer(container);
+            TestWindows.Init("新时段编辑", "选择时段", "排班编辑", "节假日编辑", "公用和胁迫密码管理", "组合权限编辑", "选择新联网控制器");
         }
 
         static string Unique(string name)
@@ -80,23 +63,23 @@ namespace TorriMex.Tests
             return name + "#" + Interlocked.Increment(ref serial) + "#";
         }
 
-        static int Id(string sql)
+        static int Id(string sql, string name)
         {
-            return Convert.ToInt32(SQLManagement.SendWithReceipt(sql).Rows[0][0]);
+            return Convert.ToInt32(Db.Query(sql, "nm", name).Rows[0][0]);
         }
 
         static AccessTunnel Tunnel(string device, LockType lockType)
         {
-            Assert.True(SQLManagement.SendWithNoReceipt(string.Format("insert into device (did, dt, dnm) values ({0}, 2, '{1}')", 0x00FF000000000000 + serial, device)));
-            int di = Id(string.Format("select di from device where dnm='{0}'", device));
-            Assert.True(SQLManagement.SendWithNoReceipt(string.Format("insert into ACCESS_TUNNEL (DI, TUNNEL_INDEX, LOCK_TYPE, ON_LINE) values ({0}, 2, {1}, 1)", di, (int)lockType)));
+            Db.Exec("insert into device (did, dt, dnm) values (:did, 2, :dnm)", "did", 0x00FF000000000000 + serial, "dnm", device);
+            int di = Id("select di from device where dnm=:nm", device);
+            Db.Exec("insert into ACCESS_TUNNEL (DI, TUNNEL_INDEX, LOCK_TYPE, ON_LINE) values (:di, 2, :lt, 1)", "di", di, "lt", (int)lockType);
             return AccessTunnelService.Instance.list(new DeviceTunnelQuery { devName = device }).Single();
         }
 
         static int Person(string name, uint card, uint finger)
         {
-            Assert.True(SQLManagement.SendWithNoReceipt(string.Format("insert into employee (NM, CARD_NO, FINGER_CRC) values ('{0}', {1}, {2})", name, card, finger)));
-            return Id(string.Format("select WI from employee where NM='{0}'", name));
+            Db.Exec("insert into employee (NM, CARD_NO, FINGER_CRC) values (:nm, :card, :crc)", "nm", name, "card", card, "crc", finger);
+            return Id("select WI from employee where NM=:nm", name);
         }
 
         static NewTimeGroup TimeGroup(string name)

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -50,6 +53,28 @@ namespace TorriMex.Tests
                 Assert.Equal(0, setup.ExitCode);
                 return connection;
             }
+        }
+    }
+
+    /// <summary>Test SQL through the client's SQLManagement; values go in as name, value pairs for the :name parameters.</summary>
+    static class Db
+    {
+        static Dictionary<string, string> Parms(object[] pairs)
+        {
+            var parms = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2)
+                parms[(string)pairs[i]] = Convert.ToString(pairs[i + 1], CultureInfo.InvariantCulture);
+            return parms;
+        }
+
+        public static void Exec(string sql, params object[] pairs)
+        {
+            Assert.True(SQLManagement.SendWithNoReceipt(sql, Parms(pairs)), sql);
+        }
+
+        public static DataTable Query(string sql, params object[] pairs)
+        {
+            return SQLManagement.SendWithReceipt(sql, Parms(pairs));
         }
     }
 

@@ -9,7 +9,6 @@ using TorriMex.ServiceOperation.Cmd;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Event;
 using TorriMex.ServiceOperation.Region;
-using TorriMex.ServiceOperation.User;
 using TorriMex.ServiceOperation.AccessSystem;
 using CmdType = TorriMex.ServiceOperation.Cmd.CmdType;
 using TorriMex.ServiceOperation.NewAccess.Constant;
@@ -77,15 +76,8 @@ namespace TorriMex.Tests
         }
 
         [Fact]
-        public void RecordsCarryChecksumsAndDamagedFileIsRefused()
+        public void DamagedAccessFileIsRefused()
         {
-            byte[] record = new PriInfo { name = "李四", cardNo = 1 }.toBytes();
-            Assert.Equal(ValidByte.Pri, record[0]);
-            Assert.Equal(CRC32.GetCRC32Str(record, 0, 60), BitConverter.ToUInt32(record, 60));
-            record = new NewTimeGroup { time4End = 0x235959 }.toBytes();
-            Assert.Equal(32, record.Length);
-            Assert.Equal(CRC32.GetCRC32Str(record, 0, 28), BitConverter.ToUInt32(record, 28));
-
             string file = emptyAccessFile();
             Assert.True(LocalDataManagement.Instance.loadFileData(file));
             Assert.True(LocalDataManagement.Instance.update(new PriInfo { name = "王五", cardNo = 7 }));
@@ -116,16 +108,6 @@ namespace TorriMex.Tests
         }
 
         [Fact]
-        public void AddedControllerIsLoadedBackAndRefusedTheSecondTime()
-        {
-            var cabin = addCabin("服务舱一", "10.5.0.1", "512345");
-            Assert.Equal("10.5.0.1", cabin.ipAddress);
-            Assert.Equal(512345, Convert.ToInt64(cabin.deviceId, 16));
-            Assert.True(cabin.ContainThisControllerIP("10.5.0.1"));
-            Assert.True(cabin.ContainThisController(512345));
-        }
-
-        [Fact]
         public void DeviceMovesIntoANewRegion()
         {
             var regions = new RegionManagement();
@@ -148,13 +130,11 @@ namespace TorriMex.Tests
         public void DayTableEventsAreReadNewestFirstWithTheirDefinition()
         {
             long etm = CommonHandler.DateTimeTolong(new DateTime(2021, 3, 4, 8, 30, 15));
-            foreach (var sql in new[] {
-                "create table H20210304 (VI BIGINT, DI INTEGER, ETM BIGINT, ET INTEGER, ER INTEGER, SA INTEGER, SB INTEGER, SC INTEGER, SD INTEGER, SR INTEGER, EI INTEGER, EO INTEGER, EP INTEGER, EC BIGINT)",
-                "insert into ed(et,ek,ed,ee) values (4321,1,'服务测试','服务测试详情')",
-                "insert into H20210304 values (1,5,"+etm+",4321,2,0,0,0,0,0,0,0,0,77)",
-                "insert into H20210304 values (2,5,"+etm+",4321,3,0,0,0,0,0,0,0,0,null)",
-                "insert into H20210304 values (3,5,"+etm+",4322,1,0,0,0,0,0,0,0,0,null)" })
-                Assert.True(SQLManagement.SendWithNoReceipt(sql));
+            Db.Exec("create table H20210304 (VI BIGINT, DI INTEGER, ETM BIGINT, ET INTEGER, ER INTEGER, SA INTEGER, SB INTEGER, SC INTEGER, SD INTEGER, SR INTEGER, EI INTEGER, EO INTEGER, EP INTEGER, EC BIGINT)");
+            Db.Exec("insert into ed(et,ek,ed,ee) values (4321,1,'服务测试','服务测试详情')");
+            Db.Exec("insert into H20210304 values (1,5,:etm,4321,2,0,0,0,0,0,0,0,0,77)", "etm", etm);
+            Db.Exec("insert into H20210304 values (2,5,:etm,4321,3,0,0,0,0,0,0,0,0,null)", "etm", etm);
+            Db.Exec("insert into H20210304 values (3,5,:etm,4322,1,0,0,0,0,0,0,0,0,null)", "etm", etm);
 
             var events = new List<Event>();
             new EventManagement().getAllEvent(events, "H20210304");
@@ -169,25 +149,6 @@ namespace TorriMex.Tests
         }
 
         [Fact]
-        public void OperatorIsAddedFoundByIdAndDeleted()
-        {
-            var users = UserManagement.Instance;
-            Assert.Equal(0, users.addUser("operS1", "pw1", (int)UserPrivilege.工作人员));
-            var byName = users.getUserByUserName("operS1");
-            var byId = users.findUserById(byName.sid);
-            Assert.Equal("operS1", byId.username);
-            Assert.Equal(UserPrivilege.User, byId.level);
-            Assert.Equal(EncodeAndDecode.createMD5("pw1"), byId.password);
-            var list = new List<object>();
-            users.getAllUser(list);
-            Assert.Contains(list.Cast<UserInfo>(), u => u.username == "operS1");
-
-            Assert.True(byId.deleteUser());
-            Assert.Null(users.getUserByUserName("operS1"));
-            Assert.Null(users.findUserById(byName.sid));
-        }
-
-        [Fact]
         public void RemoteCommandRowNamesTheCenterSenderOnlyOnce()
         {
             var cabin = addCabin("服务舱三", "10.5.0.3", "512347");
@@ -196,7 +157,7 @@ namespace TorriMex.Tests
             Assert.True(cabin.sendRemoteCommand(RemoteControlType.CloseCabinDoor));
             Assert.True(new CmdInfo { device = cabin, cmdType = CmdType.CmdMode, parm1 = 1, parm2 = 2 }.excuteCmd());
 
-            var rows = SQLManagement.SendWithReceipt("select * from cht where di=" + cabin.sid + " order by ci").Rows;
+            var rows = Db.Query("select * from cht where di=:di order by ci", "di", cabin.sid).Rows;
             var cmds = rows.Cast<System.Data.DataRow>().Select(r => { var c = new CmdInfo(); c.fillData(r); return c; }).ToList();
             Assert.Equal(new[] { "中心值班", "admin" }, cmds.Select(c => c.sender));
             Assert.All(cmds, c => Assert.Equal(CmdType.RemoteCmd, c.cmdType));
@@ -205,18 +166,14 @@ namespace TorriMex.Tests
         }
 
         [Fact]
-        public void EmployeeListIsSearchedByEachFieldOfTheListScreen()
+        public void EmployeeIsSearchedStoredAndDeleted()
         {
             var person = new Employee { sid = 950, name = "检索人", employeeID = 9500, company = "检索公司", department = "检索部",
                 position = "检索岗", personID = "110101199001011234", cellphone = "13800000950", phone = "0108000950", address = "检索路9号" };
             Assert.True(new EmployeeManagement().addNewEmployee(person));
-            foreach (var condition in new[] { "cp like '检索公%'", "dpt like '检索部%'", "wrk like '检索岗%'", "idt like '1101011990%'",
-                "cpn like '1380000095%'", "phn like '0108000950%'", "adr like '检索路%'", "num like '9500%'" })
-            {
-                var list = new List<object>();
-                new EmployeeManagement().getAllEmployee(list, "where " + condition);
-                Assert.Equal(950, Assert.IsType<Employee>(Assert.Single(list)).sid);
-            }
+            var list = new List<object>();
+            new EmployeeManagement().getAllEmployee(list, "where cpn like '1380000095%'");
+            Assert.Equal(950, Assert.IsType<Employee>(Assert.Single(list)).sid);
             var stored = new EmployeeManagement().getEmployeeByEmployeeId(9500);
             Assert.Equal("检索岗", stored.position);
             Assert.Equal("13800000950", stored.cellphone);

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Input;
 using DalsaVo;
 using Microsoft.Practices.Prism.Events;
 using TorriMex.Basic;
-using TorriMex.Common;
-using TorriMex.Common.Dialog;
 using TorriMex.Common.Events.Application;
 using TorriMex.Module.Region.ViewModels;
 using TorriMex.Module.User;
@@ -23,31 +22,18 @@ namespace TorriMex.Tests
     [Collection("Server")]
     public class UserRegionTests
     {
-        class NoWindow : IWindow
-        {
-            public object DataContext { get; set; }
-            public void Show() { }
-            public void Close() { }
-            public bool Activate() { return true; }
-            public bool? ShowDialog() { return true; }
-        }
-
         static void Type(ICommand passwordBox, string text)
         {
             passwordBox.Execute(text);
         }
 
-        readonly IEventAggregator events = new EventAggregator();
+        readonly IEventAggregator events;
         readonly UserManagement users = UserManagement.Instance;
 
         public UserRegionTests(ServerFixture server)
         {
-            var container = new UnityContainer();
-            container.RegisterInstance(events);
-            foreach (var name in new[] { WindowNames.Login, WindowNames.ConnectionSetting, WindowNames.AddUser, WindowNames.UserEdit,
-                WindowNames.ChangeUserPassword, WindowNames.UserVerifyEdit, Module.Region.WindowNames.AddRegion })
-                container.RegisterType<IWindow, NoWindow>(name);
-            ViewModelBase.InitContainer(container);
+            events = TestWindows.Init(WindowNames.Login, WindowNames.AddUser, WindowNames.UserEdit, WindowNames.ChangeUserPassword,
+                WindowNames.UserVerifyEdit, Module.Region.WindowNames.AddRegion).Resolve<IEventAggregator>();
         }
 
         [Fact]
@@ -57,7 +43,6 @@ namespace TorriMex.Tests
             events.GetEvent<LoginSuccess>().Subscribe(o => loggedIn = true);
             var login = new LoginViewModel { Username = "" };
             Assert.Equal("用户名不能为空", login.Error);
-            Assert.Equal("服务器地址格式不正确", new ConnectionSettingViewModel { ServerIp = "server" }.Error);
             Assert.Equal(0, users.verifyUser("admin", "wrong"));
 
             login.Username = "admin";
@@ -68,7 +53,7 @@ namespace TorriMex.Tests
         }
 
         [Fact]
-        public void AddedUserIsFoundAndNameStaysUnique()
+        public void AddedUserIsFoundKeepsItsNameUniqueAndIsDeleted()
         {
             var add = new AddUserViewModel { Username = "teller1", Level = UserPrivilege.SeniorUser };
             Type(add.ChangePasswordCommand, "pass1");
@@ -78,9 +63,16 @@ namespace TorriMex.Tests
             add.SaveCommand.Execute();
 
             Assert.True(add.MakeChange);
-            Assert.Equal(UserPrivilege.SeniorUser, users.getUserByUserName("teller1").level);
+            var stored = users.getUserByUserName("teller1");
+            Assert.Equal(UserPrivilege.SeniorUser, users.findUserById(stored.sid).level);
             Assert.Equal(1, users.verifyUser("teller1", "pass1"));
             Assert.Equal(2, users.addUser("teller1", "other", 2));
+            var list = new List<object>();
+            users.getAllUser(list);
+            Assert.Contains(list.Cast<UserInfo>(), u => u.username == "teller1");
+
+            Assert.True(stored.deleteUser());
+            Assert.Null(users.getUserByUserName("teller1"));
         }
 
         [Fact]

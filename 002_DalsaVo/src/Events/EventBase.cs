@@ -28,9 +28,6 @@ namespace DalsaVo.Events
         }
     }
 
-    /// <summary>
-    /// Identifies one subscription.
-    /// </summary>
     public class SubscriptionToken
     {
     }

@@ -1,6 +1,5 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
-using System.Windows.Input;
 using System.Windows.Controls;
 
 namespace TorriMex.Module.Controller.Views
@@ -14,11 +13,6 @@ namespace TorriMex.Module.Controller.Views
         {
             // Builds the XAML tree; UserName, passwordTxt and btCancel stay null until this runs.
             InitializeComponent();
-        }
-
-        private void passwordTxt_PasswordChanged(object sender, RoutedEventArgs e)
-        {
-            ((ICommand)passwordTxt.Tag).Execute(passwordTxt.Password);
         }
     }
 }

@@ -1,6 +1,5 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
-using System.Windows.Input;
 
 namespace TorriMex.Module.Controller.Views
 {
@@ -17,10 +16,5 @@ namespace TorriMex.Module.Controller.Views
         }
 
         #endregion Constructors
-
-        private void passwordTxt_PasswordChanged(object sender, RoutedEventArgs e)
-        {
-            ((ICommand)passwordTxt.Tag).Execute(passwordTxt.Password);
-        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Practices.Prism.Commands;
-using Microsoft.Practices.ObjectBuilder2;
 using Microsoft.Practices.Prism.ViewModel;
 using System.Windows;
 

@@ -1,5 +1,6 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace TorriMex.Module.Message.Views
 {

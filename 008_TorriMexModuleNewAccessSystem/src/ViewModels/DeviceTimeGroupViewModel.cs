@@ -1,4 +1,3 @@
-using TorriMex.Common.ChinaArea.ViewModels;
 using TorriMex.Common.CustomControl;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.NewAccess.Model;

@@ -3,7 +3,6 @@ using TorriMex.Basic;
 using TorriMex.Common;
 using TorriMex.Common.Events;
 using TorriMex.Common.Events.NetWorkData;
-using TorriMex.Common.Utils;
 using TorriMex.ServiceOperation.AccessSystem;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.NewAccess.Model;

@@ -1,6 +1,5 @@
 using TorriMex.Common;
 using TorriMex.Common.Events;
-using TorriMex.Common.Utils;
 using TorriMex.ServiceOperation.AccessSystem;
 using TorriMex.ServiceOperation.NewAccess.Model;
 using TorriMex.Module.Message;

@@ -17,15 +17,6 @@ namespace TorriMex.Module.NewAccessSystem.Views
             InitializeComponent();
         }
 
-        /// <summary>
-        /// Hands the typed password to the command the box carries in its Tag.
-        /// </summary>
-        private void passwordChanged(object sender, RoutedEventArgs e)
-        {
-            var box = (PasswordBox)sender;
-            ((System.Windows.Input.ICommand)box.Tag).Execute(box.Password);
-        }
-
         void IWindow.Show()
         {
             this.Show();

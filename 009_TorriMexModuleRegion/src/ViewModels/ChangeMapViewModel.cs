@@ -1,6 +1,7 @@
 using DalsaVo;
 using TorriMex.Common;
 using TorriMex.Module.Message;
+using System.Windows.Forms;
 using System.IO;
 using TorriMex.ServiceOperation.Region;
 using Microsoft.Practices.Prism.Commands;

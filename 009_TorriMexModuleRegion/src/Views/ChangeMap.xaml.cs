@@ -2,6 +2,7 @@ namespace TorriMex.Module.Region.Views
 {
     using TorriMex.Common.Dialog;
     using System.Windows;
+using System.Windows.Controls;
 
 public partial class ChangeMap : Window, IWindow
     {

@@ -1,7 +1,5 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
-using System.Windows.Input;
-using System.Windows.Controls;
 
 namespace TorriMex.Module.User.Views
 {
@@ -13,12 +11,6 @@ namespace TorriMex.Module.User.Views
         public AddUser()
         {
             InitializeComponent();
-        }
-
-        private void password_PasswordChanged(object sender, RoutedEventArgs e)
-        {
-            var box = (PasswordBox)sender;
-            ((ICommand)box.Tag).Execute(box.Password);
         }
 
         void IWindow.Show()

@@ -1,6 +1,5 @@
 using TorriMex.Common.Dialog;
 using System.Windows;
-using System.Windows.Input;
 
 namespace TorriMex.Module.User.Views
 {
@@ -9,11 +8,6 @@ namespace TorriMex.Module.User.Views
         public Login()
         {
             InitializeComponent();
-        }
-
-        private void passwordTxt_PasswordChanged(object sender, RoutedEventArgs e)
-        {
-            ((ICommand)passwordTxt.Tag).Execute(passwordTxt.Password);
         }
     }
 }

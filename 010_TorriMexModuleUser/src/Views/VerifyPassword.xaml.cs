@@ -15,11 +15,6 @@ namespace TorriMex.Module.User.Views
             InitializeComponent();
         }
 
-        private void passwordTxt_PasswordChanged(object sender, RoutedEventArgs e)
-        {
-            ((ICommand)passwordTxt.Tag).Execute(passwordTxt.Password);
-        }
-
         private void passwordTxt_KeyUp(object sender, KeyEventArgs e)
         {
             ICommand keyUp = ((VerifyPasswordViewModel)DataContext).KeyUpCommand;

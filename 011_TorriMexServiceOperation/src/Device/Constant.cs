@@ -126,13 +126,7 @@ namespace TorriMex.ServiceOperation.Device
         [Description("研客防护舱控制器")]
         YKCabinDevice = YKCabinController,
         [Description("研客防护舱控制器")]
-        YKCabinet = YKCabinController,
-        /// <summary> 移动防护舱控制器 </summary>
-        [Description("移动防护舱控制器")]
-        DEV_MobileCabin = 0x13,
-        /// <summary> MEV防护舱控制器 </summary>
-        [Description("MEV防护舱控制器")]
-        DEV_Mev = 0x14
+        YKCabinet = YKCabinController
     }
 
     /// <summary>

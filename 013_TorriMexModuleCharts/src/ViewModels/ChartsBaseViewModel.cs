@@ -1,5 +1,4 @@
 using TorriMex.Common;
-using TorriMex.Common.Log;
 using TorriMex.ServiceOperation.Statistics;
 using LiveCharts;
 using System;

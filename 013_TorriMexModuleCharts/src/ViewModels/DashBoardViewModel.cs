@@ -147,7 +147,7 @@ namespace TorriMex.Module.Charts.ViewModels
             int count = (int)obj;
             List<StatisticsController> controllerList = null;
             // showCount picks frequency versus duration; both ask for the top 5 and write the
-            // total into _totalUsing by ref.
+            // total into _totalUsing as an out argument.
             if (showCount)
             {
                 controllerList = TorriMex.ServiceOperation.Statistics.StatisticsManagement.Instance.getUsingFrequencyList(count, out _totalUsing, 5);
@@ -157,7 +157,7 @@ namespace TorriMex.Module.Charts.ViewModels
                 controllerList = TorriMex.ServiceOperation.Statistics.StatisticsManagement.Instance.getUsingTimebucketList(count, out _totalUsing, 5);
             }
 
-            // Raised from the worker thread because the by-ref write bypasses the TotalUsing
+            // Raised from the worker thread because the out write bypasses the TotalUsing
             // setter.
             RaisePropertyChanged("TotalUsing");
 

@@ -4,9 +4,6 @@ using System.Windows.Data;
 
 namespace TorriMex.Common.Converters
 {
-    /// <summary>
-    /// Maps a bool to TrueValue or FalseValue.
-    /// </summary>
     public class BoolToValueConverter<T> : IValueConverter
     {
         public T TrueValue { get; set; }

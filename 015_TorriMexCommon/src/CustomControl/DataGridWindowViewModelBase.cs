@@ -34,7 +34,6 @@ namespace TorriMex.Common.CustomControl
         private DelegateCommand _deleteCommand;
         private DelegateCommand _batchDeleteCommand;
         private DelegateCommand _refreshCommand;
-        private DelegateCommand<object> _checkAllCommand;
 
         public DataGridWindowViewModelBase(string windowName)
             : base(windowName)
@@ -51,9 +50,6 @@ namespace TorriMex.Common.CustomControl
             get { return null; }
         }
 
-        /// <summary>
-        /// Rows of the current page.
-        /// </summary>
         public IList DataList
         {
             get { return _pageList; }
@@ -191,16 +187,6 @@ namespace TorriMex.Common.CustomControl
                 if (_refreshCommand == null)
                     _refreshCommand = new DelegateCommand(doStartRefresh);
                 return _refreshCommand;
-            }
-        }
-
-        public DelegateCommand<object> CheckAllCommand
-        {
-            get
-            {
-                if (_checkAllCommand == null)
-                    _checkAllCommand = new DelegateCommand<object>(checkAllCommandClick);
-                return _checkAllCommand;
             }
         }
 

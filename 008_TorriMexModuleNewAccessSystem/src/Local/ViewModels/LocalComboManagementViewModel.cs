@@ -1,5 +1,4 @@
 using TorriMex.Common.CustomControl;
-using TorriMex.Common.Prism;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.NewAccess.Local;
 using TorriMex.ServiceOperation.NewAccess.Model;

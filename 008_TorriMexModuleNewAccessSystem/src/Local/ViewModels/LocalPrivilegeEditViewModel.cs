@@ -1,7 +1,6 @@
 using DalsaVo;
 using DalsaVo.Text;
 using TorriMex.Common;
-using TorriMex.Common.Constant;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.NewAccess.Constant;
 using TorriMex.ServiceOperation.NewAccess.Local;
