@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using DalsaVo.Serializ;
 using TorriMex.Module.MainFrame.ViewModels;
 using TorriMex.ServiceOperation.User;
 
@@ -17,11 +16,7 @@ namespace TorriMex.Module.MainFrame
 
         private ButtonEnableManagement()
         {
-            // The table is read from the file; the default table is built when the file is absent or
-            // unreadable. Keys must match the menu item text exactly.
-            if (File.Exists(fileName))
-                UserPri = new SerializObject().DeSerialize<Dictionary<string, UserTypeWithPri>>(fileName);
-            if (UserPri == null)
+            // The default table is always built; keys must match the menu item text exactly.
             {
                 UserPri = new Dictionary<string, UserTypeWithPri>();
                 UserPri.Add("用户管理", new UserTypeWithPri { User = false, SeniorUser = false });

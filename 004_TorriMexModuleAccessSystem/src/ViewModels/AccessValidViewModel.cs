@@ -43,11 +43,6 @@ namespace TorriMex.Module.AccessSystem.ViewModels
 
         private void doSave()
         {
-            if (Devices.Count == 0)
-            {
-                UserMessageBox.Info("没有在线的4G门禁控制器", "系统信息");
-                return;
-            }
             foreach (FourGAccessDevice dev in Devices)
             {
                 if (!dev.updateAccessValid(Valid.realData))

@@ -51,18 +51,12 @@ namespace TorriMex.Module.AccessSystem.ViewModels
                 UserMessageBox.Info("请选择人员", "系统信息");
                 return;
             }
-            if (!long.TryParse(IDNumber, out id) || id <= 0)
+            if (!long.TryParse(IDNumber, out id))
             {
-                UserMessageBox.Error("编号只能是正整数", "错误");
+                UserMessageBox.Error("编号只能是数字", "错误");
                 return;
             }
             IDType type = pageTypes[CurrentItem];
-            Employee owner = doEmployee.getEmployeeByIDWithIDInfo(id, type);
-            if (owner != null && owner.sid != SelectedEmployee.sid)
-            {
-                UserMessageBox.Error(string.Format("该编号已绑定给{0}", owner.name), "错误");
-                return;
-            }
             if (SelectedEmployee.bindID(type, id))
             {
                 MakeChange = true;

@@ -4,6 +4,7 @@ using TorriMex.Module.Message;
 using Microsoft.Practices.Prism.Commands;
 using System;
 using System.IO;
+using System.Windows;
 using System.Windows.Forms;
 
 namespace TorriMex.Module.AccessSystem.ViewModels

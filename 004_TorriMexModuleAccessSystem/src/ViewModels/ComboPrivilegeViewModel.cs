@@ -20,7 +20,7 @@ namespace TorriMex.Module.AccessSystem.ViewModels
         public string finger { get; private set; }
         /// <summary>
         /// Reads CurrentID without a null check, so binding this requires the employee to have a
-        /// current IC card ID.
+        /// current ID of the type the constructor selects.
         /// </summary>
         public string Status { get { return CurrentID.bNormal ? "正常" : "挂失中"; } }
         public string CurrentEmployee { get; private set; }
@@ -50,8 +50,8 @@ namespace TorriMex.Module.AccessSystem.ViewModels
         {
 
             this.CEmployee = currentEmployee;
-            // Selects the IC card as the current identity before currentInfo is read on the next
-            // line.
+            // Selects the given identity type as the current identity before currentInfo is read on
+            // the next line.
             currentEmployee.setCurrentInfo(type);
 
             _currentID = currentEmployee.currentInfo;

@@ -2,12 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using TorriMex.Basic;
+using TorriMex.Module.NewAccessSystem.ViewModels;
+using TorriMex.Module.NewAccessSystem;
+using System;
 using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.Events;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.Prism.ViewModel;
 using TorriMex.Common;
 using TorriMex.ServiceOperation.AccessSystem;
 using DalsaVo;
 using DalsaVo.Serializ;
+using TorriMex.Basic;
 using TorriMex.Module.Message;
+using Sysania.Device;
+using TorriMex.ServiceOperation;
 
 namespace TorriMex.Module.AccessSystem.ViewModels
 {

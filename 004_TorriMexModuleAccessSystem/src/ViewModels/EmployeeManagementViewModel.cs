@@ -10,6 +10,7 @@ using TorriMex.Module.NewAccessSystem.ViewModels;
 using TorriMex.Module.NewAccessSystem.CustomUserControl.Model;
 
 using Microsoft.Practices.Prism.Commands;
+using Microsoft.Practices.Prism.ViewModel;
 using Unity.Resolution;
 
 using System;

@@ -1,3 +1,4 @@
+using System.Windows;
 
 
 namespace TorriMex.Module.AccessSystem.Views

@@ -64,8 +64,16 @@ namespace TorriMex.Module.MainFrame.ViewModels
 
                 }
             }
+            string oldIp = device.ipAddress;
             device.ipAddress = Ip;
+            try
+            {
          return   device.checkIP();
+            }
+            finally
+            {
+                device.ipAddress = oldIp;
+            }
             
         }
         public string devName { get; set; }

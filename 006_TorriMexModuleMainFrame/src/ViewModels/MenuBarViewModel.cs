@@ -381,7 +381,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 // The call starts only if the window initialised; otherwise the window is kept but
                 // no call is made.
                 if(answerCallView.initSuccess)
-                    answerCallView.InitCalling(new SIP_t_NameAddress("130", AbsoluteUri.Parse("sip:130@192.168.0.177")));
+                    answerCallView.InitCalling(new SIP_t_NameAddress("130", AbsoluteUri.Parse("sip:130@" + EnvironmentInfo.ServerIp)));
             }
         }
 
@@ -579,15 +579,15 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 // Handlers are attached before Start so no early request or error is missed.
                 m_pStack.Error += m_pStack_Error;
                 m_pStack.RequestReceived += m_pStack_RequestReceived;
-                // The stack listens on UDP port 5061 at a fixed address.
+                // The stack listens on UDP port 5061 on any local address.
                 m_pStack.BindInfo = new IPBindInfo[]{
-                    new IPBindInfo("",BindInfoProtocol.UDP,System.Net.IPAddress.Parse("192.168.0.177"),5061),
+                    new IPBindInfo("",BindInfoProtocol.UDP,System.Net.IPAddress.Any,5061),
                 };
                 m_pStack.Start();
 
                 // Registers with the registrar on port 5060; the trailing 1000 is the expiry
                 // passed to the registration.
-                SIP_UA_Registration reg = m_pStack.CreateRegistration(SIP_Uri.Parse("sip:192.168.0.177:5060"), "120@192.168.0.177", AbsoluteUri.Parse("sip:120@auto-allocate"), 1000);
+                SIP_UA_Registration reg = m_pStack.CreateRegistration(SIP_Uri.Parse("sip:" + EnvironmentInfo.ServerIp + ":5060"), "120@" + EnvironmentInfo.ServerIp, AbsoluteUri.Parse("sip:120@auto-allocate"), 1000);
                 // The handler is attached before BeginRegister so the first state change updates
                 // bRegitstered.
                 reg.StateChanged += Registration_StateChanged;

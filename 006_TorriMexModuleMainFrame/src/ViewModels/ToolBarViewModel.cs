@@ -126,7 +126,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
         private delegate void delegateOpenCamera(CameraBase cb);
         private void showCamera(CameraBase cb)
         {
-            sc = doShowWindow<TorriMex.Module.Controller.ViewModels.ShowCameraViewModel>(new ParameterOverride("cb", cb), new ParameterOverride("auto", true));
+            sc = doShowWindow<TorriMex.Module.Controller.ViewModels.ShowCameraViewModel>(new ParameterOverride("cb", cb));
         }
 
         private readonly object lockOjb = new object();

@@ -113,9 +113,9 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
                 UserMessageBox.Error("请选择源设备", "错误");
                 return;
             }
-            // The fingerprint may be copied to several targets, so the picker allows multiple choice.
+            // Same picker arguments as for the source, so mutileSelect is false here too.
             ParameterOverride[] para = new ParameterOverride[] {
-                new ParameterOverride("mutileSelect",true), 
+                new ParameterOverride("mutileSelect",false), 
                 new ParameterOverride("emWI", 0),
                 new ParameterOverride("lockType",""),
                 new ParameterOverride("devId", "")
@@ -246,7 +246,6 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
                     args.Add("Wi", employee.sid.ToString());
                     args.Add("TunneId", target.id.ToString());
                     args.Add("fingerCRC", employee.newFingerId.ToString());
-                    args.Add("SrcTunneId", SrcController.id.ToString());
                     res &= cmd.excuteCmd(cmd_t, args, DalsaVo.EnumToString.GetName(TorriMex.Basic.SysaniaMessageType.ControlCmd), ((CmdType)cmd.cmdType).ToString("X"));
                 }
                 UserMessageBox.msgCall(res ? "执行成功！" : "执行失败！", "系统消息", res ? UserMessageBox.UserMessageBoxType.Info : UserMessageBox.UserMessageBoxType.Error);
