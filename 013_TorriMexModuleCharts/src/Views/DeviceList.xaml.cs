@@ -10,7 +10,7 @@ namespace TorriMex.Module.Charts.Views
     public partial class DeviceList : Window, IWindow
     {
         /// <summary>
-        /// Same forwarding as the other views; the XAML has no content, so this window shows empty.
+        /// Same forwarding as the other views.
         /// </summary>
         public DeviceList()
         {
