@@ -72,8 +72,9 @@ namespace TorriMex.Tests
         {
             Db.Exec("insert into device (did, dt, dnm) values (:did, 2, :dnm)", "did", 0x00FF000000000000 + serial, "dnm", device);
             int di = Id("select di from device where dnm=:nm", device);
-            Db.Exec("insert into ACCESS_TUNNEL (DI, TUNNEL_INDEX, LOCK_TYPE, ON_LINE) values (:di, 2, :lt, 1)", "di", di, "lt", (int)lockType);
-            return AccessTunnelService.Instance.list(new DeviceTunnelQuery { devName = device }).Single();
+            // The schema makes channels 2 to 9 with the device; the device reports its lock type and comes online.
+            Db.Exec("update ACCESS_TUNNEL set LOCK_TYPE=:lt, ON_LINE=1 where DI=:di and TUNNEL_INDEX=2", "di", di, "lt", (int)lockType);
+            return AccessTunnelService.Instance.list(new DeviceTunnelQuery { devName = device }).Single(t => t.tunnelIndex == 2);
         }
 
         static int Person(string name, uint card, uint finger)
