@@ -90,7 +90,7 @@ namespace TorriMex.Tests
         [Fact]
         public void ConfigFileIsReadAndWrittenBack()
         {
-            var file = Path.GetTempFileName();
+            var file = Path.Combine(ServerFixture.Run, "config.ini");
             File.WriteAllText(file, "[ipcamera]\nserverIP = 10.0.0.5\nEnalbeIpCamera=1\n\n[common]\nttsType=0\n[fingerDevice]\nfingerInter=3\nDeviceIndex=2\n");
 
             AppConfig.Instance.init(file);

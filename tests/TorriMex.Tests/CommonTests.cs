@@ -32,6 +32,7 @@ namespace TorriMex.Tests
             peer.Start();
             var serverPort = EnvironmentInfo.serverPort;
             EnvironmentInfo.serverPort = ((IPEndPoint)peer.LocalEndpoint).Port.ToString();
+            NetWorkPlus.Instance.sockClient.Client.Shutdown(SocketShutdown.Both);
             NetWorkPlus.Instance.bConnected = false;
             try
             {

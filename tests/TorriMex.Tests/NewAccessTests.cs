@@ -92,7 +92,7 @@ namespace TorriMex.Tests
         static string WithCrc(byte[] data, int head, string name)
         {
             BitConverter.GetBytes(CRC32.GetCRC32Str(data, head, data.Length - 4 - head)).CopyTo(data, data.Length - 4);
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + name);
+            string file = Path.Combine(ServerFixture.Run, Guid.NewGuid() + name);
             File.WriteAllBytes(file, data);
             return file;
         }

@@ -17,15 +17,27 @@ namespace TorriMex.Tests
 {
     /// <summary>
     /// A fresh database made by db/setup.sh, the server stand-in on a free loopback port, and the
-    /// client pointed at it (torrimexconfig.xml) and linked as at login. Use [Collection("Server")].
+    /// client pointed at it (torrimexconfig.xml in a settings folder of the run's own) and linked as
+    /// at login. The database, command file and settings folder go when the run ends. Use
+    /// [Collection("Server")].
     /// </summary>
-    public class ServerFixture
+    public class ServerFixture : IDisposable
     {
+        static ServerFixture()
+        {
+            Directory.CreateDirectory(Run);
+        }
+
+        /// <summary>The run's own folder: settings and the files the tests write.</summary>
+        public static readonly string Run = Path.Combine(Path.GetTempPath(), "torrimex-tests-" + Process.GetCurrentProcess().Id);
+
         /// <summary>Where the stand-in appends the device (non-SQL) commands it receives.</summary>
-        public string CommandFile { get; } = Path.GetTempFileName();
+        public string CommandFile { get; } = Path.Combine(Run, "commands.log");
 
         public ServerFixture()
         {
+            // Mono's application-data folder (the client's settings) follows XDG_CONFIG_HOME.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Run);
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var connection = CreateDatabase();
@@ -39,12 +51,21 @@ namespace TorriMex.Tests
             Assert.True(new NetWorkData().initNetWork());
         }
 
+        public void Dispose()
+        {
+            // The receiver logs the link's end into the settings folder: close it first.
+            NetWorkPlus.Instance.sockClient.Client.Shutdown(SocketShutdown.Both);
+            Thread.Sleep(500);
+            File.Delete(Run + ".fdb");
+            Directory.Delete(Run, true);
+        }
+
         static string CreateDatabase()
         {
             var root = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(root.FullName, "db", "setup.sh")))
                 root = root.Parent;
-            var start = new ProcessStartInfo("bash", "\"" + Path.Combine(root.FullName, "db", "setup.sh") + "\" /tmp/torrimex-tests-" + Process.GetCurrentProcess().Id + ".fdb")
+            var start = new ProcessStartInfo("bash", "\"" + Path.Combine(root.FullName, "db", "setup.sh") + "\" " + Run + ".fdb")
             { UseShellExecute = false, RedirectStandardOutput = true };
             using (var setup = Process.Start(start))
             {

@@ -31,7 +31,7 @@ namespace TorriMex.Tests
             byte[] data = new byte[112 + 12800 + 512 + 2048 + 2048 + 16 + 4096 + 4];
             Encoding.ASCII.GetBytes("SYSANIA V1 AuthNum:00").CopyTo(data, 0);
             BitConverter.GetBytes(CRC32.GetCRC32Str(data, 112, data.Length - 116)).CopyTo(data, data.Length - 4);
-            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + "ACCESS.AD");
+            string file = Path.Combine(ServerFixture.Run, Guid.NewGuid() + "ACCESS.AD");
             File.WriteAllBytes(file, data);
             return file;
         }
