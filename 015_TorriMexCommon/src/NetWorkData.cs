@@ -13,14 +13,21 @@ namespace TorriMex.Common
     public class NetWorkData : UnityContainerBase
     {
         /// <summary>
-        /// An open connection is kept; otherwise connects and starts the receiver on the new socket.
+        /// Whether a receiver reads the link; NetWorkPlus.bConnected may be set by a connect that
+        /// came after its timeout, with no receiver.
+        /// </summary>
+        private static volatile bool receiving;
+
+        /// <summary>
+        /// A link with a receiver is kept; otherwise connects and starts the receiver on the new socket.
         /// </summary>
         public bool initNetWork()
         {
-            if (NetWorkPlus.Instance.bConnected)
+            if (receiving)
                 return true;
             if (!NetWorkPlus.Instance.initNetwork())
                 return false;
+            receiving = true;
             var receiver = new Thread(receive);
             receiver.IsBackground = true;
             receiver.Start(NetWorkPlus.Instance.sockClient);
@@ -28,9 +35,10 @@ namespace TorriMex.Common
         }
 
         /// <summary>
-        /// Replies reach the waiting sender through the SysaNiaMessageData constructor; a message
-        /// that fails there or in a subscriber is logged and the loop goes on. Ends when the
-        /// connection does.
+        /// Replies reach the waiting sender through the SysaNiaMessageData constructor, on this
+        /// thread; each message is published from a pool thread, so a subscriber that waits (a
+        /// dialog, a query) does not stop the reading. A message that fails in either is logged
+        /// and the loop goes on. Ends when the connection does.
         /// </summary>
         private void receive(object client)
         {
@@ -46,7 +54,8 @@ namespace TorriMex.Common
                             break;
                         try
                         {
-                            StaticEventAggregator.GetEvent<GetNetWorkData>().Publish(new SysaNiaMessageData(text));
+                            var message = new SysaNiaMessageData(text);
+                            ThreadPool.QueueUserWorkItem(_ => publish(message));
                         }
                         catch (Exception ex)
                         {
@@ -59,7 +68,20 @@ namespace TorriMex.Common
             {
                 DalsaVo.Logger.Exception("与服务器的连接已断开", ex);
             }
+            receiving = false;
             NetWorkPlus.Instance.bConnected = false;
+        }
+
+        private void publish(SysaNiaMessageData message)
+        {
+            try
+            {
+                StaticEventAggregator.GetEvent<GetNetWorkData>().Publish(message);
+            }
+            catch (Exception ex)
+            {
+                DalsaVo.Logger.Exception("处理服务器数据出现异常", ex);
+            }
         }
     }
 }

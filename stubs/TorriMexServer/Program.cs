@@ -1,7 +1,8 @@
 // Stands in for the TorriMex central server, which commands the devices and is not part of this
 // program. It accepts the client on one TCP port (framed stream of DalsaVo.Network.NetworkStreamPlus,
 // the client's stream key), runs each SQL command with its parameters on the Firebird database and
-// answers device (non-SQL) commands as delivered, appending each to a file.
+// answers device (non-SQL) commands as delivered, appending each to a file. Like the real server it
+// pushes the region tree (设备树) after a login and after each write.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -63,7 +64,10 @@ namespace TorriMexServer
                         stream.Read(out command, 65001);
                         if (string.IsNullOrEmpty(command))
                             break;
-                        stream.Write(Answer(db, command, commandFile), 65001);
+                        bool changed;
+                        stream.Write(Answer(db, command, commandFile, out changed), 65001);
+                        if (changed)
+                            stream.Write(Tree(db), 65001);
                     }
                 }
             }
@@ -73,8 +77,27 @@ namespace TorriMexServer
             }
         }
 
-        static string Answer(FbConnection db, string command, string commandFile)
+        /// <summary>
+        /// The region tree as the client reads it: a SUB row per region (BM) and a dev row per
+        /// device with the rows of its kind (access, cabin, one per new-access channel).
+        /// </summary>
+        static string Tree(FbConnection db)
         {
+            var sb = new StringBuilder("<Message><RequestType>设备树</RequestType>");
+            foreach (var sql in new[] {
+                "select ai,ar,ag,kx,ky,zx,zy,zzoom from BM",
+                "select * from device join access_dev on access_dev.di=device.di",
+                "select * from device join cabin_dev on cabin_dev.di=device.di",
+                "select ACCESS_TUNNEL.TUNNEL_ID,ACCESS_TUNNEL.TUNNEL_INDEX,ACCESS_TUNNEL.LOCK_TYPE,ACCESS_TUNNEL.ON_LINE,device.* from device left join ACCESS_TUNNEL on ACCESS_TUNNEL.di=device.di where device.dt=2" })
+                using (var cmd = new FbCommand(sql, db))
+                    sb.Append(Records(cmd, sql.Contains("BM") ? "SUB" : "dev"));
+            return sb.Append("</Message>").ToString();
+        }
+
+        /// <summary>The reply to one command; changed is set after a successful login or write.</summary>
+        static string Answer(FbConnection db, string command, string commandFile, out bool changed)
+        {
+            changed = false;
             var type = Tag(command, "RequestType");
             var id = Tag(command, "RequestID");
             int sqlStart = command.IndexOf("<Sql>");
@@ -104,15 +127,17 @@ namespace TorriMexServer
                     {
                         case "请求登录":
                             using (var reader = cmd.ExecuteReader())
-                                return Reply(type, id, "<Result>" + (reader.Read() ? 1 : 0) + "</Result>");
+                                changed = reader.Read();
+                            return Reply(type, id, "<Result>" + (changed ? 1 : 0) + "</Result>");
                         case "请求查询":
-                            return Reply(type, id, Records(cmd));
+                            return Reply(type, id, Records(cmd, "Record"));
                         default:
                             cmd.ExecuteNonQuery();
+                            changed = true;
                             return Reply(type, id, "<Result>true</Result>");
                     }
                 }
-                catch (FbException ex)
+                catch (Exception ex)
                 {
                     Console.Error.WriteLine(ex.Message + Environment.NewLine + sql);
                     return Reply(type, id, type == "请求查询" ? "" : type == "请求登录" ? "<Result>0</Result>" : "<Result>false</Result>");
@@ -121,10 +146,10 @@ namespace TorriMexServer
         }
 
         /// <summary>
-        /// One &lt;Record&gt; per row, one element per column as Firebird names it (a name repeated
+        /// One element named row per row, one element per column as Firebird names it (a name repeated
         /// by a join is sent once), values as text, binary values uuencoded.
         /// </summary>
-        static string Records(FbCommand cmd)
+        static string Records(FbCommand cmd, string row)
         {
             var sb = new StringBuilder();
             using (var reader = cmd.ExecuteReader())
@@ -135,7 +160,7 @@ namespace TorriMexServer
                     names[i] = seen.Add(reader.GetName(i)) ? XmlConvert.EncodeLocalName(reader.GetName(i)) : null;
                 while (reader.Read())
                 {
-                    sb.Append("<Record>");
+                    sb.Append("<" + row + ">");
                     for (int i = 0; i < names.Length; i++)
                     {
                         if (names[i] == null)
@@ -144,7 +169,7 @@ namespace TorriMexServer
                         var text = value is byte[] ? EncodeAndDecode.uuencode((byte[])value) : Convert.ToString(value, CultureInfo.InvariantCulture);
                         sb.AppendFormat("<{0}>{1}</{0}>", names[i], SecurityElement.Escape(text));
                     }
-                    sb.Append("</Record>");
+                    sb.Append("</" + row + ">");
                 }
             }
             return sb.ToString();

@@ -33,7 +33,7 @@ namespace TorriMex.Tests
             var serverPort = EnvironmentInfo.serverPort;
             EnvironmentInfo.serverPort = ((IPEndPoint)peer.LocalEndpoint).Port.ToString();
             NetWorkPlus.Instance.sockClient.Client.Shutdown(SocketShutdown.Both);
-            NetWorkPlus.Instance.bConnected = false;
+            Assert.True(SpinWait.SpinUntil(() => !NetWorkPlus.Instance.bConnected, 5000));
             try
             {
                 Assert.True(new NetWorkData().initNetWork());
@@ -60,6 +60,26 @@ namespace TorriMex.Tests
                 NetWorkPlus.Instance.bConnected = false;
                 new NetWorkData().initNetWork();
             }
+        }
+    }
+
+    [Collection("Server")]
+    public class PushedMessageTests
+    {
+        [Fact]
+        public void SubscriberQueriesTheServerWhileHandlingAPush()
+        {
+            string answer = null;
+            TestWindows.Init().Resolve<IEventAggregator>().GetEvent<GetNetWorkData>().Subscribe(m =>
+            {
+                if (m.type == SysaniaMessageType.RefreshRegionTree && answer == null)
+                    answer = (string)SQLManagement.SendWithReceipt("select unm from usr where unm='admin'", 5000).Rows[0][0];
+            });
+            // A write: the server pushes the tree after its reply.
+            Db.Exec("update usr set onl=0 where unm='admin'");
+
+            Assert.True(SpinWait.SpinUntil(() => answer != null, 10000));
+            Assert.Equal("admin", answer);
         }
     }
 

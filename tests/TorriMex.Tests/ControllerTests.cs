@@ -46,6 +46,12 @@ namespace TorriMex.Tests
         }
 
         [Fact]
+        public void AddedAccessControllerTakesRequests()
+        {
+            Assert.True(addAccessDevice("Request7007").CanSendAccessRequest());
+        }
+
+        [Fact]
         public void AccessGroupIsSavedAndReadBack()
         {
             var device = addAccessDevice("Group7004");
@@ -67,7 +73,7 @@ namespace TorriMex.Tests
 
             var newVoices = new List<VoiceFile>();
             new VoiceFileManagement().getVoiceFileList(newVoices, (byte)CabinDataType.VoiceDataNew);
-            Assert.Contains(newVoices, f => f.VoiceName == "Voice7005");
+            Assert.Contains(newVoices, f => f.VoiceName == "Voice7005" && !f.IsDefault);
             var leds = new List<VoiceFile>();
             new VoiceFileManagement().getVoiceFileList(leds, (byte)CabinDataType.LEDData);
             Assert.DoesNotContain(leds, f => f.VoiceName == "Voice7005");

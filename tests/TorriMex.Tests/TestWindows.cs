@@ -17,7 +17,10 @@ namespace TorriMex.Tests
 
     static class TestWindows
     {
-        /// <summary>Gives the view models a new container in which each named window is a <see cref="NoWindow"/>.</summary>
+        /// <summary>
+        /// Gives the view models and the receive loop a new container, as BootStrapper does, in
+        /// which each named window is a <see cref="NoWindow"/>.
+        /// </summary>
         public static UnityContainer Init(params string[] names)
         {
             var container = new UnityContainer();
@@ -25,6 +28,7 @@ namespace TorriMex.Tests
             foreach (var name in names)
                 container.RegisterType<IWindow, NoWindow>(name);
             ViewModelBase.InitContainer(container);
+            UnityContainerBase.InitContainer(container);
             return container;
         }
     }

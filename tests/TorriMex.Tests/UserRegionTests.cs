@@ -1,10 +1,14 @@
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
+using System.Threading;
 using System.Windows.Input;
 using DalsaVo;
 using Microsoft.Practices.Prism.Events;
 using TorriMex.Basic;
 using TorriMex.Common.Events.Application;
+using TorriMex.Common.Events.NetWorkData;
+using TorriMex.ServiceOperation.Device;
 using TorriMex.Module.Region.ViewModels;
 using TorriMex.Module.User;
 using TorriMex.Module.User.ViewModels;
@@ -28,12 +32,34 @@ namespace TorriMex.Tests
         }
 
         readonly IEventAggregator events;
+        readonly List<DataSet> trees = new List<DataSet>();
         readonly UserManagement users = UserManagement.Instance;
 
         public UserRegionTests(ServerFixture server)
         {
             events = TestWindows.Init(WindowNames.Login, WindowNames.AddUser, WindowNames.UserEdit, WindowNames.ChangeUserPassword,
                 WindowNames.UserVerifyEdit, Module.Region.WindowNames.AddRegion).Resolve<IEventAggregator>();
+            events.GetEvent<GetNetWorkData>().Subscribe(m =>
+            {
+                if (m.type == SysaniaMessageType.RefreshRegionTree)
+                    lock (trees) trees.Add((DataSet)m.desData);
+            });
+        }
+
+        /// <summary>Waits for a pushed tree that holds a region of the name and gives that region.</summary>
+        ControllerRegion pushedRegion(string name)
+        {
+            ControllerRegion found = null;
+            SpinWait.SpinUntil(() =>
+            {
+                var regions = new Dictionary<int, ControllerRegion>();
+                lock (trees)
+                    if (trees.Count > 0)
+                        new RegionManagement().getBackgroundRegionWithNoHierarchical(regions, trees[trees.Count - 1].Tables["SUB"]);
+                found = regions.Values.FirstOrDefault(r => r.regionName == name);
+                return found != null;
+            }, 10000);
+            return found;
         }
 
         [Fact]
@@ -45,10 +71,17 @@ namespace TorriMex.Tests
             Assert.Equal("用户名不能为空", login.Error);
             Assert.Equal(0, users.verifyUser("admin", "wrong"));
 
+            Db.Exec("insert into bm(ai,ar,ag) values (80,'登录区',0)");
+            Db.Exec("insert into device(did,dt,dnm,ai,ip) values (4380,0,'登录舱',80,'10.0.0.80')");
+            lock (trees) trees.Clear();
             login.Username = "admin";
             Type(login.ChangePasswordCommand, "admin");
             login.LoginCommand.Execute();
             Assert.True(loggedIn);
+            // The server pushes the tree after the login.
+            Assert.Equal(80, pushedRegion("登录区").sid);
+            lock (trees)
+                Assert.Contains(new DeviceManagement().getBackgroundDevices(trees[0].Tables["dev"]), d => d.deviceName == "登录舱" && d.reginID == 80);
             Assert.Equal(EncodeAndDecode.createMD5("admin"), EnvironmentInfo.password);
         }
 
@@ -120,11 +153,8 @@ namespace TorriMex.Tests
             addSub.SaveCommand.Execute();
 
             Assert.True(add.MakeChange && addSub.MakeChange);
-            var stored = new List<ControllerRegion>();
-            new RegionManagement().getAllRegion(stored);
-            var storedBranch = stored.Find(r => r.sid == branch.sid);
-            Assert.Equal("总行", storedBranch.regionName);
-            Assert.Equal("营业厅", storedBranch.subRegions.Find(r => r.sid == branch.subRegions[0].sid).regionName);
+            Assert.Equal(branch.sid, pushedRegion("总行").sid);
+            Assert.Equal(branch.sid, pushedRegion("营业厅").parentRegion.sid);
         }
 
         [Fact]
