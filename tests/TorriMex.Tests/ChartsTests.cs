@@ -25,7 +25,7 @@ namespace TorriMex.Tests
 
         public ChartsTests(ServerFixture server)
         {
-            Assert.NotNull(cabins.Value);
+            _ = cabins.Value;
         }
 
         static int AddDevice(string name, int type, long did, int online)

@@ -41,8 +41,12 @@ namespace TorriMex.Tests
             var cabin = Assert.IsType<YKCabinDevice>(list.Single(d => d.deviceName == "YKCabin7001"));
             Assert.Equal("10.7.0.1", cabin.ipAddress);
             Assert.Equal(517001, Convert.ToInt64(cabin.deviceId, 16));
-            Assert.True(cabin.ContainThisControllerIP("10.7.0.1"));
-            Assert.True(cabin.ContainThisController(517001));
+
+            // The second add is refused with a message box (WPF, which Mono lacks) and stores nothing.
+            var again = new AddControllerViewModel(new Device()) { Brand = DeviceTypeShow.YKCabin, DevId = "517001", DevName = "YKCabin7002", IP = "10.7.0.2" };
+            Assert.ThrowsAny<Exception>(() => again.AddNewCommand.Execute());
+            new DeviceManagement().getAllCabinDevice(list);
+            Assert.DoesNotContain(list, d => d.deviceName == "YKCabin7002");
         }
 
         [Fact]

@@ -237,30 +237,6 @@ namespace TorriMex.Tests
         }
 
         [Fact]
-        public void PrivilegeIsWrittenToAccessFileAndReadBack()
-        {
-            var blank = new byte[112 + 12800 + 512 + 2048 + 2048 + 16 + 4096 + 4];
-            Encoding.ASCII.GetBytes("TorriMex AuthNum").CopyTo(blank, 0);
-            string file = WithCrc(blank, 112, "ACCESS.AD");
-            var local = LocalDataManagement.Instance;
-            Assert.True(local.loadFileData(file));
-            var group = new NewTimeGroup { time1Start = 0x090000, time1End = 0x120000, time2Start = 0x140000, time2End = 0x170000, unlockType1 = UnlockType.Enable };
-            Assert.True(local.update(group));
-            var week = new ScheduleInfo { dt1 = (byte)group.localIndex };
-            Assert.True(local.update(week));
-            var person = new PriInfo { name = "张三", cardNo = 123456, expirationDate = new DateTime(2030, 1, 2, 3, 4, 5), password = "1234", scheduInfo = week };
-            Assert.True(local.update(person));
-
-            Assert.True(local.loadFileData(file));
-            var read = local.priDic.Values.Single();
-            Assert.Equal("张三", read.name);
-            Assert.Equal(123456u, read.cardNo);
-            Assert.Equal(person.expirationDate, read.expirationDate);
-            Assert.Equal("1234", read.password);
-            Assert.Equal("09:00:00-12:00:00 14:00:00-17:00:00", read.scheduInfo.timeGroup1.info);
-        }
-
-        [Fact]
         public void EventFileIsReadAndMatchesPrivilegesByCard()
         {
             var data = new byte[68 + 2 * 32 + 4];

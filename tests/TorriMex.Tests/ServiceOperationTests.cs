@@ -47,8 +47,10 @@ namespace TorriMex.Tests
             group.time2S = DateTime.Today.AddHours(13).AddMinutes(45).AddSeconds(30);
             group.time2E = DateTime.Today.AddHours(17);
             Assert.True(local.update(group));
+            var week = new ScheduleInfo { dt1 = (byte)group.localIndex };
+            Assert.True(local.update(week));
             PriInfo pri = new PriInfo { name = "张三", cardNo = 12345678, fingerCrc = 0xABCDEF01, password = "1234", adminNumber = 1, isCombo = true,
-                verifyType = (byte)NewVerifyType.Combo, unlockType = (byte)UnlockType.Manual, expirationDate = new DateTime(2030, 1, 2, 3, 4, 5) };
+                verifyType = (byte)NewVerifyType.Combo, unlockType = (byte)UnlockType.Manual, expirationDate = new DateTime(2030, 1, 2, 3, 4, 5), scheduInfo = week };
             Assert.True(local.update(pri));
 
             Assert.True(local.loadFileData(file));
@@ -64,7 +66,7 @@ namespace TorriMex.Tests
             Assert.True(read.isCombo);
             Assert.Equal(1, read.adminNumber);
             Assert.Equal((byte)UnlockType.Manual, read.unlockType);
-            Assert.Equal(255, read.ScheduleIndex);
+            Assert.Equal(readGroup.info, read.scheduInfo.timeGroup1.info);
 
             read.expirationDate = DateTime.MinValue;
             read.password = "";
