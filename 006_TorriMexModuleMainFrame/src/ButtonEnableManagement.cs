@@ -16,7 +16,9 @@ namespace TorriMex.Module.MainFrame
 
         private ButtonEnableManagement()
         {
-            // The default table is always built; keys must match the menu item text exactly.
+            // The default table is built only when the file is absent; keys must match the menu
+            // item text exactly.
+            if (!File.Exists(fileName))
             {
                 UserPri = new Dictionary<string, UserTypeWithPri>();
                 UserPri.Add("用户管理", new UserTypeWithPri { User = false, SeniorUser = false });

@@ -10,11 +10,12 @@ using System.Windows;
 using TorriMex.ServiceOperation.Region;
 using DalsaVo;
 using TorriMex.Module.MainFrame.Events;
+using TorriMex.Module.MainFrame.Behaviors.DragAndDrop;
 
 
 namespace TorriMex.Module.MainFrame.ViewModels
 {
-    public abstract class DeviceViewModel : TreeViewModel
+    public abstract class DeviceViewModel : TreeViewModel, IDragable
     {
         /// <summary>
         /// Read from the base constructor before any subclass constructor body runs, so an override
@@ -49,6 +50,15 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 return device;
             }
 
+        }
+
+        /// <summary>
+        /// A device is dragged onto a region node to move it there; the child nodes of a device
+        /// (lockers, channels) are not dragged.
+        /// </summary>
+        public DragDropEffects GetDragEffects(object dataContext)
+        {
+            return mainDev ? DragDropEffects.Move : DragDropEffects.None;
         }
 
         public virtual void refreshStatusIcon()

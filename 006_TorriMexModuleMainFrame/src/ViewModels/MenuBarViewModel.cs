@@ -36,8 +36,8 @@ namespace TorriMex.Module.MainFrame.ViewModels
     public class MenuBarViewModel : ViewModelBase 
     {
         /// <summary>
-        /// Set only by InitCommand; stays null until the view passes its Menu, so visibility
-        /// changes before that are ignored.
+        /// Set only by InitCommand; stays null until the view passes its Menu, which then gets the
+        /// current level's visibility.
         /// </summary>
         private Menu me = null;
         private DelegateCommand<Menu> _initCommand;
@@ -52,8 +52,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
 
         private void doChangeVisible(object obj)
         {
-            // Without the Menu there is nothing to update, so an event arriving before InitCommand
-            // runs is dropped rather than remembered.
+            // Without the Menu there is nothing to update; doInit applies the level once it comes.
             if (me == null) return;
 
             // Only the direct items of the Menu are visited; nested submenu items keep whatever
@@ -79,6 +78,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
         private void doInit(Menu item)
         {
             me = item;
+            doChangeVisible(null);
         }
 
         private DelegateCommand<String> _menuClickCommand;

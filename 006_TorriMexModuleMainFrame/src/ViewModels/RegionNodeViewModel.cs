@@ -9,13 +9,14 @@ using System.Windows;
 using DalsaVo;
 using Microsoft.Practices.Prism;
 using TorriMex.ServiceOperation;
+using TorriMex.Module.MainFrame.Behaviors.DragAndDrop;
 
 namespace TorriMex.Module.MainFrame.ViewModels
 {
     /// <summary>
     /// Tree node for a region; its status is rolled up from child devices and subregions.
     /// </summary>
-    public class RegionNodeViewModel : TreeViewModel
+    public class RegionNodeViewModel : TreeViewModel, IDragable, IDropable
     {
         public String status = "";
         public ControllerRegion region { get; protected set; }
@@ -61,7 +62,39 @@ namespace TorriMex.Module.MainFrame.ViewModels
             MenuItems.Add(new AddMilaNixCabinDevice());
         }
 
-      
+        public DragDropEffects GetDragEffects(object dataContext)
+        {
+            return DragDropEffects.Move;
+        }
+
+        /// <summary>
+        /// Takes a device node, or a region node other than this one and the regions above it.
+        /// </summary>
+        public DragDropEffects GetDropEffects(object srcData, object desData)
+        {
+            if (srcData is DeviceViewModel)
+                return DragDropEffects.Move;
+            if (srcData is RegionNodeViewModel)
+            {
+                for (TreeViewModel node = this; node != null; node = node.Parent)
+                    if (node == srcData)
+                        return DragDropEffects.None;
+                return DragDropEffects.Move;
+            }
+            return DragDropEffects.None;
+        }
+
+        /// <summary>
+        /// Saves the dropped device's region or the dropped region's parent; the server then
+        /// sends the new tree.
+        /// </summary>
+        public void Drop(object srcData, object desData)
+        {
+            if (srcData is DeviceViewModel)
+                (srcData as DeviceViewModel).device.updateRegion(region);
+            else if (srcData is RegionNodeViewModel)
+                (srcData as RegionNodeViewModel).region.updateRegionParent(region);
+        }
 
         public override bool IsExpanded
         {

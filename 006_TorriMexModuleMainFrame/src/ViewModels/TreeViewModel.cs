@@ -51,8 +51,12 @@ namespace TorriMex.Module.MainFrame.ViewModels
             }
         }
 
+        /// <summary>
+        /// Every node's menu offers 新增区域组; the nodes add their own items after it.
+        /// </summary>
         protected virtual void initMenuItem()
         {
+            this.MenuItems.Add(new AddRootRegion());
         }
 
         /// <summary>
