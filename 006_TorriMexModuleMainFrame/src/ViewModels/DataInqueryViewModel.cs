@@ -21,6 +21,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
         private InqueryType _currentType;
         private Device _currentDevice;
         private List<object> _results = new List<object>();
+        private string[,] _columns;
         private DelegateCommand _queryCommand;
 
         public DataInqueryViewModel()
@@ -75,6 +76,16 @@ namespace TorriMex.Module.MainFrame.ViewModels
             private set { _results = value; RaisePropertyChanged("Results"); }
         }
 
+        /// <summary>
+        /// Header and binding path of each column of the rows shown; the view's grid is built
+        /// from them.
+        /// </summary>
+        public string[,] Columns
+        {
+            get { return _columns; }
+            private set { _columns = value; RaisePropertyChanged("Columns"); }
+        }
+
         public DelegateCommand QueryCommand
         {
             get
@@ -82,11 +93,49 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 if (_queryCommand == null)
                     _queryCommand = new DelegateCommand(() => ThreadPool.QueueUserWorkItem(s =>
                     {
-                        List<object> list = query();
-                        InvokeOnUIDispatcher(() => Results = list);
+                        try
+                        {
+                            InqueryType type = CurrentType;
+                            List<object> list = query();
+                            InvokeOnUIDispatcher(() => { Columns = getColumns(type); Results = list; });
+                        }
+                        catch (Exception ex)
+                        {
+                            DalsaVo.Logger.Exception("数据查询出现异常", ex);
+                        }
                     }));
                 return _queryCommand;
             }
+        }
+
+        /// <summary>
+        /// The columns of the rows query() gives for the type.
+        /// </summary>
+        public virtual string[,] getColumns(InqueryType type)
+        {
+            switch (type)
+            {
+                case InqueryType.Event:
+                    return new[,] { { "设备编号", "deviceId" }, { "设备名称", "deviceName" }, { "门", "doorName" }, { "事件名称", "eventInfo.eventName" },
+                        { "事件类型", "eventInfo.eventLevelStr" }, { "事件详细", "eventInfo.eventDetail" }, { "附加信息", "extraEventInfo" },
+                        { "发生时间", "eventTime" }, { "图片", "strHaveImage" } };
+                case InqueryType.Cmd:
+                    return new[,] { { "设备编号", "deviceId" }, { "设备名称", "deviceName" }, { "指令", "cmdInfo.cmdTypeStr" },
+                        { "发送者", "cmdInfo.sender" }, { "回复", "cmdInfo.ackStr" }, { "发送时间", "eventTime" } };
+                case InqueryType.Employee:
+                    return new[,] { { "卡号", "cardId" }, { "姓名", "name" }, { "工号", "employeeId" }, { "单位", "company" }, { "部门", "department" },
+                        { "设备名称", "deviceName" }, { "门", "doorName" }, { "事件名称", "eventInfo.eventName" }, { "附加信息", "extraEventInfo" },
+                        { "发生时间", "eventTime" } };
+                case InqueryType.System:
+                    return new[,] { { "事件名称", "eventName" }, { "事件类型", "eventType" }, { "发生时间", "eventTime" } };
+                case InqueryType.EventStatistics:
+                    return new[,] { { "设备编号", "deviceId" }, { "设备名称", "deviceName" }, { "开启次数", "inUsintEventCount" },
+                        { "折叠次数", "vacantEventCount" }, { "每小时平均开启次数", "inUsingAverage" }, { "平均使用时间(分钟)", "usingLastAverage" } };
+                case InqueryType.ExceptionRecord:
+                    return new[,] { { "设备编号", "deviceId" }, { "设备名称", "deviceName" }, { "门", "doorName" }, { "通道", "exTunnelIndex" },
+                        { "异常信息", "exInfo" }, { "状态", "exStatus" }, { "发生时间", "eventTime" } };
+            }
+            return new string[0, 2];
         }
 
         protected List<string> dayTables()

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace TorriMex.Module.MainFrame.ViewModels
 {
   /// <summary>
@@ -13,26 +15,32 @@ namespace TorriMex.Module.MainFrame.ViewModels
     /// <summary>
     /// 事件
     /// </summary>
+    [Description("事件")]
     Event,
     /// <summary>
     /// 指令
     /// </summary>
+    [Description("指令")]
     Cmd,
     /// <summary>
     /// 处理人员
     /// </summary>
+    [Description("处理人员")]
     Employee,
     /// <summary>
     /// 系统
     /// </summary>
+    [Description("系统")]
     System,
     /// <summary>
     /// 事件统计
     /// </summary>
+    [Description("事件统计")]
     EventStatistics,
     /// <summary>
     /// 异常记录
     /// </summary>
+    [Description("异常记录")]
     ExceptionRecord,
 
   }

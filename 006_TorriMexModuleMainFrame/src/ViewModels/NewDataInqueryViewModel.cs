@@ -13,6 +13,14 @@ namespace TorriMex.Module.MainFrame.ViewModels
             get { return new[] { InqueryType.Cmd, InqueryType.Employee }; }
         }
 
+        public override string[,] getColumns(InqueryType type)
+        {
+            if (type == InqueryType.Cmd)
+                return new[,] { { "设备编号", "deviceId" }, { "设备名称", "deviceName" }, { "指令", "cmdInfo.cmdTypeStr" },
+                    { "指令详细", "cmdInfo.cmdDetail" }, { "发送者", "cmdInfo.sender" }, { "回复", "cmdInfo.ackStr" }, { "发送时间", "eventTime" } };
+            return base.getColumns(type);
+        }
+
         public override List<object> query()
         {
             List<object> list = new List<object>();
