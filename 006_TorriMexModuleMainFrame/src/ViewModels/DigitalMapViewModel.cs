@@ -23,6 +23,11 @@ namespace TorriMex.Module.MainFrame.ViewModels
         {
             IconList = new ObservableCollection<MapIconBase>();
             EventAggregator.GetEvent<TreeViewSelectedItemChangedEvent>().Subscribe(showRegion);
+            EventAggregator.GetEvent<RefreshMapIconEvent>().Subscribe(region =>
+            {
+                if (region == _region)
+                    RaisePropertyChanged("Map");
+            });
         }
 
         public ObservableCollection<MapIconBase> IconList { get; private set; }

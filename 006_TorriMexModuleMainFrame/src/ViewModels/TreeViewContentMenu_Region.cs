@@ -104,7 +104,9 @@ namespace TorriMex.Module.MainFrame.ViewModels
         {
             if (obj is ControllerRegion)
             {
-                doShowWindow<ChangeMapViewModel>(new ParameterOverride("region", obj));
+                doShowDialog<ChangeMapViewModel>(new ParameterOverride("region", obj));
+                // The picture map showing this region shows its new map.
+                EventAggregator.GetEvent<Events.RefreshMapIconEvent>().Publish(obj);
             }
         }
 
