@@ -48,6 +48,8 @@ namespace TorriMex.Module.MainFrame.ViewModels
             // all top-level items.
             EventAggregator.GetEvent<EnableMenuButtonEvent>().Subscribe(doChangeVisible);
             EventAggregator.GetEvent<SipCallEvent>().Subscribe(getSipCall);
+            // The stack starts at login, so incoming calls reach showCall before any outgoing call.
+            EventAggregator.GetEvent<TorriMex.Common.Events.Application.LoginSuccess>().Subscribe(s => initStack());
         }
 
         private void doChangeVisible(object obj)
