@@ -34,6 +34,9 @@ namespace TorriMex.Module.MainFrame.ViewModels
             EventAggregator.GetEvent<LoginSuccess>().Subscribe(refreshAuthorization);
             EventAggregator.GetEvent<SwitchAlarmEvent>().Subscribe(refreshSwitchVoice);
             loadContextMenu();
+            // ShellViewModel.OnExit can end the process before OnExit here runs, so the tray icon
+            // is also disposed when the process exits.
+            AppDomain.CurrentDomain.ProcessExit += (s, e) => icon.Dispose();
         }
 
         public void refreshAuthorization(object data)
