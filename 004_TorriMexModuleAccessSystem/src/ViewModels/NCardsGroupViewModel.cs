@@ -116,7 +116,7 @@ namespace TorriMex.Module.AccessSystem.ViewModels
                 UserMessageBox.Info("该控制器没有N+1组合", "系统信息");
                 return;
             }
-            if (doNCard.update())
+            if (doNCard.update(CurrentNCard))
                 UserMessageBox.Info("操作成功", "系统信息");
             else
                 UserMessageBox.Error("操作失败", "错误");

@@ -29,10 +29,10 @@ namespace TorriMex.Module.AccessSystem.ViewModels
 
             foreach (var o in emplist)
             {
-                // Each employee's currentInfo is set according to whether this is a fingerprint
-                // group. Employees whose currentInfo stays null are never matched to group IDs and
-                // cannot be added or removed.
-                o.setCurrentInfo(currentGroup.bFingerGroup);
+                // Each employee's currentInfo is set to the group's own ID type. Employees whose
+                // currentInfo stays null are never matched to group IDs and cannot be added or
+                // removed.
+                o.setCurrentInfo(currentGroup.idType);
                 EmployeeList.Add(o);
             }
         }

@@ -315,6 +315,29 @@ namespace TorriMex.ServiceOperation.AccessSystem
         {
             return SQLManagement.SendWithNoReceipt("update ncards set cardsCount=2,tunnelEnable=2,workTime=8,cardNum=78187493520,c1=71601859533,c15=733007751850 where di=1", 30 * 1000);
         }
+
+        /// <summary>
+        /// 保存所示的N+1组合：主卡人员和组合人员各取其组合标识类型的编号，依次写入C1–C15，空位为0。
+        /// </summary>
+        public bool update(NCardInfo info)
+        {
+            Dictionary<string, string> dic = new Dictionary<string, string>();
+            dic.Add("DI", info.controller.sid.ToString());
+            dic.Add("NTYPE", ((int)info.idType).ToString());
+            dic.Add("CARDNUM", idOf(info.targetEmployee, info.idType).ToString());
+            for (int i = 0; i < 15; i++)
+                dic.Add("C" + (i + 1), (i < info.groupList.Count ? idOf(info.groupList[i], info.idType) : 0).ToString());
+            return SQLManagement.SendWithNoReceipt("update ncards set cardnum=:CARDNUM,c1=:C1,c2=:C2,c3=:C3,c4=:C4,c5=:C5,c6=:C6,c7=:C7,c8=:C8,c9=:C9,c10=:C10," +
+                "c11=:C11,c12=:C12,c13=:C13,c14=:C14,c15=:C15 where di=:DI and ntype=:NTYPE", dic);
+        }
+
+        private static long idOf(Employee emp, IDType type)
+        {
+            if (emp == null)
+                return 0;
+            emp.setCurrentInfo(type);
+            return emp.currentInfo == null ? 0 : emp.currentInfo.ID;
+        }
         
         DeviceManagement service = new DeviceManagement();
         EmployeeManagement employeeService = new EmployeeManagement();

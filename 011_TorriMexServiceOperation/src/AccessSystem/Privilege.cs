@@ -212,6 +212,7 @@ namespace TorriMex.ServiceOperation.AccessSystem
 
         public int sid { get; set; }
         public bool bFingerGroup { get; set; }
+        public IDType idType { get; set; }
         public List<long> IDS { get; private set; }
         public AccessDeviceInAccessSystem controller { get; set; }
         public TimeGroup timeGroup { get; set; }
@@ -225,6 +226,7 @@ namespace TorriMex.ServiceOperation.AccessSystem
         {
             sid = row.intValue("gi");
             bFingerGroup = row.intValue("idtype") == (int)IDType.FingerID;
+            idType = (IDType)row.intValue("idtype");
             int ti = row.intValue("ti");
             if (ti > 0)
                 timeGroup = new TimeGroup { sid = ti, name = row.stringValue("tnm") };
@@ -301,6 +303,7 @@ namespace TorriMex.ServiceOperation.AccessSystem
         {
             DataTable table = SQLManagement.SendWithReceipt("select max(gi) as gi from prigroup");
             group.sid = (table != null && table.Rows.Count > 0 ? table.Rows[0].intValue("gi") : 0) + 1;
+            group.idType = type;
             Dictionary<string, string> dic = new Dictionary<string, string>();
             dic.Add("GI", group.sid.ToString());
             dic.Add("DI", group.controller.sid.ToString());
