@@ -28,7 +28,8 @@ namespace TorriMex.Module.AccessSystem.ViewModels
             Privilege = currentPrivilege;
             BNew = currentPrivilege.controller == null;
             VerifyTypeList = EnumToString.GetEnumList<VerifyType>();
-            ComboTypeList = EnumToString.GetEnumList<ComboType>();
+            // AND is an alias of Both, so Enum.GetValues gives 三合一 twice; each value is listed once.
+            ComboTypeList = EnumToString.GetEnumList<ComboType>().GroupBy(m => m.Value).Select(g => g.First()).ToList();
 
             TimeList = new ObservableCollection<TimeGroup>();
             doTime.GetAllGroup(TimeList);

@@ -252,9 +252,9 @@ namespace TorriMex.Module.AccessSystem.ViewModels
 
             if (CurrentPrivilege != null)
             {
-                // Deleting is refused unless the controller is online; this reads controller
-                // without a null check.
-                if (CurrentPrivilege.controller.status != DeviceCurrentStatus.Online)
+                // Deleting is refused unless the controller is online; an offline controller is
+                // not loaded, so a missing one is refused too.
+                if (CurrentPrivilege.controller == null || CurrentPrivilege.controller.status != DeviceCurrentStatus.Online)
                 {
                     UserMessageBox.Info("该控制器已经下线，不能删除。", "系统信息");
                     return false;

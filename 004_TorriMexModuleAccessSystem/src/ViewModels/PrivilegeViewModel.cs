@@ -1,4 +1,5 @@
 using TorriMex.ServiceOperation.AccessSystem;
+using Unity.Resolution;
 
 namespace TorriMex.Module.AccessSystem.ViewModels
 {
@@ -10,6 +11,15 @@ namespace TorriMex.Module.AccessSystem.ViewModels
         public PrivilegeViewModel(Employee currentEmployee, IDType type)
             : base(currentEmployee, WindowNames.PrivilegeView, type)
         {
+        }
+
+        /// <summary>
+        /// 单个标识的新权限不带组合方式。
+        /// </summary>
+        public override bool doAddItem()
+        {
+            return doShowDialog<ComboPrivilegeEditViewModel>(new ParameterOverride("currentEmployee", CEmployee),
+                new ParameterOverride("currentPrivilege", new PrivilegeInfo())).MakeChange;
         }
     }
 }
