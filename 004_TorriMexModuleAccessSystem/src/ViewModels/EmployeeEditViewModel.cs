@@ -69,7 +69,14 @@ namespace TorriMex.Module.AccessSystem.ViewModels
             {
                 CurrentPerson.gender = value;
                 this.RaisePropertyChanged("Gender");
+                this.RaisePropertyChanged("Female");
             }
+        }
+
+        public bool Female
+        {
+            get { return !Gender; }
+            set { Gender = !value; }
         }
 
         public DateTime Birthday

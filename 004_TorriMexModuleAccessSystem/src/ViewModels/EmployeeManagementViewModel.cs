@@ -196,6 +196,16 @@ namespace TorriMex.Module.AccessSystem.ViewModels
             }
         }
 
+        /// <summary>
+        /// Unsubscribes before closing. Otherwise a closed window would still open the progress
+        /// window for each popup message.
+        /// </summary>
+        public override void Close()
+        {
+            EventAggregator.GetEvent<GetNetWorkData>().Unsubscribe(backgroundTreeData);
+            base.Close();
+        }
+
         public DelegateCommand<string> SettingAdministrator
         {
             get

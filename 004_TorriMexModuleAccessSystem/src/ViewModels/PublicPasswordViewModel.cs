@@ -1,5 +1,4 @@
 using DalsaVo;
-using DalsaVo.Text;
 using TorriMex.Basic;
 using TorriMex.Common;
 using TorriMex.Module.Message;
@@ -27,7 +26,6 @@ namespace TorriMex.Module.AccessSystem.ViewModels
         {
             ControllerList = doDevice.getAllDevice().FindAll(d => d.deviceType == DeviceType.AccessController);
             PasswordList = new ObservableCollection<AccessPassword>();
-            checkList.Add("PasswordList", checkPassword);
         }
 
         public List<Device> ControllerList { get; private set; }
@@ -61,26 +59,6 @@ namespace TorriMex.Module.AccessSystem.ViewModels
                 pwd.forcePassword1, pwd.forcePassword2, pwd.forcePassword3, pwd.forcePassword4, pwd.forcePassword5 };
         }
 
-        /// <summary>
-        /// 密码可空；不空时为不超过8位的数字
-        /// </summary>
-        public string checkPassword()
-        {
-            foreach (AccessPassword pwd in PasswordList)
-            {
-                foreach (string password in passwords(pwd))
-                {
-                    if (string.IsNullOrEmpty(password))
-                        continue;
-                    if (CommonHandler.checkLetterLength(password, 8))
-                        return "密码" + CommonHandler.LettersLengthEroor;
-                    if (!RegexPlus.checkNumericOnly(password))
-                        return "密码" + CommonHandler.NumericOnlyError;
-                }
-            }
-            return string.Empty;
-        }
-
         public DelegateCommand SaveCommand
         {
             get
@@ -95,11 +73,6 @@ namespace TorriMex.Module.AccessSystem.ViewModels
             if (currentDevice == null)
             {
                 UserMessageBox.Info("请选择控制器", "系统信息");
-                return;
-            }
-            if (hasError)
-            {
-                UserMessageBox.Error(Error, "错误");
                 return;
             }
             foreach (AccessPassword pwd in PasswordList)
