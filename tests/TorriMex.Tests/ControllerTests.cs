@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DalsaVo;
+using TorriMex.Basic;
+using TorriMex.Common.Events.NetWorkData;
 using TorriMex.Module.Controller;
 using TorriMex.Module.Controller.ViewModels;
 using TorriMex.ServiceOperation.Camera;
@@ -16,7 +18,7 @@ namespace TorriMex.Tests
     {
         public ControllerTests(ServerFixture server)
         {
-            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera);
+            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera, WindowNames.MilaNixCabinStatus);
         }
 
         static AccessDevice addAccessDevice(string name)
@@ -85,6 +87,19 @@ namespace TorriMex.Tests
             var camera = CameraManagement.Instance.getCameraListByDevice(device).Single();
             Assert.Equal(CameraTunnel.DoorA, camera.DeviceTunnel);
             Assert.Equal("10.7.0.6", camera.IP);
+        }
+
+        [Fact]
+        public void MilaNixStatusMessageFillsTheStatus()
+        {
+            var vm = new MilaNixCabinStatusViewModel(new MilaNixCabinDevice { sid = 7008 });
+            vm.EventAggregator.GetEvent<GetNetWorkData>().Publish(new SysaNiaMessageData("<Message><RequestType>MilaNixStatus</RequestType><source>7008</source>" +
+                "<Record><date>2026-12-14 08:00:00</date><RecordNum>12</RecordNum><renNum>1</renNum><lock>1</lock><Fcalarm>0</Fcalarm><Bs>0</Bs></Record></Message>"));
+
+            Assert.Equal("12", vm.Status.RecordNum);
+            Assert.Equal("有人", vm.Status.Ren);
+            Assert.Equal("上锁", vm.Status.LockStatus);
+            vm.Close();
         }
     }
 }

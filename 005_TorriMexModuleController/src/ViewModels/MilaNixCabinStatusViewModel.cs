@@ -1,7 +1,11 @@
+using System.Data;
 using Microsoft.Practices.Prism.Commands;
+using TorriMex.Basic;
 using TorriMex.Common;
+using TorriMex.Common.Events.NetWorkData;
 using TorriMex.ServiceOperation.Cmd;
 using TorriMex.ServiceOperation.Device;
+using TorriMex.ServiceOperation.DeviceStatus;
 
 namespace TorriMex.Module.Controller.ViewModels
 {
@@ -17,6 +21,7 @@ namespace TorriMex.Module.Controller.ViewModels
             : base(WindowNames.MilaNixCabinStatus)
         {
             currentDevice = device;
+            EventAggregator.GetEvent<GetNetWorkData>().Subscribe(getStatus);
         }
 
         public override string Title
@@ -30,6 +35,8 @@ namespace TorriMex.Module.Controller.ViewModels
         }
 
         public ServiceOperation.Event.Event LastEvent { get; private set; }
+
+        public MilaNixCabinControllerStatus Status { get; private set; }
 
         public DelegateCommand RefreshCommand
         {
@@ -52,6 +59,27 @@ namespace TorriMex.Module.Controller.ViewModels
             LastEvent = currentDevice.getLastStatusEvent();
             RaisePropertyChanged("LastEvent");
             RaisePropertyChanged("OnlineStatus");
+        }
+
+        /// <summary>
+        /// The controller answers MilaNixGetStatus with a MilaNixStatus message; others' are ignored, matched by sid as text.
+        /// </summary>
+        private void getStatus(SysaNiaMessageData data)
+        {
+            DataTable dt = data.desData as DataTable;
+            if (data.type == SysaniaMessageType.MilaNixStatus && data.source == currentDevice.sid.ToString() && dt != null && dt.Rows.Count > 0)
+            {
+                var status = new MilaNixCabinControllerStatus();
+                status.fillData(dt.Rows[0]);
+                Status = status;
+                RaisePropertyChanged("Status");
+            }
+        }
+
+        public override void Close()
+        {
+            EventAggregator.GetEvent<GetNetWorkData>().Unsubscribe(getStatus);
+            base.Close();
         }
     }
 }
