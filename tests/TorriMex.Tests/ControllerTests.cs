@@ -6,6 +6,7 @@ using TorriMex.Basic;
 using TorriMex.Common.Events.NetWorkData;
 using TorriMex.Module.Controller;
 using TorriMex.Module.Controller.ViewModels;
+using TorriMex.ServiceOperation.AccessSystem;
 using TorriMex.ServiceOperation.Camera;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Voice;
@@ -18,7 +19,7 @@ namespace TorriMex.Tests
     {
         public ControllerTests(ServerFixture server)
         {
-            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera, WindowNames.MilaNixCabinStatus);
+            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera, WindowNames.MilaNixCabinStatus, WindowNames.AccessSepcial);
         }
 
         static AccessDevice addAccessDevice(string name)
@@ -100,6 +101,38 @@ namespace TorriMex.Tests
             Assert.Equal("有人", vm.Status.Ren);
             Assert.Equal("上锁", vm.Status.LockStatus);
             vm.Close();
+        }
+
+        [Fact]
+        public void SingleSpecialControlIsSavedAndReadBack()
+        {
+            var device = addAccessDevice("Special7009");
+            var vm = new AccessSepcialSettingViewModel(device, true);
+            vm.CurrentGroup.SinglePriType = SinglePriOperationType.Single;
+            vm.CurrentGroup.timer1Enable = true;
+            vm.CurrentGroup.time1S = DateTime.Today.AddHours(8.5);
+            vm.SaveCommand.Execute();
+
+            var single = AccessSpecialManagement.Instance.getSingleByDevice(device);
+            Assert.Equal(SinglePriOperationType.Single, single.SinglePriType);
+            Assert.True(single.timer1Enable);
+            Assert.Equal(83000, single.time1Start);
+        }
+
+        [Fact]
+        public void ComboSpecialControlOutputsAreSavedAndReadBack()
+        {
+            var device = addAccessDevice("Special7010");
+            var vm = new AccessSepcialSettingViewModel(device, false);
+            vm.PriType = PriOperationType.Combo;
+            Assert.True(vm.CurrentGroup.showOutput);
+            vm.CurrentGroup.outPut2 = true;
+            vm.SaveCommand.Execute();
+
+            var combo = AccessSpecialManagement.Instance.getComboByDevice(device);
+            Assert.Equal(PriOperationType.Combo, combo.PriType);
+            Assert.True(combo.outPut2);
+            Assert.False(combo.outPut1);
         }
     }
 }

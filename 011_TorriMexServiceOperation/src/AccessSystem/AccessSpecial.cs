@@ -260,8 +260,7 @@ namespace TorriMex.ServiceOperation.AccessSystem
             PriType = (PriOperationType)int.Parse(row["PRITYPE"].ToString());
 
             updatePri(row);
-            // OperationType is never read from the row here, so it holds whatever value it had
-            // before and is not loaded from the database.
+            OperationType = int.Parse(row["OPERATIONTYPE"].ToString());
             if (OperationType == 1)
             {
                 operationTypeEnum = SpecialOperationType.OpenDoor;

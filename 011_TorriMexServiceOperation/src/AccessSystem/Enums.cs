@@ -91,7 +91,7 @@ namespace TorriMex.ServiceOperation.AccessSystem
         [Description("组合验证")]
         Combo = 1,
         [Description("组合验证")]
-        Cash = Combo,
+        Cash = 3,
         [Description("个人验证")]
         Single = 2    
     }
