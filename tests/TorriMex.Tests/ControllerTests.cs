@@ -134,5 +134,22 @@ namespace TorriMex.Tests
             Assert.True(combo.outPut2);
             Assert.False(combo.outPut1);
         }
+
+        [Fact]
+        public void IntercomSettingsAreStored()
+        {
+            var device = addAccessDevice("Intercom7011");
+            var vm = new AddCameraViewModel(device, new List<string> { "A门" }, true, null, new List<CameraTunnel> { CameraTunnel.DoorA });
+            var intercom = Assert.IsType<IPCamera>(vm.CameraList.Single(c => c.canTalk));
+            vm.CurrentCamera = intercom;
+            intercom.IP = "10.7.0.11";
+            intercom.openDoorType = vm.OpenTypeList.IndexOf("远程开门");
+            intercom.requestHoldSeconds = 30;
+            vm.SaveCommand.Execute();
+
+            var camera = Assert.IsType<IPCamera>(CameraManagement.Instance.getCameraListByDevice(device).Single());
+            Assert.Equal("远程开门", camera.openDoorTypeName);
+            Assert.Equal(30, camera.requestHoldSeconds);
+        }
     }
 }
