@@ -19,7 +19,7 @@ namespace TorriMex.Tests
     {
         public ControllerTests(ServerFixture server)
         {
-            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera, WindowNames.MilaNixCabinStatus, WindowNames.AccessSepcial);
+            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera, WindowNames.MilaNixCabinStatus, WindowNames.AccessSepcial, WindowNames.DeviceSetting);
         }
 
         static AccessDevice addAccessDevice(string name)
@@ -150,6 +150,13 @@ namespace TorriMex.Tests
             var camera = Assert.IsType<IPCamera>(CameraManagement.Instance.getCameraListByDevice(device).Single());
             Assert.Equal("远程开门", camera.openDoorTypeName);
             Assert.Equal(30, camera.requestHoldSeconds);
+        }
+
+        [Fact]
+        public void FingerChannelRolesAreNamed()
+        {
+            var vm = new AccessDeviceSettingViewModel(addAccessDevice("Finger7012"));
+            Assert.Equal(new[] { "未启用", "离开报警", "维护模式", "组合进", "组合出" }, vm.FingerDoorList.Select(d => d.doorName));
         }
     }
 }

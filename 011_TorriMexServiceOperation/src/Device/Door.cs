@@ -69,7 +69,11 @@ namespace TorriMex.ServiceOperation.Device
 "B卷帘门",
 "C卷帘门",
 "D卷帘门",
-"加钞间门2"
+"加钞间门2",
+"离开报警",
+"维护模式",
+"组合进",
+"组合出"
         };
         /// <summary>
         /// Used only for TwoTailgate. Indexes 6 to 9 hold empty names there, so they never match a
@@ -91,7 +95,11 @@ namespace TorriMex.ServiceOperation.Device
 "B卷帘门",
 "C卷帘门",
 "D卷帘门",
-"加钞间门2"
+"加钞间门2",
+"离开报警",
+"维护模式",
+"组合进",
+"组合出"
         };
         /// <summary>
         /// 门名称
