@@ -62,7 +62,8 @@ namespace TorriMex.Module.Controller.ViewModels
         }
 
         /// <summary>
-        /// The controller answers MilaNixGetStatus with a MilaNixStatus message; others' are ignored, matched by sid as text.
+        /// The controller answers MilaNixGetStatus with a MilaNixStatus message; messages from other
+        /// controllers are ignored, matched by sid as text.
         /// </summary>
         private void getStatus(SysaNiaMessageData data)
         {
