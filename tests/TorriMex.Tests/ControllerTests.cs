@@ -2,8 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DalsaVo;
+using TorriMex.Basic;
+using TorriMex.Common.Events.NetWorkData;
 using TorriMex.Module.Controller;
 using TorriMex.Module.Controller.ViewModels;
+using TorriMex.ServiceOperation.AccessSystem;
 using TorriMex.ServiceOperation.Camera;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Voice;
@@ -16,7 +19,7 @@ namespace TorriMex.Tests
     {
         public ControllerTests(ServerFixture server)
         {
-            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera);
+            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera, WindowNames.MilaNixCabinStatus, WindowNames.AccessSepcial, WindowNames.DeviceSetting);
         }
 
         static AccessDevice addAccessDevice(string name)
@@ -95,6 +98,75 @@ namespace TorriMex.Tests
             var camera = CameraManagement.Instance.getCameraListByDevice(device).Single();
             Assert.Equal(CameraTunnel.DoorA, camera.DeviceTunnel);
             Assert.Equal("10.7.0.6", camera.IP);
+        }
+
+        [Fact]
+        public void MilaNixStatusMessageFillsTheStatus()
+        {
+            var vm = new MilaNixCabinStatusViewModel(new MilaNixCabinDevice { sid = 7008 });
+            vm.EventAggregator.GetEvent<GetNetWorkData>().Publish(new SysaNiaMessageData("<Message><RequestType>MilaNixStatus</RequestType><source>7008</source>" +
+                "<Record><date>2026-12-14 08:00:00</date><RecordNum>12</RecordNum><renNum>1</renNum><lock>1</lock><Fcalarm>0</Fcalarm><Bs>0</Bs></Record></Message>"));
+
+            Assert.Equal("12", vm.Status.RecordNum);
+            Assert.Equal("有人", vm.Status.Ren);
+            Assert.Equal("上锁", vm.Status.LockStatus);
+            vm.Close();
+        }
+
+        [Fact]
+        public void SingleSpecialControlIsSavedAndReadBack()
+        {
+            var device = addAccessDevice("Special7009");
+            var vm = new AccessSepcialSettingViewModel(device, true);
+            vm.CurrentGroup.SinglePriType = SinglePriOperationType.Single;
+            vm.CurrentGroup.timer1Enable = true;
+            vm.CurrentGroup.time1S = DateTime.Today.AddHours(8.5);
+            vm.SaveCommand.Execute();
+
+            var single = AccessSpecialManagement.Instance.getSingleByDevice(device);
+            Assert.Equal(SinglePriOperationType.Single, single.SinglePriType);
+            Assert.True(single.timer1Enable);
+            Assert.Equal(83000, single.time1Start);
+        }
+
+        [Fact]
+        public void ComboSpecialControlOutputsAreSavedAndReadBack()
+        {
+            var device = addAccessDevice("Special7010");
+            var vm = new AccessSepcialSettingViewModel(device, false);
+            vm.PriType = PriOperationType.Combo;
+            Assert.True(vm.CurrentGroup.showOutput);
+            vm.CurrentGroup.outPut2 = true;
+            vm.SaveCommand.Execute();
+
+            var combo = AccessSpecialManagement.Instance.getComboByDevice(device);
+            Assert.Equal(PriOperationType.Combo, combo.PriType);
+            Assert.True(combo.outPut2);
+            Assert.False(combo.outPut1);
+        }
+
+        [Fact]
+        public void IntercomSettingsAreStored()
+        {
+            var device = addAccessDevice("Intercom7011");
+            var vm = new AddCameraViewModel(device, new List<string> { "A门" }, true, null, new List<CameraTunnel> { CameraTunnel.DoorA });
+            var intercom = Assert.IsType<IPCamera>(vm.CameraList.Single(c => c.canTalk));
+            vm.CurrentCamera = intercom;
+            intercom.IP = "10.7.0.11";
+            intercom.openDoorType = vm.OpenTypeList.IndexOf("远程开门");
+            intercom.requestHoldSeconds = 30;
+            vm.SaveCommand.Execute();
+
+            var camera = Assert.IsType<IPCamera>(CameraManagement.Instance.getCameraListByDevice(device).Single());
+            Assert.Equal("远程开门", camera.openDoorTypeName);
+            Assert.Equal(30, camera.requestHoldSeconds);
+        }
+
+        [Fact]
+        public void FingerChannelRolesAreNamed()
+        {
+            var vm = new AccessDeviceSettingViewModel(addAccessDevice("Finger7012"));
+            Assert.Equal(new[] { "未启用", "离开报警", "维护模式", "组合进", "组合出" }, vm.FingerDoorList.Select(d => d.doorName));
         }
     }
 }
