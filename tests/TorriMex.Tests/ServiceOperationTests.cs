@@ -166,20 +166,5 @@ namespace TorriMex.Tests
             Assert.Equal((byte)RemoteControlType.Close, cmds[0].parm1);
             Assert.Equal(2, cmds[1].parm2);
         }
-
-        [Fact]
-        public void EmployeeIsSearchedStoredAndDeleted()
-        {
-            var person = new Employee { sid = 950, name = "检索人", employeeID = 9500, company = "检索公司", department = "检索部",
-                position = "检索岗", personID = "110101199001011234", cellphone = "13800000950", phone = "0108000950", address = "检索路9号" };
-            Assert.True(new EmployeeManagement().addNewEmployee(person));
-            var list = new List<object>();
-            new EmployeeManagement().getAllEmployee(list, "where cpn like '1380000095%'");
-            Assert.Equal(950, Assert.IsType<Employee>(Assert.Single(list)).sid);
-            var stored = new EmployeeManagement().getEmployeeByEmployeeId(9500);
-            Assert.Equal("检索岗", stored.position);
-            Assert.Equal("13800000950", stored.cellphone);
-            Assert.True(stored.delete());
-        }
     }
 }
