@@ -27,8 +27,8 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
             info.time1End = 18 << 16;
             info.time2Start = 20 << 16;
             info.time2End = 23 << 16;
-            info.unlockType1 = UnlockType.NfcCardElectionBiometric;
-            info.unlockType2 = UnlockType.NfcCardElectionBiometric;
+            info.unlockType1 = UnlockType.Enable;
+            info.unlockType2 = UnlockType.Enable;
             doShowDialog<TimeGroupViewModel>(new ParameterOverride("current", info));
             return true;
         }

@@ -73,9 +73,9 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
 
             // Windows 3 and 4 are left at their defaults, so a new group begins with two windows
             // filled in.
-            newgroup.unlockType1 = UnlockType.门禁卡串口
+            newgroup.unlockType1 = UnlockType.Enable
 ;
-            newgroup.unlockType2 = UnlockType.门禁卡串口
+            newgroup.unlockType2 = UnlockType.Enable
 ;
             ParameterOverride parameterOverride = new ParameterOverride("current", newgroup);
 

@@ -100,10 +100,6 @@ namespace TorriMex.ServiceOperation.NewAccess.Constant
         /// <summary> 允许开锁 </summary>
         [Description("允许开锁")]
         Enable = 0x01,
-        [Description("允许开锁")]
-        NfcCardElectionBiometric = Enable,
-        [Description("允许开锁")]
-        门禁卡串口 = Enable,
         /// <summary> 中心确认 </summary>
         [Description("中心确认")]
         Remote = 0x02,
