@@ -12,6 +12,7 @@ namespace TorriMex.Common
     public class ChildWindowViewModelBase : ViewModelBase
     {
         private IWindow window;
+        private bool userClosing;
 
         public ChildWindowViewModelBase(string windowName)
         {
@@ -61,13 +62,14 @@ namespace TorriMex.Common
         }
 
         /// <summary>
-        /// Closes and drops the window; a window the user closes comes here as well.
+        /// Closes and drops the window; a window the user closes comes here before it goes and
+        /// stays open when an override returns without calling base.Close().
         /// </summary>
         public virtual void Close()
         {
             var current = window;
             window = null;
-            if (current != null)
+            if (current != null && !userClosing)
                 current.Close();
         }
 
@@ -90,12 +92,14 @@ namespace TorriMex.Common
                     current.Top = Top;
                     current.Left = Left;
                 }
-                current.Closed += delegate
+                current.Closing += (sender, e) =>
                 {
-                    if (window == current)
+                    if (!e.Cancel && window == current)
                     {
-                        window = null;
+                        userClosing = true;
                         Close();
+                        userClosing = false;
+                        e.Cancel = window == current;
                     }
                 };
             }
