@@ -25,6 +25,14 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
             checkList.Add("pw2", checkPassword2);
         }
 
+        public bool showDev
+        {
+            get
+            {
+                return true;
+            }
+        }
+
         private AccessTunnel _currentController;
         public AccessTunnel CurrentControll
         {

@@ -1,5 +1,7 @@
+using DalsaVo;
 using TorriMex.Basic;
 using TorriMex.Common.CustomControl;
+using TorriMex.Common.Events.Application;
 using TorriMex.Module.Message;
 using TorriMex.ServiceOperation.User;
 using Microsoft.Practices.Prism.Commands;
