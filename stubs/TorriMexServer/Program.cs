@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security;
@@ -79,19 +80,34 @@ namespace TorriMexServer
 
         /// <summary>
         /// The region tree as the client reads it: a SUB row per region (BM) and a dev row per
-        /// device with the rows of its kind (access, cabin, one per new-access channel).
+        /// device with the rows of its kind (access, cabin, one per new-access channel). An inline
+        /// schema names both tables and their columns, so a table with no rows left still comes.
         /// </summary>
         static string Tree(FbConnection db)
         {
-            var sb = new StringBuilder("<Message><RequestType>设备树</RequestType>");
+            var rows = new StringBuilder();
+            var columns = new Dictionary<string, HashSet<string>> { { "SUB", new HashSet<string>() }, { "dev", new HashSet<string>() } };
             foreach (var sql in new[] {
                 "select ai,ar,ag,kx,ky,zx,zy,zzoom from BM",
                 "select * from device join access_dev on access_dev.di=device.di",
                 "select * from device join cabin_dev on cabin_dev.di=device.di",
                 "select ACCESS_TUNNEL.TUNNEL_ID,ACCESS_TUNNEL.TUNNEL_INDEX,ACCESS_TUNNEL.LOCK_TYPE,ACCESS_TUNNEL.ON_LINE,device.* from device left join ACCESS_TUNNEL on ACCESS_TUNNEL.di=device.di where device.dt=2" })
                 using (var cmd = new FbCommand(sql, db))
-                    sb.Append(Records(cmd, sql.Contains("BM") ? "SUB" : "dev"));
-            return sb.Append("</Message>").ToString();
+                {
+                    var table = sql.Contains("BM") ? "SUB" : "dev";
+                    rows.Append(Records(cmd, table, columns[table]));
+                }
+            var sb = new StringBuilder("<Message><RequestType>设备树</RequestType><xs:schema id=\"Message\" xmlns:xs=\"http://www.w3.org/2001/XMLSchema\" " +
+                "xmlns:msdata=\"urn:schemas-microsoft-com:xml-msdata\"><xs:element name=\"Message\" msdata:IsDataSet=\"true\"><xs:complexType>" +
+                "<xs:choice minOccurs=\"0\" maxOccurs=\"unbounded\">");
+            foreach (var table in columns)
+            {
+                sb.Append("<xs:element name=\"" + table.Key + "\"><xs:complexType><xs:sequence>");
+                foreach (var name in table.Value)
+                    sb.Append("<xs:element name=\"" + name + "\" type=\"xs:string\" minOccurs=\"0\"/>");
+                sb.Append("</xs:sequence></xs:complexType></xs:element>");
+            }
+            return sb.Append("</xs:choice></xs:complexType></xs:element></xs:schema>").Append(rows).Append("</Message>").ToString();
         }
 
         /// <summary>The reply to one command; changed is set after a successful login or write.</summary>
@@ -149,7 +165,7 @@ namespace TorriMexServer
         /// One element named row per row, one element per column as Firebird names it (a name repeated
         /// by a join is sent once), values as text, binary values uuencoded.
         /// </summary>
-        static string Records(FbCommand cmd, string row)
+        static string Records(FbCommand cmd, string row, HashSet<string> columns = null)
         {
             var sb = new StringBuilder();
             using (var reader = cmd.ExecuteReader())
@@ -158,6 +174,8 @@ namespace TorriMexServer
                 var seen = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
                 for (int i = 0; i < names.Length; i++)
                     names[i] = seen.Add(reader.GetName(i)) ? XmlConvert.EncodeLocalName(reader.GetName(i)) : null;
+                if (columns != null)
+                    columns.UnionWith(names.Where(n => n != null));
                 while (reader.Read())
                 {
                     sb.Append("<" + row + ">");
