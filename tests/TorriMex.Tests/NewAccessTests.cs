@@ -228,7 +228,10 @@ namespace TorriMex.Tests
             var source = picker.SelectedList.Single();
             Assert.Equal(fingerDoor.id, source.id);
 
-            var args = new Dictionary<string, string> { { "TUNNEL_ID", source.tunnelIndex + "" }, { "ICCard", "7001" }, { "Wi", wi + "" }, { "fingerCRC", 0x55AA + "" } };
+            // RequestUploadFingerViewModel sends this from a pool thread that then shows a message box;
+            // under Mono (no WPF) that ends the test process, so the command is sent as it sends it.
+            var args = new Dictionary<string, string> { { "TUNNEL_ID", source.tunnelIndex + "" }, { "CMD_TYPE", SysaniaMessageType.ControlCmd.GetName() },
+                { "ICCard", "7001" }, { "Wi", wi + "" }, { "TunneId", source.id + "" }, { "fingerCRC", 0x55AA + "" } };
             Assert.True(new NonSqlControlCmd(CmdType.RequestToUploadFingerprint).excuteCmd("NonSqlControlCmd", args,
                 SysaniaMessageType.ControlCmd.GetName(), CmdType.RequestToUploadFingerprint.ToString("X")));
             var received = File.ReadAllText(server.CommandFile);
