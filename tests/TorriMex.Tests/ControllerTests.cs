@@ -87,20 +87,6 @@ namespace TorriMex.Tests
         }
 
         [Fact]
-        public void CameraIsAddedToADoor()
-        {
-            var device = addAccessDevice("Camera7006");
-            var vm = new AddCameraViewModel(device, new List<string> { "A门" }, true, null, new List<CameraTunnel> { CameraTunnel.DoorA });
-            vm.CurrentCamera.IP = "10.7.0.6";
-            vm.SaveCommand.Execute();
-
-            Assert.True(vm.MakeChange);
-            var camera = CameraManagement.Instance.getCameraListByDevice(device).Single();
-            Assert.Equal(CameraTunnel.DoorA, camera.DeviceTunnel);
-            Assert.Equal("10.7.0.6", camera.IP);
-        }
-
-        [Fact]
         public void MilaNixStatusMessageFillsTheStatus()
         {
             var vm = new MilaNixCabinStatusViewModel(new MilaNixCabinDevice { sid = 7008 });
@@ -146,7 +132,7 @@ namespace TorriMex.Tests
         }
 
         [Fact]
-        public void IntercomSettingsAreStored()
+        public void IntercomCameraIsAddedToADoorWithItsSettings()
         {
             var device = addAccessDevice("Intercom7011");
             var vm = new AddCameraViewModel(device, new List<string> { "A门" }, true, null, new List<CameraTunnel> { CameraTunnel.DoorA });
@@ -157,7 +143,10 @@ namespace TorriMex.Tests
             intercom.requestHoldSeconds = 30;
             vm.SaveCommand.Execute();
 
+            Assert.True(vm.MakeChange);
             var camera = Assert.IsType<IPCamera>(CameraManagement.Instance.getCameraListByDevice(device).Single());
+            Assert.Equal(CameraTunnel.DoorA, camera.DeviceTunnel);
+            Assert.Equal("10.7.0.11", camera.IP);
             Assert.Equal("远程开门", camera.openDoorTypeName);
             Assert.Equal(30, camera.requestHoldSeconds);
         }
