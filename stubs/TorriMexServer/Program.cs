@@ -2,7 +2,8 @@
 // program. It accepts the client on one TCP port (framed stream of DalsaVo.Network.NetworkStreamPlus,
 // the client's stream key), runs each SQL command with its parameters on the Firebird database and
 // answers device (non-SQL) commands as delivered, appending each to a file. Like the real server it
-// pushes the region tree (设备树) after a login and after each write.
+// pushes the region tree (设备树) after a login and after each write, and 删除控制器 with the DI of each
+// device that a write removed.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -66,9 +67,14 @@ namespace TorriMexServer
                         if (string.IsNullOrEmpty(command))
                             break;
                         bool changed;
+                        var before = Devices(db);
                         stream.Write(Answer(db, command, commandFile, out changed), 65001);
                         if (changed)
+                        {
+                            foreach (var di in before.Except(Devices(db)))
+                                stream.Write(Reply("删除控制器", "", "<Result>" + di + "</Result>"), 65001);
                             stream.Write(Tree(db), 65001);
+                        }
                     }
                 }
             }
@@ -76,6 +82,17 @@ namespace TorriMexServer
             {
                 Console.Error.WriteLine("client link closed: " + ex.Message);
             }
+        }
+
+        /// <summary>The DI of every device in the database.</summary>
+        static HashSet<int> Devices(FbConnection db)
+        {
+            var devices = new HashSet<int>();
+            using (var cmd = new FbCommand("select di from device", db))
+            using (var reader = cmd.ExecuteReader())
+                while (reader.Read())
+                    devices.Add(reader.GetInt32(0));
+            return devices;
         }
 
         /// <summary>

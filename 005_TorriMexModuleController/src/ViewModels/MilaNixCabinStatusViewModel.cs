@@ -10,7 +10,7 @@ using TorriMex.ServiceOperation.DeviceStatus;
 namespace TorriMex.Module.Controller.ViewModels
 {
     /// <summary>
-    /// 星辰控制器当前状态：打开时请求控制器上报状态，显示最新的状态事件
+    /// 星辰控制器当前状态：打开和刷新时请求控制器上报状态，显示最新的状态事件
     /// </summary>
     public class MilaNixCabinStatusViewModel : ChildWindowViewModelBase
     {
@@ -50,12 +50,12 @@ namespace TorriMex.Module.Controller.ViewModels
 
         protected override void doLoading()
         {
-            currentDevice.sendRemoteCommand(RemoteControlType.MilaNixGetStatus);
             refresh();
         }
 
         private void refresh()
         {
+            currentDevice.sendRemoteCommand(RemoteControlType.MilaNixGetStatus);
             LastEvent = currentDevice.getLastStatusEvent();
             RaisePropertyChanged("LastEvent");
             RaisePropertyChanged("OnlineStatus");

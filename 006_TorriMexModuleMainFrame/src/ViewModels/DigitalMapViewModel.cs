@@ -25,8 +25,14 @@ namespace TorriMex.Module.MainFrame.ViewModels
             EventAggregator.GetEvent<TreeViewSelectedItemChangedEvent>().Subscribe(showRegion);
             EventAggregator.GetEvent<RefreshMapIconEvent>().Subscribe(region =>
             {
-                if (region == _region)
+                // A pushed tree makes new region objects: the region shown is matched by sid.
+                ControllerRegion changed = region as ControllerRegion;
+                if (changed != null && _region != null && changed.sid == _region.sid)
+                {
+                    _region = changed;
+                    _region.fillMap();
                     RaisePropertyChanged("Map");
+                }
             });
         }
 
