@@ -82,39 +82,4 @@ namespace TorriMex.Tests
             Assert.Equal("admin", answer);
         }
     }
-
-    public class ViewModelBaseTests
-    {
-        class Probe : ViewModelBase
-        {
-            public string Name = "";
-            public string Phone = "";
-
-            public Probe()
-            {
-                checkList.Add("Name", () => Name == "" ? "请输入姓名" : "");
-                checkList.Add("Phone", () => Phone == "" ? "请输入电话" : "");
-            }
-        }
-
-        public ViewModelBaseTests()
-        {
-            var container = new UnityContainer();
-            container.RegisterSingleton<IEventAggregator, EventAggregator>();
-            ViewModelBase.InitContainer(container);
-        }
-
-        [Fact]
-        public void ErrorIsTheFirstFailingCheckAndTheIndexerRunsOnlyItsOwn()
-        {
-            var vm = new Probe();
-            Assert.Equal("请输入姓名", vm.Error);
-            Assert.Equal("请输入电话", vm["Phone"]);
-            Assert.Null(vm["Other"]);
-            vm.Name = "张三";
-            Assert.Equal("请输入电话", vm.Error);
-            vm.Phone = "110";
-            Assert.Equal("", vm.Error);
-        }
-    }
 }

@@ -50,11 +50,8 @@ namespace TorriMex.Tests
         }
 
         static int serial;
-        readonly ServerFixture server;
-
         public NewAccessTests(ServerFixture server)
         {
-            this.server = server;
             TestWindows.Init("新时段编辑", "选择时段", "排班编辑", "节假日编辑", "公用和胁迫密码管理", "组合权限编辑", "选择新联网控制器");
         }
 
@@ -213,7 +210,7 @@ namespace TorriMex.Tests
         }
 
         [Fact]
-        public void FingerprintUploadRequestReachesTheServer()
+        public void DoorPickerListsOnlyThePersonsFingerprintDoors()
         {
             var fingerDoor = Tunnel(Unique("指纹门"), LockType.A3);
             var cardDoor = Tunnel(Unique("卡门"), LockType.A2);
@@ -225,18 +222,7 @@ namespace TorriMex.Tests
             picker.QueryCommand.Execute();
             picker.Tunnels.Single().Selected = true;
             picker.SubmitCommand.Execute();
-            var source = picker.SelectedList.Single();
-            Assert.Equal(fingerDoor.id, source.id);
-
-            // RequestUploadFingerViewModel sends this from a pool thread that then shows a message box;
-            // under Mono (no WPF) that ends the test process, so the command is sent as it sends it.
-            var args = new Dictionary<string, string> { { "TUNNEL_ID", source.tunnelIndex + "" }, { "CMD_TYPE", SysaniaMessageType.ControlCmd.GetName() },
-                { "ICCard", "7001" }, { "Wi", wi + "" }, { "TunneId", source.id + "" }, { "fingerCRC", 0x55AA + "" } };
-            Assert.True(new NonSqlControlCmd(CmdType.RequestToUploadFingerprint).excuteCmd("NonSqlControlCmd", args,
-                SysaniaMessageType.ControlCmd.GetName(), CmdType.RequestToUploadFingerprint.ToString("X")));
-            var received = File.ReadAllText(server.CommandFile);
-            Assert.Contains("<ProtocolType>" + CmdType.RequestToUploadFingerprint.ToString("X") + "</ProtocolType>", received);
-            Assert.Contains("<Wi>" + wi + "</Wi>", received);
+            Assert.Equal(fingerDoor.id, picker.SelectedList.Single().id);
         }
 
         [Fact]

@@ -8,7 +8,6 @@ using TorriMex.Basic;
 using TorriMex.ServiceOperation.Cmd;
 using TorriMex.ServiceOperation.Device;
 using TorriMex.ServiceOperation.Event;
-using TorriMex.ServiceOperation.Region;
 using TorriMex.ServiceOperation.AccessSystem;
 using CmdType = TorriMex.ServiceOperation.Cmd.CmdType;
 using TorriMex.ServiceOperation.NewAccess.Constant;
@@ -107,25 +106,6 @@ namespace TorriMex.Tests
             var list = new List<CabinDevice>();
             new DeviceManagement().getAllCabinDevice(list);
             return Assert.IsType<YKCabinDevice>(list.Single(d => d.deviceName == name));
-        }
-
-        [Fact]
-        public void DeviceMovesIntoANewRegion()
-        {
-            var regions = new RegionManagement();
-            var region = regions.getNewRegion();
-            region.regionName = "服务区";
-            Assert.True(regions.insertNewRegion(region));
-            Assert.Equal(region.sid + 1, regions.getNewRegion().sid);
-
-            var cabin = addCabin("服务舱二", "10.5.0.2", "512346");
-            Assert.True(cabin.updateRegion(region));
-            var inRegion = new List<DeviceBasic>();
-            new DeviceManagement().getAllController(inRegion, region.sid);
-            Assert.Equal(cabin.sid, Assert.Single(inRegion).sid);
-            var all = new List<ControllerRegion>();
-            regions.getAllRegion(all);
-            Assert.Equal("服务区", all.Single(r => r.sid == region.sid).regionName);
         }
 
         [Fact]

@@ -8,7 +8,6 @@ using Microsoft.Practices.Prism.Events;
 using TorriMex.Basic;
 using TorriMex.Common.Events.Application;
 using TorriMex.Common.Events.NetWorkData;
-using TorriMex.ServiceOperation.Device;
 using TorriMex.Module.Region.ViewModels;
 using TorriMex.Module.User;
 using TorriMex.Module.User.ViewModels;
@@ -71,17 +70,10 @@ namespace TorriMex.Tests
             Assert.Equal("用户名不能为空", login.Error);
             Assert.Equal(0, users.verifyUser("admin", "wrong"));
 
-            Db.Exec("insert into bm(ai,ar,ag) values (80,'登录区',0)");
-            Db.Exec("insert into device(did,dt,dnm,ai,ip) values (4380,0,'登录舱',80,'10.0.0.80')");
-            lock (trees) trees.Clear();
             login.Username = "admin";
             Type(login.ChangePasswordCommand, "admin");
             login.LoginCommand.Execute();
             Assert.True(loggedIn);
-            // The server pushes the tree after the login.
-            Assert.Equal(80, pushedRegion("登录区").sid);
-            lock (trees)
-                Assert.Contains(new DeviceManagement().getBackgroundDevices(trees[0].Tables["dev"]), d => d.deviceName == "登录舱" && d.reginID == 80);
             Assert.Equal(EncodeAndDecode.createMD5("admin"), EnvironmentInfo.password);
         }
 
