@@ -120,24 +120,24 @@ namespace Sysania.Device
         }
 
         /// <summary>
-        /// Spins without sleeping or timing out until enough bytes have arrived; the local time
+        /// Blocks until enough bytes have arrived, bounded only by the port's ReadTimeout; the local time
         /// value is never read. Exceptions from the port return null.
         /// </summary>
         private byte[] readData(int lenght)
         {
             try
             {
+                byte[] data = new byte[lenght];
+                int offset = 0;
                
                DateTime time = DateTime.Now;
                 do
                 {
                   
                 }
-                while(serPort.BytesToRead < lenght);
+                while((offset += serPort.Read(data, offset, lenght - offset)) < lenght);
                 
                 
-                byte[] data = new byte[lenght];
-                serPort.Read(data, 0, lenght);
                 return data;
             }
             catch
