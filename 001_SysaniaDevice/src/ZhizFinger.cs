@@ -25,6 +25,7 @@ namespace Sysania.Device
             if (_devInfo != null && _devInfo.bOpend)
             {
                 PSCloseDeviceEx(_devInfo.hHandle);
+                _devInfo.bOpend = false;
             }
         }
 
