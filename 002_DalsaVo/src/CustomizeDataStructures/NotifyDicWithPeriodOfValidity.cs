@@ -34,6 +34,10 @@ namespace DalsaVo.CustomizeDataStructures
         /// 定时器类
         /// </summary>
         private Timer timer { get; set; } = null;
+        /// <summary>
+        /// 定时器是否因字典为空而停止
+        /// </summary>
+        private bool timerStopped = false;
         #endregion
 
         #region 构造函数
@@ -86,7 +90,14 @@ namespace DalsaVo.CustomizeDataStructures
             Console.WriteLine(string.Format("通道在线检查定时器调用：{0}", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss")));
             if(Count < 1)
             {
-                timer.Change(-1, -1);
+                lock (this)
+                {
+                    if (Count < 1)
+                    {
+                        timer.Change(-1, -1);
+                        timerStopped = true;
+                    }
+                }
             }
             else
             {
@@ -119,8 +130,8 @@ namespace DalsaVo.CustomizeDataStructures
         private List<KeyValuePair<TKey, NotifyDicItem<TValue>>> itemList = new List<KeyValuePair<TKey, NotifyDicItem<TValue>>>();
         protected void resetTimer()
         {
-            // Restores the dueTime and period given to the constructor, so every Add restarts the
-            // countdown to the next sweep.
+            // Restores the dueTime and period given to the constructor, so an Add after the timer
+            // stopped restarts the countdown to the next sweep.
             timer.Change(dueTime, period);
         }
         #endregion
@@ -179,7 +190,14 @@ namespace DalsaVo.CustomizeDataStructures
                 }
             }
             Add(key, packagingValue(value));
-            resetTimer();
+            lock (this)
+            {
+                if (timerStopped)
+                {
+                    timerStopped = false;
+                    resetTimer();
+                }
+            }
             whetherToSendChanges(NotifyDicItemOperationType.Add, key, value);
         }
         protected new void Add(TKey key, NotifyDicItem<TValue> value)
