@@ -77,7 +77,7 @@ namespace DalsaVo.Text
         {
             if (string.IsNullOrEmpty(str))
                 return false;
-            return Regex.IsMatch(str.Trim(), @"1[3|5|7|8|][0-9]{9}");
+            return Regex.IsMatch(str.Trim(), @"^1[3578][0-9]{9}$");
         }
 
 
@@ -218,7 +218,7 @@ namespace DalsaVo.Text
                 throw new ArgumentNullException("空的字符串");
             }
 
-          return  Regex.IsMatch(text, @"(0x,0X)?[0-9A-Fa-f]{2}");
+          return  Regex.IsMatch(text, @"^(0x|0X)?[0-9A-Fa-f]{2,}$");
         }
 
         /// <param name="insertSql"></param>
@@ -250,11 +250,11 @@ namespace DalsaVo.Text
                     for (int ii = 1; ii < mc.Count; ii++)
                     {
                         dicItem = new Dictionary<string, string>();
-                        values = mc[ii].Value.Split(',');
+                        values = Regex.Split(mc[ii].Value, @",(?=(?:[^']*'[^']*')*[^']*$)");
                         //每个值加入到字典中
-                        for (int jj = 0; jj < colNames.Length; jj++)
+                        for (int jj = 0; jj < colNames.Length && jj < values.Length; jj++)
                         {
-                            dicItem.Add(colNames[jj].ToLower(), values[jj]);
+                            dicItem.Add(colNames[jj].Trim().ToLower(), values[jj]);
                         }
 
                         dicRes.Add(ii.ToString(), dicItem);
@@ -290,7 +290,9 @@ namespace DalsaVo.Text
                     tmp = item.ToString().Split('=');
                     if (tmp != null&&tmp.Length>1)
                     {
-                       dicRes.Add(tmp[0].ToLower(), tmp[1]);
+                       string key = tmp[0].Trim().ToLower();
+                       if (!dicRes.ContainsKey(key))
+                           dicRes.Add(key, tmp[1].Trim().Trim('\''));
                     }
                 }
 
@@ -303,7 +305,7 @@ namespace DalsaVo.Text
                     foreach (var item in inCols)
                     {
                         //以in分成两部分 存在于字典中
-                            string[] valCols = Regex.Split(item.ToString(), "in");
+                            string[] valCols = Regex.Split(item.ToString(), @"\s+in\s+");
                         if(valCols.Length > 1)
                         {
                             dicRes.Add(valCols[0].ToLower(), valCols[1]);
