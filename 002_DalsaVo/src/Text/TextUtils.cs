@@ -41,19 +41,22 @@ namespace DalsaVo.Text
 
         public static void fillBytes(byte[] data,int start, int len, short value)
         {
-            string s = value.ToString("X").PadLeft(len*2,'0');
+            string s = value.ToString("X").PadLeft(len*2, value < 0 ? 'F' : '0');
+            s = s.Substring(s.Length - len*2);
             Array.Copy(TextUtils.HexStringToBytes(s), 0, data, start, len);
         }
 
         public static  void fillBytes(byte[] data, int start, int len, int value)
         {
-            string s = value.ToString("X").PadLeft(len*2,'0');
+            string s = value.ToString("X").PadLeft(len*2, value < 0 ? 'F' : '0');
+            s = s.Substring(s.Length - len*2);
             Array.Copy(TextUtils.HexStringToBytes(s), 0, data, start, len);
         }
 
         public static void fillBytes(byte[] data, int start, int len, long value)
         {
-            string s = value.ToString("X").PadLeft(len*2,'0');
+            string s = value.ToString("X").PadLeft(len*2, value < 0 ? 'F' : '0');
+            s = s.Substring(s.Length - len*2);
             Array.Copy(TextUtils.HexStringToBytes(s), 0, data, start, len);
         }
 
