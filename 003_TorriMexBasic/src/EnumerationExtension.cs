@@ -39,9 +39,9 @@ namespace TorriMex.Basic
                 if (enumType.IsEnum == false)
                     throw new ArgumentException("Type must be an Enum.");
 
-                // The original type, possibly nullable, is stored, and Enum.GetValues later
-                // receives it unchanged.
-                this._enumType = value;
+                // The underlying enum type is stored, so Enum.GetValues later receives an enum
+                // type.
+                this._enumType = enumType;
             }
         }
 
