@@ -39,6 +39,7 @@ namespace TorriMex.Basic
             sockClient = new TcpClient();
             try
             {
+                TimeoutObject.Reset();
                 sockClient.BeginConnect(ipa, int.Parse(EnvironmentInfo.serverPort), new AsyncCallback(CallBackMethod), sockClient);
                 // On timeout the connect is not cancelled; the callback may still set bConnected
                 // later.
@@ -111,7 +112,7 @@ namespace TorriMex.Basic
                         {
                             // 65001 is the UTF-8 code page.
                             stream.Write(message.cmdData, 65001);
-                            if (EnvironmentInfo.SysaniaHome) Logger.Info(string.Format("~~~~发送信息到服务器:" + EnumToString.GetName(message.type) + Environment.NewLine + message.cmdSource));
+                            if (EnvironmentInfo.SysaniaHome) Logger.Info(string.Format("~~~~发送信息到服务器:{0}{1}{2}", EnumToString.GetName(message.type), Environment.NewLine, message.cmdSource));
                         }
                     }
                 }
