@@ -142,7 +142,13 @@ namespace TorriMex.Module.Controller.ViewModels
                 
                 // Maps the selected channel name back to its CameraTunnel by position in the
                 // parallel lists.
-                _currentCamera.DeviceTunnel = cList[TunnelList.IndexOf(SelectTunnel)];
+                int tunnelIndex = TunnelList.IndexOf(SelectTunnel);
+                if (tunnelIndex < 0)
+                {
+                    UserMessageBox.Error("请选择通道", "错误");
+                    return;
+                }
+                _currentCamera.DeviceTunnel = cList[tunnelIndex];
                 error = CurrentCamera.checkSetting(currentDev);
                 if (string.IsNullOrWhiteSpace(error))
                 {
