@@ -170,9 +170,14 @@ namespace TorriMex.Module.Controller.ViewModels
             if (AddNew)
             {
                 // Finds the channel by the index of the chosen name in TunnelList. If SelectTunnel
-                // is not in the list, IndexOf gives -1 and the indexer throws, so SelectTunnel
-                // must come from TunnelList.
-                _currentCamera.DeviceTunnel = cList[TunnelList.IndexOf(SelectTunnel)];
+                // is not in the list, an error is shown and nothing is saved.
+                int tunnelIndex = TunnelList.IndexOf(SelectTunnel);
+                if (tunnelIndex < 0)
+                {
+                    UserMessageBox.Error("请选择通道", "错误");
+                    return;
+                }
+                _currentCamera.DeviceTunnel = cList[tunnelIndex];
                 str = CurrentCamera.checkSetting(currentDev);
                 if (string.IsNullOrWhiteSpace(str))
                 {
