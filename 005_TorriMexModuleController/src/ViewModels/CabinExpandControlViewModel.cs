@@ -61,6 +61,7 @@ namespace TorriMex.Module.Controller.ViewModels
             {
                 _isSelectExtinguisher = value;
                 RaisePropertyChanged("IsSelectExtinguisher");
+                RaisePropertyChanged("Output2Name");
             }
         }
         /// <summary>
