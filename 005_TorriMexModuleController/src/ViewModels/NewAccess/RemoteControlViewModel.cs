@@ -163,12 +163,6 @@ namespace TorriMex.Module.Controller.ViewModels.NewAccess
                 return;
             }
             TunnelRemoteInfo retmoteInfo = ojb as TunnelRemoteInfo;
-            // Linkage-mode commands return here, before the permission check below.
-            if (communicationMode > 0)
-            {
-                this.gangDevControl(retmoteInfo);
-                return; 
-            }
             // Without the Visible permission, only emergency close and reset are allowed. Remote
             // open and emergency open are refused.
             if (!UserVerify.Instance.Visible)
@@ -178,6 +172,12 @@ namespace TorriMex.Module.Controller.ViewModels.NewAccess
                     UserMessageBox.Error("当前权限只允许执行紧急关，以及复位指令！", "错误");
                     return;
                 }
+            }
+            // Linkage-mode commands return here, after the permission check above.
+            if (communicationMode > 0)
+            {
+                this.gangDevControl(retmoteInfo);
+                return; 
             }
             NewAccessCmd cmd = new NewAccessCmd();
             cmd.tunnelId = retmoteInfo.id;
