@@ -68,7 +68,7 @@ namespace TorriMex.Module.Controller.ViewModels
         private void doSave()
         {
             int index = TunnelList.IndexOf(_selectTunnel);
-            if (index < listCamera.Count)
+            if (index >= 0 && index < listCamera.Count)
             {
                 // In delete mode, the camera is matched by IP and channel number. Cancelling the
                 // confirmation or a failed delete still falls through to Close.
