@@ -70,12 +70,12 @@ namespace TorriMex.Module.MainFrame.ViewModels
             if(key!=null)
             {
                 // Only the exact string "0" switches to the unbranded name and the registry
-                // company. GetValue returns null when the value is missing, and ToString would
-                // then throw.
-                if(key.GetValue("isaland").ToString()=="0")
+                // company. A missing value reads as an empty string, and a missing company
+                // keeps the default company name.
+                if(Convert.ToString(key.GetValue("isaland"))=="0")
                 {
                     isSysania = false;
-                    CompanyName = key.GetValue("company").ToString();
+                    CompanyName = Convert.ToString(key.GetValue("company", defaultCompanyName));
                 }
             }
         }
