@@ -142,10 +142,16 @@ namespace TorriMex.Module.MainFrame.ViewModels
             {
                 bool isErrorChage = false;
              
-                    // The new IP is assigned to the device before updateIp is called, so the
-                    // in-memory device holds the new value even if the update reports failure.
+                    // The new IP is assigned to the device before updateIp is called, and the
+                    // previous value is restored if the update reports failure.
+                    string oldIp = device.ipAddress;
                     device.ipAddress = Ip;
                     isErrorChage = device.updateIp();
+                    if (!isErrorChage)
+                    {
+                        device.ipAddress = oldIp;
+                        Message.UserMessageBox.Error("IP修改失败！", "错误");
+                    }
             } 
         }
         public void cancelTheProcess()
