@@ -92,6 +92,8 @@ namespace TorriMex.Module.MainFrame.ViewModels
             // to the view.
             InvokeOnUIDispatcher(() =>
             {
+                if (MainMap == null)
+                    return;
                 lock (lockObj)
                 {
                     // Every marker is cleared and recreated from regionList, so marker shapes from
@@ -135,6 +137,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
             {
                 MainMap = map;
                 MainMap.MouseRightButtonDown += MainMap_MouseRightButtonDown;
+                refreshRegion();
             }
         }
         /// <summary>
