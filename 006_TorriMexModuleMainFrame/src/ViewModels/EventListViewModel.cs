@@ -164,10 +164,14 @@ namespace TorriMex.Module.MainFrame.ViewModels
                     }
                     else
                     {
-                        // The indexer throws KeyNotFoundException when the device id is not in the
-                        // dictionary; a device id of 0 means confirm every device instead.
-                        DeviceWithEvent d = DicDevice[di];
-                        InvokeOnUIDispatcher(new delegateConfrimSingleEvent(d.doConfirmEvent), true);
+                        // A device id that is not loaded is ignored; a device id of 0 means
+                        // confirm every device instead.
+                        InvokeOnUIDispatcher(() =>
+                        {
+                            DeviceWithEvent d;
+                            if (DicDevice.TryGetValue(di, out d))
+                                d.doConfirmEvent(true);
+                        });
                     }
                     
                 }
@@ -211,7 +215,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
 
         private void handleRefreshDevice(List<Device> _devList)
         {
-            // The first device batch fills the list and dictionary without replaying buffered
+            // The first device batch fills the list and dictionary and replays buffered
             // events; every later batch either updates a known device or adds a new one.
             if (bFirstTime)
             {
@@ -229,6 +233,18 @@ namespace TorriMex.Module.MainFrame.ViewModels
 
                     //加入设备字典
                     DicDevice.Add(devEv.device.sid, devEv);
+                    lock (lockObj)
+                    {
+                        var addEvents = tempEventList.Where(e => e.di == dev.sid).OrderBy(e => e.sid).ToList();
+                        if (addEvents.Count > 0)
+                        {
+                            foreach (ServiceOperation.Event.Event enew in addEvents)
+                            {
+                                devEv.addEvent(enew);
+                            }
+                            devEv.refreshEvent();
+                        }
+                    }
                 }
                 bFirstTime = false;
             }
@@ -369,12 +385,12 @@ namespace TorriMex.Module.MainFrame.ViewModels
             {
                 if (DicDevice.Count <= 200)
                 {
+                    List<DeviceWithEvent> devices = DicDevice.Values.ToList();
                     ThreadPool.QueueUserWorkItem(new WaitCallback(
                             s =>
                             {
-                                // Iterates DicDevice.Values off the UI thread, so the dictionary
-                                // is read while UI-thread code may still add to it.
-                                foreach (DeviceWithEvent evt in DicDevice.Values)
+                                // Iterates a copy of the devices taken on the UI thread.
+                                foreach (DeviceWithEvent evt in devices)
                                 {
                                     evt.refreshLastStatus();
                                     Thread.Sleep(200);
@@ -681,9 +697,10 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 CenterConfirmInfo cb = new CenterConfirmInfo();
                 cb.fillData(data);
 
-                // Throws KeyNotFoundException if the confirmation names a device that is not
-                // loaded.
-                DeviceWithEvent dwe = DicDevice[cb.di];
+                // A confirmation naming a device that is not loaded is skipped.
+                DeviceWithEvent dwe;
+                if (!DicDevice.TryGetValue(cb.di, out dwe))
+                    return;
                 cb.device = dwe.device;
                 InvokeWaitOnUIDispatcher(new delegateOpenCamera(showCenterConfirm), cb);
             }
