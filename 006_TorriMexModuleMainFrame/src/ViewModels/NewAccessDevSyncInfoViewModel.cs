@@ -82,7 +82,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
 		}
 
 		/// <summary>
-		/// The node must hold a NewAccessDevice; a ControllerRegion node shows an error and returns
+		/// The node must hold a NewAccessDevice; a ControllerRegion node shows an error and closes
 		/// before subscribing, any other type shows an error and closes, but still subscribes
 		/// below.
 		/// </summary>
@@ -92,6 +92,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
 			if (this.CurrentNode.data is ControllerRegion)
 			{
 				UserMessageBox.Error("请选择设备！", "错误");
+				this.Close();
 				return;
 			}
 			if (this.CurrentNode.data is NewAccessDevice)
