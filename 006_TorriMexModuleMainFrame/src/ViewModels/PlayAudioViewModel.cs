@@ -200,6 +200,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
         public void stopAutoPlay()
         {
             allowAutomaticStop = true;
+            autoStopPlay();
             host.Stop();
         }
     }
