@@ -181,8 +181,8 @@ namespace TorriMex.Module.MainFrame.ViewModels
         }
 
         /// <summary>
-        /// Same roll-up as updateStatus but over subregions only, so devices attached directly to
-        /// this region are not counted here, and no refresh event is published.
+        /// Same roll-up as updateStatus, run when a subregion's status changes; devices attached
+        /// directly to this region are counted as well.
         /// </summary>
         public void updateParentRegionStatus()
         {
@@ -191,7 +191,19 @@ namespace TorriMex.Module.MainFrame.ViewModels
             RegionCurrentStatus newStatus = RegionCurrentStatus.DEFAULT;
             foreach (TreeViewModel i in Children)
             {
-              
+                if (i is DeviceViewModel)
+                {
+                    Device dev = (i as DeviceViewModel).device;
+                    if (dev.RealCurrentStatus == DeviceCurrentStatus.ALARM)
+                    {
+                        havaEmergency = true;
+                        break;
+                    }
+                    else if (dev.currentStatus == DeviceCurrentStatus.FAULT || dev.currentStatus == DeviceCurrentStatus.SELFCHECK)
+                    {
+                        haveFault = true;
+                    }
+                }
                 if (i is RegionNodeViewModel)
                 {
                     ControllerRegion rg = (i as RegionNodeViewModel).region;
@@ -219,6 +231,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
             {
                 region.CurrentStatus = newStatus;
                 RaisePropertyChanged("Name");
+                EventAggregator.GetEvent<RefreshRegionStatus>().Publish(region);
                 if (Parent is RegionNodeViewModel)
                 {
                     (Parent as RegionNodeViewModel).updateParentRegionStatus();
