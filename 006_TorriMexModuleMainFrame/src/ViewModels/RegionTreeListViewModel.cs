@@ -140,9 +140,8 @@ namespace TorriMex.Module.MainFrame.ViewModels
         private List<Device> controllerList;
 
         /// <summary>
-        /// Runs under _lockOjb, so messages are handled one at a time; the tree rebuild waits for
-        /// the UI thread while the lock is held, whereas deletion is queued to the UI thread and
-        /// returns at once.
+        /// Runs under _lockOjb, so messages are handled one at a time; the tree rebuild and
+        /// deletion both wait for the UI thread while the lock is held.
         /// </summary>
         public void backgroundTreeData(SysaNiaMessageData data)
         {
@@ -168,7 +167,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                         int di = (int)data.desData;
                         if (di > 0)
                         {
-                            InvokeOnUIDispatcher(new delegateDeleteDevice(deleteDevice), di);
+                            InvokeWaitOnUIDispatcher(new delegateDeleteDevice(deleteDevice), di);
                         }
                     }
                     else if (data.type == SysaniaMessageType.TYPE_Respond_ADD)//新增设备
