@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -24,6 +25,9 @@ namespace TorriMex.Module.MainFrame.Views
         GMapMarker Marker;
         GMapControl MainWindow;
         string _path;
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         /// <summary>
         /// Map marker for one region. Its icon and label follow the region's emergency status, and
         /// dragging it writes the new position back to the region.
@@ -117,10 +121,19 @@ namespace TorriMex.Module.MainFrame.Views
                 System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(img);
 
                 IntPtr hBitmap = bmp.GetHbitmap();
-                ImageSource WpfBitmap =
-                    System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+                try
+                {
+                    ImageSource WpfBitmap =
+                        System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 
-                this.icon.Source = WpfBitmap;
+                    this.icon.Source = WpfBitmap;
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                    bmp.Dispose();
+                    img.Dispose();
+                }
             }           
         }
         #endregion
