@@ -199,9 +199,12 @@ namespace TorriMex.Module.NewAccessSystem.CustomUserControl.Model
 
         public void addTextMsg(String msg)
         {
-            // The new message goes at the top, with "\r" as the line separator. This is a separate
-            // read then write, and the write is deferred, so two quick calls can lose a message.
-            Text = msg + "\r" + Text;
+            // The new message goes at the top, with "\r" as the line separator. The read and the
+            // write both run in one queued Dispatcher operation, so quick calls apply in order.
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                SetValue(TextProperty, msg + "\r" + (String)GetValue(TextProperty));
+            }));
         }
 
         /// <summary>
@@ -210,7 +213,10 @@ namespace TorriMex.Module.NewAccessSystem.CustomUserControl.Model
         /// <param name="msg"></param>
         public void AppendToTextEnd(String msg)
         {
-            Text = Text + "\r" + msg;
+            Dispatcher.BeginInvoke(new Action(() =>
+            {
+                SetValue(TextProperty, (String)GetValue(TextProperty) + "\r" + msg);
+            }));
         }
 
         /**
