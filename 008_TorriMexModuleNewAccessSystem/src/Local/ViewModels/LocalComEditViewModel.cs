@@ -531,8 +531,9 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
                     UserMessageBox.Error("组1人员应该在10人以内！", "错误");
                     return;
                 }
-                // fixedList is empty in this mode, since FixGroup clears it, so after this it
-                // holds just the fixed person; a failed save leaves it added in memory.
+                // fixedList is cleared first, so after this it holds just the fixed person; a
+                // failed save leaves it added in memory.
+                fixedList.Clear();
                 fixedList.Add(fixPerson);
             }
             else if (ComboType == LocalComboType.COMBO_N)
