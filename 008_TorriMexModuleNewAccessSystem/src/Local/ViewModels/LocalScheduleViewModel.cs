@@ -106,11 +106,8 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
                 return;
             }
 
-            // count is fixed at 1 and the result of update is not read, so success is always shown
-            // and the window always closes.
-            int count = 1;
-            LocalDataManagement.Instance.update(CurrentInfo);
-            if (count > 0)
+            // The window closes only when the save succeeded.
+            if (LocalDataManagement.Instance.update(CurrentInfo))
             {
                 UserMessageBox.Info("保存成功", "系统信息");
                 Close();
