@@ -113,9 +113,9 @@ namespace TorriMex.Module.NewAccessSystem.ViewModels
                 UserMessageBox.Error("请选择源设备", "错误");
                 return;
             }
-            // Same picker arguments as for the source, so mutileSelect is false here too.
+            // Same picker arguments as for the source, except that several targets may be selected.
             ParameterOverride[] para = new ParameterOverride[] {
-                new ParameterOverride("mutileSelect",false), 
+                new ParameterOverride("mutileSelect",true), 
                 new ParameterOverride("emWI", 0),
                 new ParameterOverride("lockType",""),
                 new ParameterOverride("devId", "")
