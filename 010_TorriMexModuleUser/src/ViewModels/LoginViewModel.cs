@@ -49,7 +49,7 @@ namespace TorriMex.Module.User.ViewModels
             if (ApplicationKey != null)
             {
                 var obj = ApplicationKey.GetValue("isaland");
-                if(obj.ToString()=="0")
+                if(obj != null && obj.ToString()=="0")
                 {
                     _isnotSysania = true;
                 }
