@@ -11,7 +11,7 @@ namespace TorriMex.ServiceOperation.Camera
     public class DahuaCamera : CameraBase
     {
         private static bool m_bInitSDK = false;
-        private fDisConnect disConnect;
+        private static fDisConnect disConnect;
         private int m_lRealHandle = 0;
         private int pLoginID = 0;
 
@@ -126,10 +126,11 @@ namespace TorriMex.ServiceOperation.Camera
         {
             stopRealPlay();
 
-            // pLoginID is not reset after logout, so init will not log in again on this instance.
+            // pLoginID is reset after logout, so init can log in again on this instance.
             if (pLoginID != 0)
             {
                 NETClient.NETLogout(pLoginID);
+                pLoginID = 0;
             }
         }
 
