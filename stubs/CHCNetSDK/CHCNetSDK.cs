@@ -51,6 +51,12 @@ public class CHCNetSDK
         return -1;
     }
 
+    public static bool NET_DVR_Logout(int iUserID)
+    {
+        lastError = NET_DVR_ORDER_ERROR;
+        return false;
+    }
+
     public static int NET_DVR_RealPlay_V40(int iUserID, ref NET_DVR_PREVIEWINFO lpPreviewInfo, REALDATACALLBACK fRealDataCallBack_V30, IntPtr pUser)
     {
         lastError = NET_DVR_ORDER_ERROR;

@@ -140,6 +140,8 @@ namespace TorriMex.ServiceOperation.Camera
 
             if (m_lUserID >= 0)
             {
+                CHCNetSDK.NET_DVR_Logout(m_lUserID);
+                m_lUserID = -1;
             }
         }
 
