@@ -426,8 +426,8 @@ namespace TorriMex.ServiceOperation.Device
                 fingercolomn = "access_dev.ic1 as r1,access_dev.ic2 as r2,access_dev.ic3 as r3,access_dev.ic4 as r4,access_dev.ic5 as r5,ici1 as ri1,ici2 as ri2,ici3 as ri3,ici4 as ri4,ici5 as ri5";
                 groupcolomn = "access_group.ic1 as t1,access_group.ic2 as t2,access_group.ic3 as t3,access_group.ic4 as t4,access_group.ic5 as t5";
             }
-            // This single-device form requires the device to be online. It always builds a plain
-            // AccessDeviceInAccessSystem, even for a did above NEWIDFlag, and returns the first
+            // This single-device form requires the device to be online. It builds the FourG
+            // variant for a did above NEWIDFlag, as the list form does, and returns the first
             // row only.
             string strSql = string.Format(
                 "select device.di, device.did,device.dt,device.onl,device.dnm,dc,{0},{2} from device join access_dev on device.di=access_dev.di  join access_group on access_group.di=access_dev.di where   {1} "
@@ -442,8 +442,7 @@ namespace TorriMex.ServiceOperation.Device
             {
                 foreach (DataRow row in t.Rows)
                 {
-                    AccessDeviceInAccessSystem ad = new AccessDeviceInAccessSystem(bFinger);
-                    ad.fillData(row);
+                    AccessDeviceInAccessSystem ad = createAccessDevInAccessSystem(row, bFinger);
                     ad.fillGroupData(row);
                     return ad;
                 }
@@ -616,15 +615,15 @@ namespace TorriMex.ServiceOperation.Device
                     else
                         device.door5 = new Door(short.Parse(row["r5"].ToString()), device.tailgateType, 5);
 
-                    // For FourG devices each plain door is wrapped together with its ri IO type.
-                    // The ri columns must be non-empty integers; otherwise int.Parse throws.
+                    // For FourG devices each plain door is wrapped together with its ri IO type;
+                    // an empty ri column means the reader has no input type.
                     if (device is FourGAccessDevice)
                     {
-                        device.door1 = new FourGDoor(device.door1, (AccessIOType)(int.Parse(row["ri1"].ToString())));
-                        device.door2 = new FourGDoor(device.door2, (AccessIOType)(int.Parse(row["ri2"].ToString())));
-                        device.door3 = new FourGDoor(device.door3, (AccessIOType)(int.Parse(row["ri3"].ToString())));
-                        device.door4 = new FourGDoor(device.door4, (AccessIOType)(int.Parse(row["ri4"].ToString())));
-                        device.door5 = new FourGDoor(device.door5, (AccessIOType)(int.Parse(row["ri5"].ToString())));
+                        device.door1 = new FourGDoor(device.door1, string.IsNullOrEmpty(row["ri1"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri1"].ToString())));
+                        device.door2 = new FourGDoor(device.door2, string.IsNullOrEmpty(row["ri2"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri2"].ToString())));
+                        device.door3 = new FourGDoor(device.door3, string.IsNullOrEmpty(row["ri3"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri3"].ToString())));
+                        device.door4 = new FourGDoor(device.door4, string.IsNullOrEmpty(row["ri4"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri4"].ToString())));
+                        device.door5 = new FourGDoor(device.door5, string.IsNullOrEmpty(row["ri5"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri5"].ToString())));
                     }
                 }
 
@@ -676,17 +675,17 @@ namespace TorriMex.ServiceOperation.Device
 
                     if (device is FourGAccessDevice)
                     {
-                        device.fingerDoor1 = new FourGDoor(device.fingerDoor1, (AccessIOType)(int.Parse(row["fi1"].ToString())));
-                        device.fingerDoor2 = new FourGDoor(device.fingerDoor2, (AccessIOType)(int.Parse(row["fi2"].ToString())));
-                        device.fingerDoor3 = new FourGDoor(device.fingerDoor3, (AccessIOType)(int.Parse(row["fi3"].ToString())));
-                        device.fingerDoor4 = new FourGDoor(device.fingerDoor4, (AccessIOType)(int.Parse(row["fi4"].ToString())));
-                        device.fingerDoor5 = new FourGDoor(device.fingerDoor5, (AccessIOType)(int.Parse(row["fi5"].ToString())));
+                        device.fingerDoor1 = new FourGDoor(device.fingerDoor1, string.IsNullOrEmpty(row["fi1"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi1"].ToString())));
+                        device.fingerDoor2 = new FourGDoor(device.fingerDoor2, string.IsNullOrEmpty(row["fi2"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi2"].ToString())));
+                        device.fingerDoor3 = new FourGDoor(device.fingerDoor3, string.IsNullOrEmpty(row["fi3"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi3"].ToString())));
+                        device.fingerDoor4 = new FourGDoor(device.fingerDoor4, string.IsNullOrEmpty(row["fi4"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi4"].ToString())));
+                        device.fingerDoor5 = new FourGDoor(device.fingerDoor5, string.IsNullOrEmpty(row["fi5"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi5"].ToString())));
 
-                        device.icDoor1 = new FourGDoor(device.icDoor1, (AccessIOType)(int.Parse(row["ici1"].ToString())));
-                        device.icDoor2 = new FourGDoor(device.icDoor2, (AccessIOType)(int.Parse(row["ici2"].ToString())));
-                        device.icDoor3 = new FourGDoor(device.icDoor3, (AccessIOType)(int.Parse(row["ici3"].ToString())));
-                        device.icDoor4 = new FourGDoor(device.icDoor4, (AccessIOType)(int.Parse(row["ici4"].ToString())));
-                        device.icDoor5 = new FourGDoor(device.icDoor5, (AccessIOType)(int.Parse(row["ici5"].ToString())));
+                        device.icDoor1 = new FourGDoor(device.icDoor1, string.IsNullOrEmpty(row["ici1"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici1"].ToString())));
+                        device.icDoor2 = new FourGDoor(device.icDoor2, string.IsNullOrEmpty(row["ici2"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici2"].ToString())));
+                        device.icDoor3 = new FourGDoor(device.icDoor3, string.IsNullOrEmpty(row["ici3"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici3"].ToString())));
+                        device.icDoor4 = new FourGDoor(device.icDoor4, string.IsNullOrEmpty(row["ici4"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici4"].ToString())));
+                        device.icDoor5 = new FourGDoor(device.icDoor5, string.IsNullOrEmpty(row["ici5"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici5"].ToString())));
                     }
 
 
