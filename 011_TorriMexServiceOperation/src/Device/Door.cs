@@ -168,8 +168,8 @@ namespace TorriMex.ServiceOperation.Device
 
 
         /// <summary>
-        /// Equality looks only at doorType and ignores tailgate and tunnel. GetHashCode still uses
-        /// object identity, so equal doors can land in different hash buckets.
+        /// Equality looks only at doorType and ignores tailgate and tunnel. GetHashCode also uses
+        /// only doorType, so equal doors share a hash code.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -183,7 +183,7 @@ namespace TorriMex.ServiceOperation.Device
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return doorType.GetHashCode();
         }
     }
 }
