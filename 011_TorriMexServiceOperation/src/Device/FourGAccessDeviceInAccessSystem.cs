@@ -58,13 +58,12 @@ namespace TorriMex.ServiceOperation.Device
                     door5 = new Door(DoorType.Disable, tailgateType, getTunne(5));
                 else door5 = new Door(short.Parse(row["r5"].ToString()), tailgateType, getTunne(5));
 
-                // Unlike r1 to r5, an empty ri column is not handled and int.Parse throws
-                // FormatException.
-                door1 = new FourGDoor(door1, (AccessIOType)int.Parse(row["ri1"].ToString()));
-                door2 = new FourGDoor(door2, (AccessIOType)int.Parse(row["ri2"].ToString()));
-                door3 = new FourGDoor(door3, (AccessIOType)int.Parse(row["ri3"].ToString()));
-                door4 = new FourGDoor(door4, (AccessIOType)int.Parse(row["ri4"].ToString()));
-                door5 = new FourGDoor(door5, (AccessIOType)int.Parse(row["ri5"].ToString()));
+                // As with r1 to r5, an empty ri column means the reader has no input type.
+                door1 = new FourGDoor(door1, string.IsNullOrEmpty(row["ri1"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri1"].ToString()));
+                door2 = new FourGDoor(door2, string.IsNullOrEmpty(row["ri2"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri2"].ToString()));
+                door3 = new FourGDoor(door3, string.IsNullOrEmpty(row["ri3"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri3"].ToString()));
+                door4 = new FourGDoor(door4, string.IsNullOrEmpty(row["ri4"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri4"].ToString()));
+                door5 = new FourGDoor(door5, string.IsNullOrEmpty(row["ri5"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri5"].ToString()));
             }
         }
     }
