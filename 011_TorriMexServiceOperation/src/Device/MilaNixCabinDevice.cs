@@ -66,13 +66,13 @@ namespace TorriMex.ServiceOperation.Device
         {
             get
             {
-                // Shown with an offset of 10000, but the setter keeps only the low four bits, so a
-                // value read back and set again does not round-trip.
+                // Shown with an offset of 10000; the setter removes that offset again, so a
+                // value read back and set again round-trips.
                 return num + 10000;
             }
             set
             {
-                num = (byte)(value & 0x0F);
+                num = (byte)(value >= 10000 ? value - 10000 : value);
             }
         }
 
