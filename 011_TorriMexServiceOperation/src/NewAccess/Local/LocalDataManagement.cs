@@ -527,7 +527,7 @@ namespace TorriMex.ServiceOperation.NewAccess.Local
             byte[] holidayData = new byte[2048];
             byte[] scheduleData = new byte[2048];
             byte[] comboData = new byte[4096];
-            byte[] fileData = new byte[totalLength];
+            byte[] fileData = new byte[Math.Max(totalLength, headLength + priDatas.Length + timeData.Length + holidayData.Length + scheduleData.Length + 16 + comboData.Length + 4)];
             // Counts are written as two-digit uppercase hex. For example, 200 cardholders becomes
             // "C8".
             string head = string.Format("{0}AuthNum:{1}TimeSeg:{2}NonWeekSheet:{3}WeekDaySheet:{4}GroupAuth:{5}",
