@@ -80,8 +80,8 @@ namespace TorriMex.ServiceOperation.NewAccess.Model
         {
             cmdType = (CmdType)int.Parse(row["CMD_TYPE"].ToString());
             sender = row["unm"].ToString();
-            // byte.Parse throws for a door id above 255 or a non-numeric value.
-            tunnelId = byte.Parse(row["TUNNEL_ID"].ToString());
+            // int.Parse throws for a non-numeric value.
+            tunnelId = int.Parse(row["TUNNEL_ID"].ToString());
 
             // Empty ACK, CMD_ENUM or TUNNEL_INDEX columns leave the property defaults: no ack,
             // None and 0.
