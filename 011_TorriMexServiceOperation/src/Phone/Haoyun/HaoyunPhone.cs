@@ -35,9 +35,12 @@ namespace TorriMex.ServiceOperation.Phone.Haoyun
             {
                 //停止铃声
                 SoundPlayer.stop();
-                // This throws if there is no current call. The phone argument is ignored in favour
+                // Returns false if there is no current call. The phone argument is ignored in favour
                 // of currentPhone.
-                currentPhone.state = PhoneState.Talking;
+                var current = currentPhone;
+                if (current == null)
+                    return false;
+                current.state = PhoneState.Talking;
                 HaoyunSDK.IPPhoneAnswerCall(serverIP);
             }
             return success;
@@ -195,7 +198,7 @@ namespace TorriMex.ServiceOperation.Phone.Haoyun
         {
             // Plays the bell in a loop until the call is answered, rejected or ended. Each pass is
             // paced only by SoundPlayer.play.
-            while (currentPhone != null && currentPhone.state == PhoneState.RequestAnswer)
+            for (var phone = currentPhone; phone != null && phone.state == PhoneState.RequestAnswer; phone = currentPhone)
             {
                 //发声
                 SoundPlayer.play(bellFile, false);
