@@ -50,8 +50,8 @@ namespace TorriMex.ServiceOperation.Phone
 		/// <returns></returns>
 		public IPPhone getCameraByDiAndCameraunnel(TorriMex.ServiceOperation.Device.Device dev, int cameraTunnel)
 		{
-			// The int channel is compared with the ip column, not the tunnel column.
-			var data = SQLManagement.SendWithReceipt(string.Format("select * from IPPhone where di={0} and ip='{1}'", dev.sid, cameraTunnel));
+			// The int channel is compared with the tunnel column.
+			var data = SQLManagement.SendWithReceipt(string.Format("select * from IPPhone where di={0} and tunnel={1}", dev.sid, cameraTunnel));
 			if (data != null && data.Rows.Count > 0)
 			{
 				return createCamera(dev, data.Rows[0]);
