@@ -189,7 +189,9 @@ namespace TorriMex.ServiceOperation.Region
                 if (result)
                 {
                     // The in-memory link changes only after the database update succeeds. The node
-                    // is not removed from the old parent's subRegions list.
+                    // is also removed from the old parent's subRegions list.
+                    if (parentRegion != null)
+                        parentRegion.subRegions.Remove(this);
                     parentRegion = parent;
                     if (parent != null)
                         parent.subRegions.Add(this);
