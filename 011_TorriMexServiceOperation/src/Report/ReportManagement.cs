@@ -504,7 +504,7 @@ namespace TorriMex.ServiceOperation.Report
             DateTime startTime = start.Date;
             // The range runs from the start day's midnight to the last millisecond of the end day.
             // For example, start and end on the same date cover that whole day.
-            DateTime endTime = end.AddDays(1).AddMilliseconds(-1);
+            DateTime endTime = end.Date.AddDays(1).AddMilliseconds(-1);
             cmdList.Clear();
             List<NewAccessCmdReportInfo> tmpList = new List<NewAccessCmdReportInfo>();
 
@@ -551,7 +551,7 @@ namespace TorriMex.ServiceOperation.Report
         public void getCmdReportList(List<object> cmdList, DateTime start, DateTime end, Device.Device controller, Cmd.CmdType cmdType)
         {
             DateTime startTime = start.Date;
-            DateTime endTime = end.AddDays(1).AddMilliseconds(-1);
+            DateTime endTime = end.Date.AddDays(1).AddMilliseconds(-1);
             cmdList.Clear();
             List<CmdReportInfo> tmpList = new List<CmdReportInfo>();
 
@@ -717,13 +717,14 @@ namespace TorriMex.ServiceOperation.Report
                     CardHolderReportInfo reportInfo = new CardHolderReportInfo();
 
                     var device = getDevice(row);
-                    fillCommonInfo(reportInfo, device);
+                    if (device != null)
+                        fillCommonInfo(reportInfo, device);
                     fillEventInfo(reportInfo, device, row);
                     reportInfo.fillData(row);
 
-                    // getDevice returns null for rows with an empty di, which would throw at this
-                    // point.
-                    if (device.deviceType ==DeviceType.NewAccessSystem)
+                    // getDevice returns null for rows with an empty di, so the device is checked
+                    // first.
+                    if (device != null && device.deviceType ==DeviceType.NewAccessSystem)
                     {
                         // 验证是否要将通道索引映射出门名。
                         if (reportInfo.eventInfo.tunnelIndex >= 2 && reportInfo.eventInfo.tunnelIndex <= 9)
