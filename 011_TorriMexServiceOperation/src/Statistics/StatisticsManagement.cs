@@ -33,6 +33,11 @@ namespace TorriMex.ServiceOperation.Statistics
         /// </summary>
         public Dictionary<int, StatisticsEventCollection> evntDia { get; private set; }
 
+        /// <summary>
+        /// 在当天缓存、可能未包含当天全部事件的日期
+        /// </summary>
+        private HashSet<int> partialDays = new HashSet<int>();
+
         public static readonly StatisticsManagement Instance = new StatisticsManagement();
         private StatisticsManagement()
         {
@@ -260,6 +265,8 @@ namespace TorriMex.ServiceOperation.Statistics
                 result = new StatisticsEventCollection(dbName, date);
                 result.load(false);
                 evntDia.Add(indexDate, result);
+                if (DateTime.Now.Date == date.Date)
+                    partialDays.Add(indexDate);
             }
             else
             {
@@ -267,6 +274,13 @@ namespace TorriMex.ServiceOperation.Statistics
                  {
                      result = new StatisticsEventCollection(dbName, date);
                      result.load(true);
+                     evntDia[indexDate] = result;
+                     partialDays.Add(indexDate);
+                 }
+                 else if (partialDays.Remove(indexDate))
+                 {
+                     result = new StatisticsEventCollection(dbName, date);
+                     result.load(false);
                      evntDia[indexDate] = result;
                  }
             }
