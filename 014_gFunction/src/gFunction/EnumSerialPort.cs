@@ -42,7 +42,7 @@ namespace gFunction
                 {
                     ports[i] = (PORT_INFO_1)Marshal.PtrToStructure(pt, typeof(PORT_INFO_1));
                     // The records sit back to back, so each step advances by one record size.
-                    pt = (IntPtr)((int)pt + Marshal.SizeOf(typeof(PORT_INFO_1)));
+                    pt = new IntPtr(pt.ToInt64() + Marshal.SizeOf(typeof(PORT_INFO_1)));
                     if (ports[i].pName.StartsWith("COM"))
                     {
                             // Trims and drops the last character, so "COM3:" becomes "COM3".
@@ -56,6 +56,7 @@ namespace gFunction
                 if (j == 0)
                 {
                     j = 1;
+                    result = res;
                     
                 }
                 String[] res1 = new String[j];
