@@ -218,8 +218,8 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
             }
 
 
-            // update is called with the edited instance; its result is not checked.
-            LocalDataManagement.Instance.update(CurrentGroup);
+            // update is called with the edited instance; the window closes only when it succeeded.
+            flag = LocalDataManagement.Instance.update(CurrentGroup);
             if (flag)
             {
                 UserMessageBox.Info("操作成功", "系统信息");
