@@ -140,14 +140,14 @@ namespace TorriMex.Module.MainFrame.ViewModels
 
             else
             {
-                bool isErrorChage = false;
+                bool isIpChanged = false;
              
                     // The new IP is assigned to the device before updateIp is called, and the
                     // previous value is restored if the update reports failure.
                     string oldIp = device.ipAddress;
                     device.ipAddress = Ip;
-                    isErrorChage = device.updateIp();
-                    if (!isErrorChage)
+                    isIpChanged = device.updateIp();
+                    if (!isIpChanged)
                     {
                         device.ipAddress = oldIp;
                         Message.UserMessageBox.Error("IP修改失败！", "错误");
