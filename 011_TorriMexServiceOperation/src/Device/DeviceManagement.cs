@@ -619,11 +619,11 @@ namespace TorriMex.ServiceOperation.Device
                     // an empty ri column means the reader has no input type.
                     if (device is FourGAccessDevice)
                     {
-                        device.door1 = new FourGDoor(device.door1, string.IsNullOrEmpty(row["ri1"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri1"].ToString())));
-                        device.door2 = new FourGDoor(device.door2, string.IsNullOrEmpty(row["ri2"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri2"].ToString())));
-                        device.door3 = new FourGDoor(device.door3, string.IsNullOrEmpty(row["ri3"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri3"].ToString())));
-                        device.door4 = new FourGDoor(device.door4, string.IsNullOrEmpty(row["ri4"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri4"].ToString())));
-                        device.door5 = new FourGDoor(device.door5, string.IsNullOrEmpty(row["ri5"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ri5"].ToString())));
+                        device.door1 = new FourGDoor(device.door1, (AccessIOType)row.intValue("ri1"));
+                        device.door2 = new FourGDoor(device.door2, (AccessIOType)row.intValue("ri2"));
+                        device.door3 = new FourGDoor(device.door3, (AccessIOType)row.intValue("ri3"));
+                        device.door4 = new FourGDoor(device.door4, (AccessIOType)row.intValue("ri4"));
+                        device.door5 = new FourGDoor(device.door5, (AccessIOType)row.intValue("ri5"));
                     }
                 }
 
@@ -675,17 +675,17 @@ namespace TorriMex.ServiceOperation.Device
 
                     if (device is FourGAccessDevice)
                     {
-                        device.fingerDoor1 = new FourGDoor(device.fingerDoor1, string.IsNullOrEmpty(row["fi1"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi1"].ToString())));
-                        device.fingerDoor2 = new FourGDoor(device.fingerDoor2, string.IsNullOrEmpty(row["fi2"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi2"].ToString())));
-                        device.fingerDoor3 = new FourGDoor(device.fingerDoor3, string.IsNullOrEmpty(row["fi3"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi3"].ToString())));
-                        device.fingerDoor4 = new FourGDoor(device.fingerDoor4, string.IsNullOrEmpty(row["fi4"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi4"].ToString())));
-                        device.fingerDoor5 = new FourGDoor(device.fingerDoor5, string.IsNullOrEmpty(row["fi5"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["fi5"].ToString())));
+                        device.fingerDoor1 = new FourGDoor(device.fingerDoor1, (AccessIOType)row.intValue("fi1"));
+                        device.fingerDoor2 = new FourGDoor(device.fingerDoor2, (AccessIOType)row.intValue("fi2"));
+                        device.fingerDoor3 = new FourGDoor(device.fingerDoor3, (AccessIOType)row.intValue("fi3"));
+                        device.fingerDoor4 = new FourGDoor(device.fingerDoor4, (AccessIOType)row.intValue("fi4"));
+                        device.fingerDoor5 = new FourGDoor(device.fingerDoor5, (AccessIOType)row.intValue("fi5"));
 
-                        device.icDoor1 = new FourGDoor(device.icDoor1, string.IsNullOrEmpty(row["ici1"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici1"].ToString())));
-                        device.icDoor2 = new FourGDoor(device.icDoor2, string.IsNullOrEmpty(row["ici2"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici2"].ToString())));
-                        device.icDoor3 = new FourGDoor(device.icDoor3, string.IsNullOrEmpty(row["ici3"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici3"].ToString())));
-                        device.icDoor4 = new FourGDoor(device.icDoor4, string.IsNullOrEmpty(row["ici4"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici4"].ToString())));
-                        device.icDoor5 = new FourGDoor(device.icDoor5, string.IsNullOrEmpty(row["ici5"].ToString()) ? AccessIOType.None : (AccessIOType)(int.Parse(row["ici5"].ToString())));
+                        device.icDoor1 = new FourGDoor(device.icDoor1, (AccessIOType)row.intValue("ici1"));
+                        device.icDoor2 = new FourGDoor(device.icDoor2, (AccessIOType)row.intValue("ici2"));
+                        device.icDoor3 = new FourGDoor(device.icDoor3, (AccessIOType)row.intValue("ici3"));
+                        device.icDoor4 = new FourGDoor(device.icDoor4, (AccessIOType)row.intValue("ici4"));
+                        device.icDoor5 = new FourGDoor(device.icDoor5, (AccessIOType)row.intValue("ici5"));
                     }
 
 

@@ -1,3 +1,4 @@
+using DalsaVo;
 using TorriMex.Basic;
 using TorriMex.ServiceOperation.AccessSystem;
 using System.Data;
@@ -59,11 +60,11 @@ namespace TorriMex.ServiceOperation.Device
                 else door5 = new Door(short.Parse(row["r5"].ToString()), tailgateType, getTunne(5));
 
                 // As with r1 to r5, an empty ri column means the reader has no input type.
-                door1 = new FourGDoor(door1, string.IsNullOrEmpty(row["ri1"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri1"].ToString()));
-                door2 = new FourGDoor(door2, string.IsNullOrEmpty(row["ri2"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri2"].ToString()));
-                door3 = new FourGDoor(door3, string.IsNullOrEmpty(row["ri3"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri3"].ToString()));
-                door4 = new FourGDoor(door4, string.IsNullOrEmpty(row["ri4"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri4"].ToString()));
-                door5 = new FourGDoor(door5, string.IsNullOrEmpty(row["ri5"].ToString()) ? AccessIOType.None : (AccessIOType)int.Parse(row["ri5"].ToString()));
+                door1 = new FourGDoor(door1, (AccessIOType)row.intValue("ri1"));
+                door2 = new FourGDoor(door2, (AccessIOType)row.intValue("ri2"));
+                door3 = new FourGDoor(door3, (AccessIOType)row.intValue("ri3"));
+                door4 = new FourGDoor(door4, (AccessIOType)row.intValue("ri4"));
+                door5 = new FourGDoor(door5, (AccessIOType)row.intValue("ri5"));
             }
         }
     }
