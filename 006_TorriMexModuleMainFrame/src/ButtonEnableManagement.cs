@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using DalsaVo.Serializ;
 using TorriMex.Module.MainFrame.ViewModels;
 using TorriMex.ServiceOperation.User;
 
@@ -16,9 +17,11 @@ namespace TorriMex.Module.MainFrame
 
         private ButtonEnableManagement()
         {
-            // The default table is built only when the file is absent; keys must match the menu
-            // item text exactly.
-            if (!File.Exists(fileName))
+            if (File.Exists(fileName))
+                UserPri = new SerializObject().DeSerialize<Dictionary<string, UserTypeWithPri>>(fileName);
+            // The default table is built when the file is absent or can't be read; keys must match
+            // the menu item text exactly.
+            if (UserPri == null)
             {
                 UserPri = new Dictionary<string, UserTypeWithPri>();
                 UserPri.Add("用户管理", new UserTypeWithPri { User = false, SeniorUser = false });
