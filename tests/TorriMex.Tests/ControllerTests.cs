@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DalsaVo;
 using TorriMex.Basic;
+using TorriMex.Common.Events.Application;
 using TorriMex.Common.Events.NetWorkData;
 using TorriMex.Module.Controller;
 using TorriMex.Module.Controller.ViewModels;
@@ -19,7 +20,7 @@ namespace TorriMex.Tests
     {
         public ControllerTests(ServerFixture server)
         {
-            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera, WindowNames.MilaNixCabinStatus, WindowNames.AccessSepcial, WindowNames.DeviceSetting);
+            TestWindows.Init(WindowNames.AddController, WindowNames.AccessGroup, WindowNames.AddCamera, WindowNames.MilaNixCabinStatus, WindowNames.AccessSepcial, WindowNames.DeviceSetting, WindowNames.ShowCameraList);
         }
 
         static AccessDevice addAccessDevice(string name)
@@ -149,6 +150,22 @@ namespace TorriMex.Tests
             Assert.Equal("10.7.0.11", camera.IP);
             Assert.Equal("远程开门", camera.openDoorTypeName);
             Assert.Equal(30, camera.requestHoldSeconds);
+        }
+
+        [Fact]
+        public void ChosenOfTwoSameNamedCamerasIsShown()
+        {
+            var device = new Device();
+            var cameras = new List<CameraBase> { new IPCamera(device) { IP = "10.7.0.21", DeviceTunnel = CameraTunnel.DoorA }, new IPCamera(device) { IP = "10.7.0.22", DeviceTunnel = CameraTunnel.DoorA } };
+            var vm = new ShowCameraListViewModel(cameras, false);
+            object shown = null;
+            vm.EventAggregator.GetEvent<ShowCameraEvent>().Subscribe(c => shown = c);
+            // The combo box sets both when the second entry is picked.
+            vm.SelectIndex = 1;
+            vm.SelectTunnel = vm.TunnelList[1];
+            vm.SaveCommand.Execute();
+
+            Assert.Same(cameras[1], shown);
         }
 
         [Fact]

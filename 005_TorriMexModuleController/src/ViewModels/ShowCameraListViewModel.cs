@@ -20,7 +20,8 @@ namespace TorriMex.Module.Controller.ViewModels
         {
             TunnelList =new List<string>();
             // Builds one display name per camera in list order, so an index into TunnelList is
-            // also an index into listCamera. If two names are equal, IndexOf picks the first.
+            // also an index into listCamera. Two cameras may share a name, so the choice is read
+            // by its index.
             foreach (var item in list)
             {
                 TunnelList.Add(EnumToString.GetName(item.DeviceTunnel ));
@@ -52,6 +53,11 @@ namespace TorriMex.Module.Controller.ViewModels
         }
         public List<string> TunnelList { get; private set; }
 
+        /// <summary>
+        /// Index of the chosen entry in TunnelList; the first entry is chosen at start.
+        /// </summary>
+        public int SelectIndex { get; set; }
+
         private DelegateCommand _saveComman;
         public DelegateCommand SaveCommand
         {
@@ -67,7 +73,7 @@ namespace TorriMex.Module.Controller.ViewModels
 
         private void doSave()
         {
-            int index = TunnelList.IndexOf(_selectTunnel);
+            int index = SelectIndex;
             if (index >= 0 && index < listCamera.Count)
             {
                 // In delete mode, the camera is matched by IP and channel number. Cancelling the
