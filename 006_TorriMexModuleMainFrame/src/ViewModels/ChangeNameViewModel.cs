@@ -125,7 +125,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                 else return string.Empty;
             }
             // Writes straight into the tree node's data, so the tree shows the new name before
-            // saving; a cancelled dialog leaves the typed name in place.
+            // saving; Close puts the old name back unless it was saved.
             set
             {
                 if (region != null)
@@ -179,6 +179,7 @@ namespace TorriMex.Module.MainFrame.ViewModels
                     if (device != null)
                         b = device.updateName();
 
+                    MakeChange = b;
                     if (b)
                         Close();
                     else
@@ -189,5 +190,14 @@ namespace TorriMex.Module.MainFrame.ViewModels
             }
         }
 
+        /// <summary>
+        /// A dialog closed without a successful save gives the node its old name back.
+        /// </summary>
+        public override void Close()
+        {
+            if (!MakeChange)
+                Name = _title;
+            base.Close();
+        }
     }
 }

@@ -233,6 +233,16 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
                 _dataList.Clear();
                 priDic = LocalDataManagement.Instance.getPriDic();
                 List<EventInfo> datas = management.eventList;
+                // Names are filled in before the filters, so an event that carries only an id is
+                // found by the name from the access file. The lookup writes into the EventInfo
+                // objects themselves, so a filled name stays on them.
+                foreach (EventInfo e in datas)
+                {
+                    if (e.haveIdInfo() && string.IsNullOrWhiteSpace(e.name) && priDic.ContainsKey(e.idString))
+                    {
+                        e.name = priDic[e.idString].name;
+                    }
+                }
                 // Both filters are exact matches and they combine; blank fields show every event.
                 if (!String.IsNullOrWhiteSpace(_name) || !string.IsNullOrWhiteSpace(_cardNo))
                 {
@@ -243,16 +253,6 @@ namespace TorriMex.Module.NewAccessSystem.Local.ViewModels
                     if (!string.IsNullOrWhiteSpace(_cardNo))
                     {
                         datas = datas.Where(s => _cardNo.Equals(s.cardNoString)).ToList();
-                    }
-                }
-
-                // The lookup writes into the EventInfo objects themselves, so a filled name stays
-                // on them and is used by later name filters.
-                foreach (EventInfo e in datas)
-                {
-                    if (e.haveIdInfo() && string.IsNullOrWhiteSpace(e.name) && priDic.ContainsKey(e.idString))
-                    {
-                        e.name = priDic[e.idString].name;
                     }
                 }
 
