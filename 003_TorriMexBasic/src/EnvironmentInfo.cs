@@ -224,6 +224,35 @@ namespace TorriMex.Basic
         }
 
         /// <summary>
+        /// The SQL Server account that SQLSqlServer logs in with.
+        /// </summary>
+        public static string sqlUser
+        {
+            set
+            {
+                Configuration.setValue(value, "system", "sqlUser");
+            }
+
+            get
+            {
+                return Configuration.getValue("system", "sqlUser");
+            }
+        }
+
+        public static string sqlPassword
+        {
+            set
+            {
+                Configuration.setValue(value, "system", "sqlPassword");
+            }
+
+            get
+            {
+                return Configuration.getValue("system", "sqlPassword");
+            }
+        }
+
+        /// <summary>
         /// The inverse of usePicture, so exactly one of the map view and the picture view is
         /// visible.
         /// </summary>

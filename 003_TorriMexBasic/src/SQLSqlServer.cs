@@ -11,10 +11,10 @@ namespace TorriMex.Basic
         SqlDataAdapter dataAdapter;
         SqlConnection connect;
         /// <summary>
-        /// Built once per instance from the server IP and SQL port read at construction; a
-        /// connection timeout of 3 seconds keeps failures short.
+        /// Built once per instance from the server IP, SQL port and SQL account read at
+        /// construction; a connection timeout of 3 seconds keeps failures short.
         /// </summary>
-        private string ConnectionString = string.Format("Data Source={0},{1};Initial Catalog=SYSANIA2;Connection Timeout=3;Persist Security Info = false;Uid={2};PWD={3}", EnvironmentInfo.ServerIp, EnvironmentInfo.sqlPort, "sa", "");
+        private string ConnectionString = new SqlConnectionStringBuilder(string.Format("Data Source={0},{1};Initial Catalog=SYSANIA2;Connection Timeout=3;Persist Security Info = false", EnvironmentInfo.ServerIp, EnvironmentInfo.sqlPort)) { UserID = EnvironmentInfo.sqlUser, Password = EnvironmentInfo.sqlPassword }.ConnectionString;
         public SQLSqlServer()
         {
             connect = new SqlConnection(ConnectionString);

@@ -108,6 +108,10 @@ namespace TorriMex.Basic
             XmlElement serverPort = doc.CreateElement("serverPort");
             serverPort.InnerText = "60110";
 
+            XmlElement sqlUser = doc.CreateElement("sqlUser");
+            sqlUser.InnerText = "sa";
+            XmlElement sqlPassword = doc.CreateElement("sqlPassword");
+
             XmlElement currentUser = doc.CreateElement("currentUser");
             currentUser.InnerText = "admin";
 
@@ -149,6 +153,8 @@ namespace TorriMex.Basic
 
             root.AppendChild(user);
             root.AppendChild(serverPort);
+            root.AppendChild(sqlUser);
+            root.AppendChild(sqlPassword);
             root.AppendChild(currentUser);
             root.AppendChild(switchVoice);
             root.AppendChild(voiceType);
