@@ -132,7 +132,8 @@ namespace TorriMex.Basic
 
         /// <summary>
         /// Unlike the non-SQL variant, this never sets data.requestID, so it stays 0 while the XML
-        /// carries vi.
+        /// carries vi. The reply matches it all the same: SysaNiaMessageData reads RequestID only
+        /// from non-SQL replies, so a login or SQL reply also has 0 and is matched by type and order.
         /// </summary>
         private void fillCommandData(SysaNiaCommandData data,  string cmdText,string requestType, Dictionary<string, string> parms = null)
         {
